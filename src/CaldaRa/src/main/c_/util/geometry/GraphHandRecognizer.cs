@@ -1,0 +1,7 @@
+namespace com.belrabex.util.geometry
+{
+	public interface GraphHandRecognizer
+	{
+		void recognize(GeometryHandwriting handwriting, object context);
+	}
+}

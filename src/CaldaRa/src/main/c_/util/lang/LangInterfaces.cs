@@ -1,0 +1,12 @@
+namespace com.belrabex.util.lang
+{
+	public interface TranslatorProvider
+	{
+		Translator getTranslator(string lang);
+	}
+
+	public interface WordsListener
+	{
+		void languageLoaded(Words words);
+	}
+}

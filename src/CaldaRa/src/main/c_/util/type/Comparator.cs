@@ -1,0 +1,7 @@
+namespace com.belrabex.util.type
+{
+	public interface Comparator<T>
+	{
+		int compare(T a, T b);
+	}
+}

@@ -1,0 +1,39 @@
+using System;
+using com.belrabex.std;
+
+namespace com.belrabex.util.test {
+	/// <summary>This function defines a test section.</summary>
+	/// <remarks>A test section is between tags &lt;test id="" test &lt;/test &gt;. It can contain other
+	/// static elements of XML type or the elements TestEqualXML, TestEqualStore or TestEqualImages.</remarks>
+	public class TestConfiguration : Test {
+		public TestConfiguration() {
+			ps = new Array<TestParam>();
+			ms = new Array<TestMacro>();
+		}
+		
+		private Array<TestParam> ps;
+		private Array<TestMacro> ms;
+		public void addParam(object o) {
+			TestParam p = (TestParam)o;
+			ps.push(p);
+		}
+		public void addMacro(object o) {
+			TestMacro p = (TestMacro)o;
+			ms.push(p);
+		}
+
+		public string getId() {
+			return null;
+		}
+
+		public void setId(string id) {
+		}
+
+		public void test(Assertions ass) {
+			for(int i = 0; i < ps.Length; i++) {
+				TestParam param = ps[i];
+				ass.getConfigurationManager().setParameter(param.getName(), param.getValue());
+			}
+		}
+	}
+}

@@ -1,0 +1,10 @@
+namespace com.belrabex.util.ui
+{
+	/**
+	 * Base class for icons.
+	 *
+	 */
+	public class Icon {
+
+	}
+}

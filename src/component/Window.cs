@@ -1,0 +1,108 @@
+using com.belrabex.util.geometry;
+using com.belrabex.util.graphics;
+using com.belrabex.util.image;
+using com.belrabex.util.type;
+using com.belrabex.settings;
+using com.belrabex.system;
+using com.belrabex.util.math.position;
+using com.belrabex.util.ui;
+using com.belrabex.util.ui.interaction;
+using com.belrabex.util.xml;
+using com.belrabex.util.math;
+using com.belrabex.util.apps;
+using com.belrabex.util.debug;
+using com.belrabex.util.log;
+using com.belrabex.util.param;
+using com.belrabex.util.plugin;
+using com.belrabex.util.sys;
+using com.belrabex.util.mathml.postprocessor.math;
+using com.belrabex.util.mathml.postprocessor.media;
+using com.belrabex.util.mathml.postprocessor.param;
+using com.belrabex.util.mathml.postprocessor.serializer;
+using com.belrabex.util.math.commands;
+using com.belrabex.util.math.format.apply.converters;
+using com.belrabex.util.math.format.apply;
+using com.belrabex.util.math.format;
+
+using com.belrabex.std;
+namespace com.belrabex.util.ui.component {
+	public class Window : FlowPanel, KeyListener {
+		public static readonly string CLASS_WINDOW = "window";
+		public static readonly string CLASS_WINDOW_MODAL = "windowModal";
+		public static readonly string CLASS_WINDOW_RELATIVE = "windowRelative";
+		private string title;
+		private bool modal;
+		private bool easyModalCloseEnabled;
+		private bool relative;
+		public Window() : base(DIRECTION_TOP_TO_BOTTOM) { unchecked {
+			setVisible(false);
+			getStyle().setHorizontalAlignment(Style.HORIZONTAL_ALIGNMENT_CENTER);
+			title = null;
+			setEasyModalCloseEnabled(false);
+			setModal(false);
+			setRelative(true);
+			addClass(CLASS_WINDOW);
+			addKeyListener(this);
+		}}
+		public void open() { unchecked {
+			setVisible(true);
+		}}
+		/// <summary>
+		/// The Window is not destroyed when closed.
+		/// It is just hidden, so you can easily reopen it again.
+		/// </summary>
+		public virtual void close() { unchecked {
+			setVisible(false);
+		}}
+		public string getTitle() { unchecked {
+			return title;
+		}}
+		public void setTitle(string title) { unchecked {
+			this.title = title;
+			changeState();
+		}}
+		public void setModal(bool modal) { unchecked {
+			this.modal = modal;
+			if (modal) {
+				addClass(CLASS_WINDOW_MODAL);
+			} else {
+				removeClass(CLASS_WINDOW_MODAL);
+			}
+		}}
+		public bool isModal() { unchecked {
+			return modal;
+		}}
+		public void setEasyModalCloseEnabled(bool easyModalCloseEnabled) { unchecked {
+			this.easyModalCloseEnabled = easyModalCloseEnabled;
+		}}
+		public bool isEasyModalCloseEnabled() { unchecked {
+			return easyModalCloseEnabled;
+		}}
+		public void setRelative(bool relative) { unchecked {
+			this.relative = relative;
+			if (relative) {
+				addClass(CLASS_WINDOW_RELATIVE);
+			} else {
+				removeClass(CLASS_WINDOW_RELATIVE);
+			}
+		}}
+		public bool isRelative() { unchecked {
+			return relative;
+		}}
+		public virtual void keyPress(KeyEvent e) { unchecked {
+			if (!isVisible()) {
+				return;
+			}
+			// Close on ESC
+			if (isEasyModalCloseEnabled() && e.getKeyCode() == KeyCode.ESCAPE) {
+				close();
+			}
+		}}
+		public virtual void keyRelease(KeyEvent e) { unchecked {
+			// Overwritten by the children
+		}}
+		public virtual void keyType(KeyEvent e) { unchecked {
+			// Overwritten by the children
+		}}
+	}
+}

@@ -1,0 +1,208 @@
+using System;
+using haxe.root;
+
+namespace com.belrabex.util.xml
+{
+	public class CompactEncode
+	{
+		private com.belrabex.std.StringBuf sb;
+		private int lastChar;
+		public CompactEncode()
+		{
+			com.belrabex.util.xml.CompactCommon.staticInit();
+		}
+		public System.String encode(System.String str)
+		{
+			return encodeXml(com.belrabex.util.xml.WXmlUtils.parseXML(str));
+		}
+		public System.String encodeXml(com.belrabex.std.Xml xml)
+		{
+			sb = new com.belrabex.std.StringBuf();
+			lastChar = 0;
+			encodeXmlImpl("ROOT", com.belrabex.util.xml.WXmlUtils.getDocumentElement(xml));
+			return sb.ToString();
+		}
+		private void encodeXmlImpl(System.String parent, com.belrabex.std.Xml xml)
+		{
+			if (xml.nodeType == com.belrabex.std.Xml.Element)
+			{
+				if (xml.nodeName.Equals("mi"))
+				{
+					doMi(xml);
+				}
+				else
+				{
+					if (xml.nodeName.Equals("mn"))
+					{
+						doMn(xml);
+					}
+					else
+					{
+						if (xml.nodeName.Equals("mo"))
+						{
+							doMo(xml);
+						}
+						else
+						{
+							if (xml.nodeName.Equals("mtext"))
+							{
+								doMtext(xml);
+							}
+							else
+							{
+								int a = countElements(xml);
+								doBeginTag(parent, xml, a);
+								bool b = a > 0;
+								com.belrabex.std.Iterator<com.belrabex.std.Xml> c = xml.iterator();
+								while (c.hasNext())
+								{
+									com.belrabex.std.Xml d = c.next();
+									if (!(b) || d.nodeType != com.belrabex.std.Xml.PCData)
+										encodeXmlImpl(xml.nodeName, d);
+								}
+								doEndTag(parent, xml, a);
+							}
+						}
+					}
+				}
+			}
+		}
+		private System.String getBeginTag(System.String parent, com.belrabex.std.Xml xml, int nelems)
+		{
+			if (xml.nodeName.Equals("math"))
+			{
+				return "";
+			}
+			System.String a;
+			if (com.belrabex.util.xml.CompactCommon.isGenericTag(xml.nodeName))
+			{
+				a = "";
+				if (xml.nodeName.Equals("mrow") && com.belrabex.util.xml.CompactCommon.isVariableChilds(parent))
+				{
+					a += "\\";
+					a += com.belrabex.util.xml.CompactCommon.encodeTag(xml.nodeName);
+				}
+				return a + "{";
+			}
+			a = "\\";
+			a += com.belrabex.util.xml.CompactCommon.encodeTag(xml.nodeName);
+			if (com.belrabex.util.xml.CompactCommon.isVariableChilds(xml.nodeName))
+			{
+				a += "{";
+			}
+			return a;
+		}
+		private void doBeginTag(System.String parent, com.belrabex.std.Xml xml, int nelems)
+		{
+			this.add(getBeginTag(parent, xml, nelems));
+		}
+		private void doEndTag(System.String parent, com.belrabex.std.Xml xml, int nelems)
+		{
+			System.String a = getBeginTag(parent, xml, nelems);
+			if (a.EndsWith("{") )
+			{
+				this.add("}");
+			}
+		}
+		private void doText(System.String tag, bool b, com.belrabex.std.Xml node, System.String text)
+		{
+			System.String a = com.belrabex.util.xml.WXmlUtils.getText(node);
+			if (b)
+			{
+				if (a.Length == 1)
+				{
+					this.add(a);
+				}
+				else
+				{
+					this.add("\\" + tag);
+					this.add("{");
+					this.add(a);
+					this.add("}");
+				}
+			}
+			else
+			{
+				if (a.Length == 1)
+				{
+					this.add("\\" + tag);
+					this.add(a);
+				}
+				else
+				{
+					this.add("\\" + tag + "{");
+					this.add(a);
+					this.add("}");
+				}
+			}
+		}
+		private void doMi(com.belrabex.std.Xml node)
+		{
+			System.String a = com.belrabex.util.xml.WXmlUtils.getText(node);
+			doText(com.belrabex.util.xml.CompactCommon.encodeTag("mi"), com.belrabex.util.xml.CompactCommon.isMi(a), node, a);
+		}
+		private void doMo(com.belrabex.std.Xml node)
+		{
+			System.String a = com.belrabex.util.xml.WXmlUtils.getText(node);
+			doText(com.belrabex.util.xml.CompactCommon.encodeTag("mo"), com.belrabex.util.xml.CompactCommon.isMo(a), node, a);
+		}
+		private void doMtext(com.belrabex.std.Xml node)
+		{
+			System.String a = com.belrabex.util.xml.WXmlUtils.getText(node);
+			doText(com.belrabex.util.xml.CompactCommon.encodeTag("mtext"), false, node, a);
+		}
+		private void doMn(com.belrabex.std.Xml node)
+		{
+			System.String a = com.belrabex.util.xml.WXmlUtils.getText(node);
+			System.String b = com.belrabex.util.xml.CompactCommon.encodeTag("mn");
+			if (com.belrabex.util.xml.CompactCommon.isMn(a))
+			{
+				if (!(com.belrabex.util.xml.CompactCommon.isDigit(lastChar)))
+				{
+					this.add(a);
+				}
+				else
+				{
+					this.add("\\" + b);
+					this.add("{");
+					this.add(a);
+					this.add("}");
+				}
+			}
+			else
+			{
+				if (a.Length == 1)
+				{
+					this.add("\\" + b);
+					this.add(a);
+				}
+				else
+				{
+					this.add("\\" + b + "{");
+					this.add(a);
+					this.add("}");
+				}
+			}
+		}
+		private int countElements(com.belrabex.std.Xml xml)
+		{
+			int a = 0;
+			com.belrabex.std.Iterator<com.belrabex.std.Xml> b = xml.elements();
+			while (b.hasNext())
+			{
+				a++;
+				b.next();
+			}
+			return a;
+		}
+		private void add(System.String str)
+		{
+			sb.add(str);
+			int a = str.Length;
+			if (a > 0)
+			{
+				lastChar = str[a - 1];
+			}
+		}
+	}
+}

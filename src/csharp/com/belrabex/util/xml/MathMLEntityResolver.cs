@@ -1,0 +1,16 @@
+using System;
+using haxe.root;
+
+namespace com.belrabex.util.xml
+{
+	public class MathMLEntityResolver : com.belrabex.util.xml.EntityResolver
+	{
+		public MathMLEntityResolver()
+		{
+		}
+		public int resolveEntity(System.String name)
+		{
+			return com.belrabex.util.xml.WXmlUtils.resolveMathMLEntity(name);
+		}
+	}
+}

@@ -1,0 +1,92 @@
+using System;
+
+using com.belrabex.std; using com.belrabex.util.json;
+using com.belrabex.util.lang;
+using com.belrabex.system;
+
+namespace com.belrabex.util.lang
+{
+	public class Words
+	{
+		
+		private static object thisLock = new object();
+		private static Hash<Hash<Hash<Hash<string>>>> words = new Hash<Hash<Hash<Hash<string>>>>();
+		
+		private string resource;
+		private Array<string> available;
+		
+		
+		public Words(string resource, Array<string> available)
+		{
+			this.resource = resource;
+			this.available = available;
+			init();
+		}
+
+		public void init()
+		{
+			lock (thisLock)
+			{
+				if (!words.exists(resource))
+				{
+					words.set(resource, new Hash<Hash<Hash<string>>>());
+				}
+			}
+		}
+
+
+		public void loadLanguage(string lang, WordsListener wl)
+		{
+			lock (thisLock)
+			{
+				if (!words.exists(lang))
+				{
+					Storage st = Storage.newResourceStorage(getWordsResourceName(lang));
+					if (st.exists())
+					{
+						string data = st.read();
+						Object o = JSon.decode(data);
+						words.get(resource).set(lang, (Hash<Hash<string>>) o);
+					}
+					else
+					{
+						throw new Error("Language resource \"" + lang + "\" not found.");
+					}
+				}
+			}
+			wl.languageLoaded(this);
+		}
+		
+		public Iterator<string> getTypes(string lang)
+		{
+			Hash<Hash<string>> langwords = (Hash<Hash<string>>)words.get(resource).get(lang);
+			if (langwords == null)
+			{
+				throw new Error("Language \"" + lang + "\" not loaded.");
+			}
+			return langwords.keys();
+		}
+
+
+		public Hash<string> getWords(string lang, string key)
+		{
+			Hash<Hash<string>> langwords = words.get(resource).get(lang);
+			if (langwords == null)
+			{
+				throw new Error("Language \"" + lang + "\" not loaded.");
+			}
+			Hash<string> chunk = langwords.get(key);
+			return chunk;
+		}
+
+
+		private string getWordsResourceName(string lang)
+		{
+			return resource + "." + lang + ".json";
+		}
+		
+		public Array<string> getAvailableLanguages(){
+			return available;
+		}
+	}
+}
