@@ -4,7 +4,6 @@ namespace com.belrabex.util.graphics.ttf{using com.belrabex.util.graphics.ttf.ta
 	using StringBuf = com.belrabex.std.StringBuf;
 	using ArrayInt = com.belrabex.std.ArrayInt;
 	using Bytes = com.belrabex.std.Bytes;
-	using Constants = com.belrabex.util.Constants;
 	using StringTools = com.belrabex.std.StringTools;
 	using Utf8 = com.belrabex.system.Utf8;
 	using Base64 = com.belrabex.system.Base64;

@@ -2,7 +2,6 @@ using System;
 using System.Web;
 using com.belrabex.std;
 using System.Linq;
-using com.belrabex.plugin.api;
 
 /// <summary>
 /// Contains a simple service provider which is intented to emulate basic calls to Belrabex system services

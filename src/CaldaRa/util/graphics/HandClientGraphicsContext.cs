@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.CompilerServices;
-using dotnet;
 namespace com.belrabex.util.graphics
 {
 	public class HandClientGraphicsContext : ClientGraphicsContext

@@ -1,6 +1,5 @@
 using System.Runtime.CompilerServices;
 using com.belrabex.util.sys;
-using dotnet;
 namespace com.belrabex.util.graphics
 {
 	public class ImageTools

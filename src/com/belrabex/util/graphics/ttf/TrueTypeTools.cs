@@ -44,9 +44,9 @@ namespace com.belrabex.util.graphics.ttf{
 		public void writeLongDateTime(long l){
 			this.bytesUsed += 8;
 			int high = ((int)(((long)(((ulong)(l)) >> 32))));
-			this.bo.writeInt32(com.belrabex.std.Int32.ofInt(high));
+			this.bo.writeInt32(high);
 			int low = ((int)(l));
-			this.bo.writeInt32(com.belrabex.std.Int32.ofInt(low));
+			this.bo.writeInt32(low);
 		}
 	
 		public void writeUFWord(int c){
@@ -61,7 +61,7 @@ namespace com.belrabex.util.graphics.ttf{
 	
 		public void writeUInt32(int c){
 			this.bytesUsed += 4;
-			this.bo.writeInt32(com.belrabex.std.Int32.ofInt(c));
+			this.bo.writeInt32(c);
 		}
 	
 		public void writeBytes(com.belrabex.std.Bytes bytes){
@@ -76,7 +76,7 @@ namespace com.belrabex.util.graphics.ttf{
 	
 		public void writeFixed(int c){
 			this.bytesUsed += 4;
-			this.bo.writeInt32(com.belrabex.std.Int32.ofInt(c));
+			this.bo.writeInt32(c);
 		}
 	
 		public void writeUInt8(int c){

@@ -1,4 +1,3 @@
-using haxe.lang;
 using System;
 
 

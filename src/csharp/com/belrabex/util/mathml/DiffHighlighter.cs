@@ -1,5 +1,4 @@
 using System;
-using haxe.lang;
 
 namespace com.belrabex.util.mathml {
     /// <summary>

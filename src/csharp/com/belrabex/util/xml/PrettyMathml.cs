@@ -1,5 +1,4 @@
 using System;
-using haxe.root;
 
 namespace com.belrabex.util.xml
 {

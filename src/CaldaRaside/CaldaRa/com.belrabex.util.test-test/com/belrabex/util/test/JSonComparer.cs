@@ -3,8 +3,6 @@ using com.belrabex.std;
 using com.belrabex.util.type;
 using com.belrabex.util.json;
 using Type = com.belrabex.std.Type;
-using IntIterator = com.belrabex.std.IntIterator;
-using IntHashIterator = com.belrabex.std.IntHashIterator;
 
 namespace com.belrabex.util.test {
 	/// <summary>This class compares 2 JSON objects taking care of all the special characteristics of a JavaScript Object Notation.</summary>

@@ -1,0 +1,29 @@
+using System;
+using System.Text;
+
+namespace com.belrabex.std
+{
+	/// <summary>
+	/// Haxe StringBuf.
+	/// </summary>
+	public class StringBuf
+	{
+		private StringBuilder sb = new StringBuilder();
+
+		public void add(object x)
+		{
+			sb.Append(x == null ? "null" : x.ToString());
+		}
+
+		/** Adds a Unicode code point. */
+		public void addChar(int c)
+		{
+			sb.Append(Char.ConvertFromUtf32(c));
+		}
+
+		public override string ToString()
+		{
+			return sb.ToString();
+		}
+	}
+}
