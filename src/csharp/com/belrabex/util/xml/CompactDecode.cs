@@ -14,6 +14,7 @@ namespace com.belrabex.util.xml
 		private System.String str;
 		public CompactDecode()
 		{
+			com.belrabex.util.xml.CompactCommon.staticInit();
 			OPERATOR_MARK = com.belrabex.std.Xml.createDocument();
 			OPERANT_MARK = "";
 		}

@@ -349,7 +349,7 @@ namespace com.belrabex.util.xml
 		}
 		public bool isFirstChild(com.belrabex.std.Xml xml)
 		{
-			return xml.parent().firstChild().Equals((object) xml);
+			return xml.parent().firstChild().equals((object) xml);
 		}
 		public bool isLastChildElement(com.belrabex.std.Xml xml)
 		{
@@ -361,7 +361,7 @@ namespace com.belrabex.util.xml
 				com.belrabex.std.Xml c = it.next();
 				if (!(it.hasNext()))
 				{
-					bool b = c.Equals((object) xml);
+					bool b = c.equals((object) xml);
 					return b;
 				}
 			}

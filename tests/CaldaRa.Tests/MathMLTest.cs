@@ -1,0 +1,65 @@
+using System.Reflection;
+using com.belrabex.std;
+using com.belrabex.util.mathml;
+using com.belrabex.util.xml;
+using Xunit;
+
+namespace CaldaRa.Tests
+{
+	public class MathMLTest
+	{
+		private const string FRACTION = "<math><mfrac><mi>x</mi><mn>2</mn></mfrac></math>";
+
+		[Fact]
+		public void compactFormDecodesBeforeAnyEncoderExists()
+		{
+			typeof(CompactCommon).GetField("initialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+			Assert.Equal(FRACTION, new CompactDecode().compactDecode("\\Fx2").ToString());
+			Assert.Equal("\\Fx2", new CompactEncode().encode(FRACTION));
+			string power = "<math><msup><mi>&alpha;</mi><mn>2</mn></msup><mo>+</mo><mi>y</mi></math>";
+			Assert.Equal(power.Replace("&alpha;", "\u03B1"), new CompactDecode().compactDecode(new CompactEncode().encode(power)).ToString());
+			Assert.Throws<System.Xml.XmlException>(() => new CompactEncode().encode("<math><mi>x</mi>"));
+		}
+
+		[Fact]
+		public void prettyPrintEndsWithTheLastElement()
+		{
+			string html = new PrettyMathml().toHtml(FRACTION);
+			Assert.StartsWith("<span class='tag'>&lt;math></span><br />", html);
+			Assert.EndsWith("<span class='tag'>&lt;/mfrac></span><br /><span class='tag'>&lt;/math></span>", html);
+			string narrow = new PrettyMathml().toNarrowHtml(FRACTION);
+			Assert.Contains("&lt;mi></span>x<span class='tag'>&lt;/mi></span><br />", narrow);
+			Assert.EndsWith("&lt;/math></span>", narrow);
+		}
+
+		[Fact]
+		public void mathMLKindsAnnotationsAndEntities()
+		{
+			Assert.True(MathMLUtils.isPresentationMathML(FRACTION));
+			Assert.False(MathMLUtils.isContentMathML(FRACTION));
+			Assert.True(MathMLUtils.isContentMathML("<math><apply><plus/><ci>x</ci><cn>1</cn></apply></math>"));
+			string annotated = "<math><semantics><mi>x</mi><annotation encoding=\"application/json\">[[1,2]]</annotation></semantics></math>";
+			Assert.Equal("<math><mi>x</mi></math>", MathMLUtils.removeStrokesAnnotation(annotated));
+			Assert.Throws<Error>(() => MathMLUtils.removeStrokesAnnotation("<math><semantics><mi>x</mi></math>"));
+			Assert.Equal(0x3B1, new MathMLEntityResolver().resolveEntity("alpha"));
+			Assert.Equal(-1, new MathMLEntityResolver().resolveEntity("nosuch"));
+		}
+
+		[Fact]
+		public void comparatorComparesDiffsAndHighlights()
+		{
+			MathMLComparator comparator = new MathMLComparator();
+			Assert.True(comparator.compare(FRACTION, "<math><mfrac> <mi>x</mi> <mn>2</mn></mfrac></math>"));
+			Assert.False(comparator.compare(FRACTION, "<math><mfrac><mi>y</mi><mn>2</mn></mfrac></math>"));
+			Assert.False(comparator.compare("<math><mi>x</mi>", FRACTION));
+			string before = "<math><mi>x</mi><mo>+</mo><mn>1</mn></math>";
+			string after = "<math><mi>x</mi><mo>-</mo><mn>1</mn><mn>3</mn></math>";
+			Assert.Equal("<math><mi>x</mi><mo><deleted>+</deleted><added>-</added></mo><mn>1</mn><added><mn>3</mn></added></math>", comparator.diff(before, after));
+			Assert.Equal("<changed><deleted><mi>a</mi></deleted><added><mn>1</mn></added></changed>", comparator.diff("<mi>a</mi>", "<mn>1</mn>"));
+			comparator.setDiffTransformer(new DiffHighlighter());
+			string highlighted = comparator.diff(before, after);
+			Assert.Contains("<mstyle mathbackground=\"#F0D6D6\"><mo>+</mo></mstyle><mstyle mathbackground=\"#D5EACD\"><mo>-</mo></mstyle>", highlighted);
+			Assert.Contains("<mstyle mathbackground=\"#D5EACD\"><mn>3</mn></mstyle>", highlighted);
+		}
+	}
+}
