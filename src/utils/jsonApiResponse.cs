@@ -11,14 +11,14 @@ public class JsonAPIResponse
 
     private int status;
     private Hash<object> result;
-    private Array<string> errors;
-    private Array<string> warnings;
+    private Array<object> errors;
+    private Array<object> warnings;
 
     public JsonAPIResponse()
     {
         this.result = new Hash<object>();
-        this.errors = new Array<string>();
-        this.warnings = new Array<string>();
+        this.errors = new Array<object>();
+        this.warnings = new Array<object>();
     }
 
     public string getResponse()

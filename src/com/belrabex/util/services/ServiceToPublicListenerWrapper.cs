@@ -34,23 +34,32 @@ namespace com.belrabex.util.services
 
 			if (answer.exists("result"))
 			{
-				result = PropertiesTools.toProperties((Hash<string>) answer.get("result"));
+				Hash<object> r = JSon.getHash(answer.get("result"));
+				result = PropertiesTools.newProperties();
+				Iterator<string> keys = r.keys();
+				while (keys.hasNext())
+				{
+					string key = keys.next();
+					PropertiesTools.setProperty(result, key, JSon.getString(r.get(key)));
+				}
 			}
 
 			string[] warnings = null;
 			if (answer.exists("warnings"))
 			{
-				Array<string> w = (Array<string>) answer.get("warnings");
+				Array<object> w = JSon.getArray(answer.get("warnings"));
 				warnings = new string[w.Length];
-				w.copyInto(warnings);
+				for (int i = 0; i < w.Length; i++)
+					warnings[i] = JSon.getString(w[i]);
 			}
 
 			string[] errors = null;
 			if (answer.exists("errors"))
 			{
-				Array<string> e = (Array<string>) answer.get("errors");
+				Array<object> e = JSon.getArray(answer.get("errors"));
 				errors = new string[e.Length];
-				e.copyInto(errors);
+				for (int i = 0; i < e.Length; i++)
+					errors[i] = JSon.getString(e[i]);
 
 				System.Console.WriteLine(errors[0]);
 			} 
