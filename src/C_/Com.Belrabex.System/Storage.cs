@@ -41,7 +41,7 @@ namespace com.belrabex.system
 			sf.type = parent.type;
 			if (parent.type == TYPE_FILE)
 			{
-				sf.file = new FileInfo (parent.file.FullName + "\\" + name);
+				sf.file = new FileInfo (Path.Combine (parent.file.FullName, name));
 			}
 			else
 			{

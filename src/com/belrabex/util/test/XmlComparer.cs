@@ -39,7 +39,7 @@ public class XmlComparer {
 		} else {
 			Xml xml;
 			if (xml1.nodeType == Xml.Document) {
-				xml = this.doc;
+				xml = new Xml(((System.Xml.XmlDocument)this.doc.XmlNodeObj).CreateDocumentFragment());
 			} else {
 				xml = this.doc.createElement(xml1.nodeName);
 			}
@@ -222,7 +222,7 @@ public class XmlComparer {
 	}
 
 	private string display(Xml xml, int indent) {
-		if (xml.nodeType == Xml.Document) {
+		if (xml.nodeType == Xml.Document || xml.nodeType == (int)System.Xml.XmlNodeType.DocumentFragment) {
 			string str = "";
 			Iterator<Xml> it = xml.iterator();
 			while (it.hasNext()) {

@@ -19,5 +19,10 @@ namespace com.belrabex.std
 		{
 			return value;
 		}
+
+		public override string ToString()
+		{
+			return value ? "true" : "false";
+		}
 	}
 }
