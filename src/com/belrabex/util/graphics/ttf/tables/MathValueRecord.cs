@@ -12,7 +12,7 @@ namespace com.belrabex.util.graphics.ttf.tables {
 		public int deviceTable;
 		
 		public MathValueRecord(TrueTypeTools t) {
-			this.value= t.readUInt16();
+			this.value= t.readInt16();
 			this.deviceTable= t.readOffset();
 		}
 		

@@ -22,6 +22,9 @@ namespace com.belrabex.util.graphics.ttf.tables
 			this.mathConstants = ttt.readOffset();
 			this.mathGlyphInfo = ttt.readOffset();
 			this.mathVariants = ttt.readOffset();
+			this.mathConstantsTable = new MathConstantsTable(bytes.sub(mathConstants, mathGlyphInfo - mathConstants));
+			this.mathGlyphInfoTable = new MathGlyphInfoTable(bytes.sub(mathGlyphInfo, mathVariants - mathGlyphInfo));
+			this.mathVariantsTable = new MathVariantsTable(bytes.sub(mathVariants, bytes.Length - mathVariants));
 		}
 		
 		public override System.String ToString()
