@@ -1,0 +1,136 @@
+using System.Diagnostics;
+using System.IO;
+using com.belrabex.std;
+using com.belrabex.util.graphics.ttf;
+using com.belrabex.util.graphics.ttf.tables;
+using com.belrabex.util.graphics.type1;
+using Xunit;
+
+namespace CaldaRa.Tests
+{
+	public class FontTest
+	{
+		// made by data/fonts/make_font.py: .notdef, A, B, C (glyphs 0-3), widths 500/600/700/800
+		static readonly string own = Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "data/fonts/CaldaTest.ttf");
+		const string dejaVuSans = "/usr/share/fonts/truetype/dejavu/DejaVuSans.ttf";
+
+		static Bytes read(string path)
+		{
+			return Bytes.ofData(File.ReadAllBytes(path));
+		}
+
+		static ArrayInt codes(params int[] c)
+		{
+			ArrayInt a = new ArrayInt();
+			foreach (int x in c)
+				a.push(x);
+			return a;
+		}
+
+		[Fact]
+		public void loadReadsTheTables()
+		{
+			TrueTypeFont f = new TrueTypeFont();
+			f.load(read(own));
+			Assert.Equal("CaldaTest Regular", f.getName());
+			Assert.Equal("Version 1.000", f.getVersion());
+			Assert.Equal(new int[] { 65, 66, 67, 65535 }, f.getChars());
+			Assert.Equal(4, f.getNChars());
+			Assert.Equal("4 ", f.getCmapFormat());
+			Assert.Equal(1, f.getTableHead().getIndexToLocFormat());
+			Assert.Equal(800, f.getTableHhea().getAscent());
+			Assert.Equal(-200, f.getTableHhea().getDescent());
+			Assert.Equal(4, f.getTableHhea().getNumOfLongHorMetrics());
+			Assert.Equal(4, f.getTableMaxp().getNumGlyphs());
+			Assert.Equal(new int[] { 20, -150, 760, 720 }, f.getTableGlyf().getBoundingBox());
+		}
+
+		[Fact]
+		public void loadSimpleReadsNameAndCmapOfAFontLoadRefuses()
+		{
+			TrueTypeFont f = new TrueTypeFont();
+			f.loadSimple(read(dejaVuSans));
+			Assert.Equal("DejaVu Sans", f.getName());
+			Assert.Equal("Version 2.37", f.getVersion());
+			Assert.Equal("4 12 ", f.getCmapFormat());
+			Assert.Equal(5918, f.getNChars());
+		}
+
+		[Fact]
+		public void loadRefusesAFontOutsideItsRules()
+		{
+			Error e = Assert.Throws<Error>(() => new TrueTypeFont().load(read(dejaVuSans)));
+			Assert.Equal("Incorrect delta 0", e.Message);
+		}
+
+		[Fact]
+		public void loadOpenTypeReadsTheMathTable()
+		{
+			TrueTypeFont f = new TrueTypeFont();
+			f.loadOpenType(read("/usr/share/fonts/truetype/dejavu/DejaVuMathTeXGyre.ttf"));
+			TableTTF math = null;
+			for (int i = 0; i < f.getTables().Length; i++)
+				if (f.getTables()[i].getStringTag() == "MATH")
+					math = f.getTables()[i];
+			Hash<object> constants = (Hash<object>)math.serialize().get("MathConstantsTable");
+			Hash<object> variants = (Hash<object>)math.serialize().get("MathVariantsTable");
+			Assert.Equal(80, constants.get("scriptPercentScaleDown"));
+			Assert.Equal(275, ((Hash<object>)constants.get("axisHeight")).get("value"));
+			Assert.Equal(-526, ((Hash<object>)constants.get("radicalKernAfterDegree")).get("value"));
+			Assert.Equal(95, variants.get("vertGlyphCount"));
+			Assert.Equal(86, variants.get("horizGlyphCount"));
+		}
+
+		[Fact]
+		public void subsetFontKeepsTheAskedGlyphs()
+		{
+			TrueTypeFont subset = TrueTypeFont.subsetFont(read(own), codes(67, 65));
+			TrueTypeFont f = new TrueTypeFont();
+			f.load(subset.getBytes());
+			Assert.Equal(new int[] { 65, 67, 65535 }, f.getChars());
+			Assert.Equal(3, f.getTableMaxp().getNumGlyphs());
+			Assert.Equal(new int[] { 20, -150, 760, 720 }, f.getTableGlyf().getBoundingBox());
+		}
+
+		[Fact]
+		public void embedFontToPDFCIDFontType2GivesWidthBBoxAndCMap()
+		{
+			PDFCIDFontType2 pdf = TrueTypeFont.embedFontToPDFCIDFontType2(read(own), "CaldaTest", codes(66, 65));
+			Assert.Equal("/CCCCCC+CaldaTest", pdf.getBaseFont());
+			Assert.Equal("1000", pdf.getDW());
+			Assert.Equal("[ 20 -10 640 720 ]", pdf.getFontBBox());
+			Assert.Equal("/Identity-H", pdf.getEncoding());
+			Assert.Equal("/Identity", pdf.getCIDToGIDMap());
+			Assert.Equal("340", pdf.getLength1FontFile2());
+			// sfnt version 1.0, six tables: head hhea hmtx loca glyf maxp
+			Assert.StartsWith("000100000006", pdf.getStreamFontFile2());
+			Assert.Equal(2 * 340 + 1, pdf.getStreamFontFile2().Length);
+		}
+
+		[Fact]
+		public void subsetFontToType42IsAFontGhostscriptDraws()
+		{
+			string ps = Path.Combine(Path.GetTempPath(), "CaldaTest42.ps");
+			File.WriteAllText(ps, TrueTypeFont.subsetFontToType42(read(own), codes(65, 67), "CaldaTest")
+				+ "/CaldaTest findfont 100 scalefont setfont 100 100 moveto (AC) show showpage\n");
+			ProcessStartInfo info = new ProcessStartInfo("gs", "-q -dNOPAUSE -dBATCH -dSAFER -sDEVICE=bbox " + ps);
+			info.UseShellExecute = false;
+			info.RedirectStandardError = true;
+			Process gs = Process.Start(info);
+			string bbox = gs.StandardError.ReadToEnd();
+			gs.WaitForExit();
+			File.Delete(ps);
+			// A (x 20..580) from 100, C (x 40..760, y -150..710) after A's width 600, at 1/10 scale
+			Assert.Contains("%%BoundingBox: 102 85 236 172", bbox);
+		}
+
+		[Fact]
+		public void type1FormatReadsNameAndVersion()
+		{
+			Type1Format t = new Type1Format();
+			t.load(read("/usr/share/fonts/type1/urw-base35/NimbusRoman-Regular.t1"));
+			Assert.Equal("Nimbus Roman Regular", t.getName());
+			Assert.Equal("1.00", t.getVersion());
+		}
+	}
+}
