@@ -51,7 +51,7 @@ namespace com.belrabex.servlet
 				}
 				instance.services = new CaldaRa[instance.numServices + numServicesText + numServicesUnicode];
 				if (path != null)
-					pathtoexe = path + "\\bin\\caldara_math.exe";
+					pathtoexe = System.IO.Path.Combine(path, "bin", "caldara_math.exe");
 				try
 				{
 					for (int index = 0; index < instance.numServices; index++)
