@@ -1,0 +1,67 @@
+using System;
+using System.IO;
+using com.belrabex.servlet;
+using com.belrabex.std;
+using com.belrabex.util.json;
+using Xunit;
+
+namespace CaldaRa.Tests
+{
+	// The recognizers here are the stand-in engine, laid out as caldara/bin/caldara_*.exe by the test project;
+	// the numbers of services come from App.config (one of each type)
+	public class CaldaRaServiceTest
+	{
+		private static CaldaRaManager manager()
+		{
+			return CaldaRaManager.getInstance(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "caldara"));
+		}
+
+		private static Hash<object> process(string input, string recType)
+		{
+			Hash<string> parameters = new Hash<string>();
+			parameters.set("input", input);
+			return JSon.getHash(JSon.decode(manager().processRequest(parameters, recType)));
+		}
+
+		[Fact]
+		public void processRequestAsksTheRecognizerOfEachType()
+		{
+			Hash<object> result = JSon.getHash(process("[[[1,2],[3,4]],[[5,6]]]", "math").get("result"));
+			Assert.Equal("<math></math>", result.get("mathml"));
+			Assert.Equal(2, JSon.getInt(result.get("strokes")));
+			Assert.Equal(3, JSon.getInt(result.get("points")));
+			Assert.Equal("", JSon.getHash(process("[[[1,2]]]", "text").get("result")).get("text"));
+			Assert.Equal(0, JSon.getArray(JSon.getHash(process("[[[1.5,2]]]", "unicode").get("result")).get("unicodes")).Length);
+		}
+
+		[Fact]
+		public void malformedInputIsAnsweredWrongInput()
+		{
+			// refused by the manager before any recognizer, and by the recognizer through the process
+			foreach (string input in new string[] { "x", "[[1,2]]" })
+			{
+				Hash<object> answer = process(input, "math");
+				Assert.Equal("error", answer.get("status"));
+				Assert.Equal("Wrong input", JSon.getArray(answer.get("errors")).get(0));
+			}
+		}
+
+		[Fact]
+		public void aServiceIsLeasedOnceAndRecognizesAgainAfterAnInterrupt()
+		{
+			var service = manager().getService("text");
+			try
+			{
+				Assert.False(service.tryLock());
+				service.interrupt();
+				Hash<string> parameters = new Hash<string>();
+				parameters.set("input", "[[[1,2]]]");
+				Assert.Equal("ok", JSon.getHash(JSon.decode(service.recognize(parameters))).get("status"));
+			}
+			finally
+			{
+				service.unLock();
+			}
+		}
+	}
+}
