@@ -955,7 +955,7 @@ namespace com.belrabex.util.graphics
 					}
 					d.add("z");
 					com.belrabex.util.xml.WXmlUtils.setAttribute(arc, "d", d.ToString());
-					com.belrabex.util.xml.WXmlUtils.setAttribute(arc, "fill", com.belrabex.util.css.CSSUtils.intToColor(auxcolor));
+					com.belrabex.util.xml.WXmlUtils.setAttribute(arc, "fill", com.belrabex.util.css.CSSUtils.intToColor(auxcolor & 0xffffff));
 					this.svg.insertChild(arc, 0);
 				}
 			}

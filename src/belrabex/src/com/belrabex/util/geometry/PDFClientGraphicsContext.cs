@@ -271,6 +271,7 @@ namespace com.belrabex.util.graphics
     public void drawHorizontalLineWithType(int id, int x, int y, int w, string type) {
       pdfSetLineType(type);
       drawHorizontalLine(id, x, y, w);
+      content.add("[] 0 d" + newLine);
     }
 
     private void pdfSetLineType(string type) {
@@ -289,6 +290,7 @@ namespace com.belrabex.util.graphics
     public void drawVerticalLineWithType(int id, int x, int y, int h, string type) {
       pdfSetLineType(type);
       drawVerticalLine(id, x, y, h);
+      content.add("[] 0 d" + newLine);
     }
 
     public void drawLine(int x1, int y1, int x2, int y2) {
@@ -460,7 +462,7 @@ namespace com.belrabex.util.graphics
       double sa = (double) arcAngle / (double) arcs;
       for (int i = 0; i < arcs; i++) {
         double[] c = bezierCurve(this.x + x, this.y + y, width, height, ss, sa);
-        if (i == 0) pdfMoveTo(c[0], c[1]);
+        pdfMoveTo(c[0], c[1]);
         drawBezierCurve(c);
         ss += sa;
       }
@@ -894,7 +896,7 @@ namespace com.belrabex.util.graphics
 
     private int getPDFGuaranteedFont(string outputFontName) {
       string strFont = "/Type /Font /Subtype /Type1 /BaseFont /" + outputFontName + " " +
-      "/Encoding /WinAnsiEncoding";
+      (outputFontName.Equals(SYMBOL_FONT) ? "" : "/Encoding /WinAnsiEncoding");
       updateObject(indexObject, "<< " + strFont + " >> ");
       return indexObject - 1;
     }
@@ -942,7 +944,7 @@ namespace com.belrabex.util.graphics
       xref.add("0000000000 65535 f" + newLine);
       string strContent = header.ToString() + body.ToString();
       for (int i = 1; i <= max - 1; i++) {
-        string strObject = "" + (strContent.IndexOf(newLine + i + " 0 obj") + 2);
+        string strObject = "" + Bytes.ofString(strContent.Substring(0, strContent.IndexOf(newLine + i + " 0 obj") + 2)).Length;
         while (strObject.Length < 10) {
           strObject = "0" + strObject;
         }
@@ -954,7 +956,7 @@ namespace com.belrabex.util.graphics
       trailer = new StringBuf();
       trailer.add(newLine + "trailer << /Root 1 0 R /Size " + (indexObject - 1) + " >>" + newLine);
       string strContent = header.ToString() + body.ToString() + xref.ToString();
-      trailer.add("startxref " + strContent.IndexOf("xref") + newLine);
+      trailer.add("startxref " + Bytes.ofString(strContent.Substring(0, strContent.IndexOf("xref"))).Length + newLine);
       trailer.add(newLine + "%%EOF");
     }
 
