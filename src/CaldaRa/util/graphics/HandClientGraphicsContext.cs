@@ -71,7 +71,21 @@ namespace com.belrabex.util.graphics
 					}
 					i++;
 				}
-				this.result = com.belrabex.util.json.JSon.encode(strokes);
+				com.belrabex.std.Array<object> json = new com.belrabex.std.Array<object>();
+				i = 0;
+				while (i < strokes.Length)
+				{
+					com.belrabex.std.Array<object> points = new com.belrabex.std.Array<object>();
+					int k = 0;
+					while (k < strokes[i].Length)
+					{
+						points.push(strokes[i][k]);
+						k++;
+					}
+					json.push(points);
+					i++;
+				}
+				this.result = com.belrabex.util.json.JSon.encode(json);
 				return result;
 			}
 		}

@@ -360,10 +360,10 @@ namespace com.belrabex.util.geometry {
                 Array<Object> subStrokesArray = JSon.getArray(subStrokes);
                 Array<double[]> newSubStroke = new Array<double[]>();
                 for (int j = 0; j < subStrokesArray.Length; j++) {
-                    double[] vertex = (double[])subStrokesArray[j];
+                    Array<Object> vertex = JSon.getArray(subStrokesArray[j]);
                     double[] vertexCopy = new double[vertex.Length];
                     for (int k = 0; k < vertex.Length; k++) {
-                        vertexCopy[k] = vertex[k];
+                        vertexCopy[k] = JSon.getFloat(vertex[k]);
                     }
                     newSubStroke.push(vertexCopy);
                 }
@@ -382,7 +382,19 @@ namespace com.belrabex.util.geometry {
         }
 
         public void setStrokes(Array<Array<double[]>> strokes) {
-            data.set(STROKES, strokes);
+            Array<Object> a = new Array<Object>();
+            for (int i = 0; i < strokes.Length; i++) {
+                Array<Object> stroke = new Array<Object>();
+                for (int j = 0; j < strokes[i].Length; j++) {
+                    Array<Object> vertex = new Array<Object>();
+                    for (int k = 0; k < strokes[i][j].Length; k++) {
+                        vertex.push(strokes[i][j][k]);
+                    }
+                    stroke.push(vertex);
+                }
+                a.push(stroke);
+            }
+            data.set(STROKES, a);
         }
 
         public String getDisplayId() {
@@ -603,7 +615,7 @@ namespace com.belrabex.util.geometry {
                 if (curr[0] >= minX && curr[0] <= maxX && curr[1] >= minY && curr[1] <= maxY) {
                     Array<double[]> rectangle = segmentToRectangle(polyline[prev], curr, lineThickness);
                     if (rectangle != null) {
-                        polygon.insert(I++, rectangle[1]);
+                        polygon.insert(I++, rectangle[0]);
                         polygon.insert(I++, rectangle[1]);
                         polygon.insert(I, rectangle[3]);
                         polygon.insert(I, rectangle[2]);
