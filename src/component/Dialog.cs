@@ -119,7 +119,7 @@ namespace com.belrabex.util.ui.component {
 			Action decoratedAction = (Action) e.getAction().getParameter("originalAction");
 			// For actions with decorations
 			if (decoratedAction != null) {
-				performAction(e.getAction());
+				performAction(decoratedAction);
 			}
 			closingWithoutAction = false;
 			close();

@@ -7,12 +7,12 @@ namespace com.belrabex.util.ui.component {
 			addClass(CLASS_NAVIGATION_BAR);
 		}
 		public static TabbedPanel newAtLeft() {
-			TabbedPanel tabbedPanel = new TabbedPanel();
+			TabbedPanel tabbedPanel = new NavigationBar();
 			tabbedPanel.addClass(CLASS_NAVIGATION_BAR_AT_LEFT);
 			return tabbedPanel;
 		}
 		public static TabbedPanel newAtRight() {
-			TabbedPanel tabbedPanel = new TabbedPanel();
+			TabbedPanel tabbedPanel = new NavigationBar();
 			tabbedPanel.addClass(CLASS_NAVIGATION_BAR_AT_RIGHT);
 			return tabbedPanel;
 		}

@@ -362,7 +362,7 @@ namespace com.belrabex.util.ui.component
 		 */
 		public bool hasHover()
 		{
-			return this.hovered;
+			return this.componentStateManager.hasHover();
 		}
 		
 		/**
@@ -372,7 +372,7 @@ namespace com.belrabex.util.ui.component
 		 */
 		public bool hasFocus()
 		{
-			return this.focused;
+			return this.componentStateManager.hasFocus();
 		}
 		
 		/**

@@ -36,6 +36,9 @@ namespace com.belrabex.util.ui.interaction
 		private bool ctrlPressed;
 		private bool altPressed;
 		private int button;
+		private Array<Touch> touches;
+		private Array<Touch> targetTouches;
+		private Array<Touch> changedTouches;
 
 		public static ActionEvent createActionEvent(Component source, Action action) {
 			GenericEvent @event = new GenericEvent(source, EventType.ACTION_EVENT, EventType.ACTION_EVENT_ACTION_PERFORMED);
@@ -99,8 +102,11 @@ namespace com.belrabex.util.ui.interaction
 			return @event;
 		}
 
-		public static TouchEvent createTouchEvent(Component source, string touchEventType) {
+		public static TouchEvent createTouchEvent(Component source, string touchEventType, Array<Touch> touches, Array<Touch> targetTouches, Array<Touch> changedTouches) {
 			GenericEvent @event = new GenericEvent(source, EventType.TOUCH_EVENT, touchEventType);
+			@event.touches = touches;
+			@event.targetTouches = targetTouches;
+			@event.changedTouches = changedTouches;
 			return @event;
 		}
 
@@ -231,15 +237,15 @@ namespace com.belrabex.util.ui.interaction
 		}
 
 		public Array<Touch> getTouches() {
-			return null;
+			return touches;
 		}
 
 		public Array<Touch> getTargetTouches() {
-			return null;
+			return targetTouches;
 		}
 
 		public Array<Touch> getChangedTouches() {
-			return null;
+			return changedTouches;
 		}
 	}
 }
