@@ -45,8 +45,23 @@ namespace com.belrabex.util.lang
 					if (st.exists())
 					{
 						string data = st.read();
-						Object o = JSon.decode(data);
-						words.get(resource).set(lang, (Hash<Hash<string>>) o);
+						Hash<object> o = JSon.getHash(JSon.decode(data));
+						Hash<Hash<string>> langwords = new Hash<Hash<string>>();
+						Iterator<string> types = o.keys();
+						while (types.hasNext())
+						{
+							string type = types.next();
+							Hash<object> chunk = JSon.getHash(o.get(type));
+							Hash<string> strings = new Hash<string>();
+							Iterator<string> keys = chunk.keys();
+							while (keys.hasNext())
+							{
+								string key = keys.next();
+								strings.set(key, JSon.getString(chunk.get(key)));
+							}
+							langwords.set(type, strings);
+						}
+						words.get(resource).set(lang, langwords);
 					}
 					else
 					{

@@ -269,7 +269,7 @@ namespace com.belrabex.util.graphics
 		{
 			if (com.belrabex.util.graphics.Color.literals.exists(text))
 			{
-				this.rgb = com.belrabex.util.graphics.Color.literals.@get(text);
+				this.rgb = (int[]) com.belrabex.util.graphics.Color.literals.@get(text).Clone();
 			}
 			else
 			{
@@ -295,7 +295,7 @@ namespace com.belrabex.util.graphics
 						for (i = 1; ((i < text.Length) && j < 4); i++)
 						{
 							string ci = text.Substring(i, 1);
-							if (com.belrabex.system.TypeTools.isInteger(ci))
+							if (com.belrabex.system.TypeTools.isInteger(ci) || ci == ".")
 							{
 								sb.@add(ci);
 							}
@@ -307,7 +307,7 @@ namespace com.belrabex.util.graphics
 										if ((j < 3))
 											this.rgb[j++] = com.belrabex.std.Std.parseInt(sb.ToString());
 										else
-											this.setAlpha(((int) ((255d * ((double) com.belrabex.std.Std.parseFloat(sb.ToString()))))));
+											this.setAlpha(((double) com.belrabex.std.Std.parseFloat(sb.ToString())));
 									}
 									sb = new com.belrabex.std.StringBuf();
 								}
