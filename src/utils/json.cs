@@ -285,7 +285,7 @@ public class JSon : StringParser
                     nextToken();
                     hex = hex + Utf8.uchr(c);
                     int code = Std.parseInt("0x" + hex);
-                    sb.add(Utf8.uchr(code));
+                    sb.add(Std.fromCharCode(code));
                 } else {
                     throw new Error("Unknown scape sequence '\\" + Utf8.uchr(c) + "'");                    
                 }
@@ -314,12 +314,12 @@ public class JSon : StringParser
                 sb.add(Std.fromCharCode(c));
                 nextToken();
             }
-            if (c == '.' || c == 'E' || c == 'e')
+            if (!hexa && (c == '.' || c == 'E' || c == 'e'))
             {
                 isfloat = true;
             }
         }   while (((c >= '0' && c <= 58) || (hexa && isHexDigit(c)) ||
-                (isfloat && (c == '.' || c == 'E' || c == 'e' || c == '-'))));
+                (isfloat && (c == '.' || c == 'E' || c == 'e' || c == '-' || c == '+'))));
         if (isfloat) {
             return Std.parseFloat(sb.ToString());
         } else {

@@ -25,6 +25,13 @@ namespace CaldaRa.Tests
 		}
 
 		[Fact]
+		public void pixelsToIntReadsTheLeadingIntegerAsHaxeDoes()
+		{
+			Assert.Equal("-7|12|0|0|0", CSSUtils.pixelsToInt("-7px") + "|" + CSSUtils.pixelsToInt("12.5px") + "|" + CSSUtils.pixelsToInt("12em")
+					+ "|" + CSSUtils.pixelsToInt("abc") + "|" + CSSUtils.pixelsToInt(""));
+		}
+
+		[Fact]
 		public void colorConvertsTextIntAndCss()
 		{
 			Color c = Color.fromText("black");

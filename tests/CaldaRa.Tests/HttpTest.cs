@@ -4,6 +4,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
+using com.belrabex.std;
 using com.belrabex.util.sys;
 using Xunit;
 
@@ -107,6 +108,32 @@ namespace CaldaRa.Tests
 			Assert.True(failed.done.WaitOne(10000));
 			Assert.Null(failed.data);
 			Assert.NotNull(failed.error);
+		}
+
+		private class UrlListener : ServiceProviderListener
+		{
+			public string answers = "";
+
+			public void serviceAnswerReceived(string service, Hash<string> parameters, int status, string answer)
+			{
+			}
+
+			public void urlAnswerReceived(string url, Hash<string> parameters, int status, string answer)
+			{
+				answers += url.Substring(url.LastIndexOf('/')) + " " + parameters.get("q") + " " + status + " " + answer + "|";
+			}
+		}
+
+		[Fact]
+		public void callUrlPostsTheParametersAndHandsTheStatusAndAnswerOn()
+		{
+			Hash<string> parameters = new Hash<string>();
+			parameters.set("q", "a b&c=\u00e9");
+			parameters.set("n", "1");
+			UrlListener l = new UrlListener();
+			ServiceProvider.callURL(url + "data", parameters, l);
+			ServiceProvider.callURL(url + "missing", parameters, l);
+			Assert.Equal("/data a b&c=\u00e9 200 POST /data q=a+b%26c%3d%c3%a9&n=1\u00e9|/missing a b&c=\u00e9 404 POST /missing q=a+b%26c%3d%c3%a9&n=1\u00e9|", l.answers);
 		}
 	}
 }

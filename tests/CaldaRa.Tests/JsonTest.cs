@@ -31,6 +31,20 @@ namespace CaldaRa.Tests
 		}
 
 		[Fact]
+		public void decodeReadsKeywordsExponentsHexAndSurrogateEscapesAsWholeDocuments()
+		{
+			Assert.Equal(StdBoolean.TRUE, JSon.decode("true"));
+			Assert.Equal(StdBoolean.FALSE, JSon.decode("false"));
+			Assert.Null(JSon.decode("null"));
+			Assert.Equal(6.02e23, JSon.decode("6.02E+23"));
+			Assert.Equal(250.0, JSon.decode("2.5e+2"));
+			Assert.Equal(1e21, JSon.decode(JSon.encode(1e21)));
+			Assert.Equal(254, JSon.decode(JSon.encode(new JSonIntegerFormat(254, JSonIntegerFormat.HEXADECIMAL))));
+			Assert.Equal("\U0001D465", JSon.decode("\"\\ud835\\udc65\""));
+			Assert.Equal("End of string", Assert.Throws<Error>(() => JSon.decode("[\"ab")).Message);
+		}
+
+		[Fact]
 		public void integerFormatWritesHexadecimal()
 		{
 			Hash<object> h = new Hash<object>();

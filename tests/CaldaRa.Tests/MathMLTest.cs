@@ -22,6 +22,16 @@ namespace CaldaRa.Tests
 		}
 
 		[Fact]
+		public void aLetterAboveTheBasicPlaneIsEncodedDecodedAndPrinted()
+		{
+			string mml = "<math><mi>&Iopf;</mi><mo>+</mo><mi>x</mi></math>";
+			string compact = new CompactEncode().encode(mml);
+			Assert.Equal("\\I{\U0001D540}+x", compact);
+			Assert.Equal(mml.Replace("&Iopf;", "\U0001D540"), new CompactDecode().compactDecode(compact).ToString());
+			Assert.Contains("&lt;mi></span>\U0001D540<span", new PrettyMathml().toHtml(mml));
+		}
+
+		[Fact]
 		public void prettyPrintEndsWithTheLastElement()
 		{
 			string html = new PrettyMathml().toHtml(FRACTION);

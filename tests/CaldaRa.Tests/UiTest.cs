@@ -253,6 +253,20 @@ namespace CaldaRa.Tests
 		}
 
 		[Fact]
+		public void colorPickerFieldTakesTheLeadingNumberAndAnEmptiedFieldAsZero()
+		{
+			ColorPicker color = new ColorPicker();
+			color.setValue("#102030");
+			Array<Component> fields = color.getContextPanel().getComponentsByClassName(TextField.CLASS_TEXT_FIELD);
+			TextField red = (TextField) fields[1];
+			red.setValue("");
+			Assert.Equal("0|#002030", red.getValue() + "|" + color.getValue());
+			TextField blue = (TextField) fields[3];
+			blue.setValue("64abc");
+			Assert.Equal("64|#002040", blue.getValue() + "|" + color.getValue());
+		}
+
+		[Fact]
 		public void dialogConfirmsWithEnterAndDismissesWithEscape()
 		{
 			Log log = new Log();

@@ -2,6 +2,8 @@ using System;
 using System.Web;
 using com.belrabex.std;
 using System.Linq;
+using System.IO;
+using System.Net;
 
 /// <summary>
 /// Contains a simple service provider which is intented to emulate basic calls to Belrabex system services
@@ -47,8 +49,36 @@ public class ServiceProvider
 		}
     }
 
+	/// <summary>
+	/// Posts the parameters, form-encoded, to the URL.
+	/// The HTTP status and the answer are sent to the listener once the URL has answered.
+	/// </summary>
     public static void callURL(String url, Hash<String> parameters, ServiceProviderListener listener)
     {
+		String query = "";
+		Iterator<String> keys = parameters.keys();
+		while (keys.hasNext())
+		{
+			String key = keys.next();
+			query += (query.Length > 0 ? "&" : "") + HttpUtility.UrlEncode(key) + "=" + HttpUtility.UrlEncode(parameters.get(key));
+		}
+		HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
+		request.Method = "POST";
+		request.ContentType = "application/x-www-form-urlencoded";
+		byte[] body = System.Text.Encoding.UTF8.GetBytes(query);
+		using (Stream stream = request.GetRequestStream())
+			stream.Write(body, 0, body.Length);
+		HttpWebResponse response;
+		try
+		{
+			response = (HttpWebResponse)request.GetResponse();
+		}
+		catch (WebException e) when (e.Response != null)
+		{
+			response = (HttpWebResponse)e.Response;
+		}
+		String answer = new StreamReader(response.GetResponseStream()).ReadToEnd();
+		listener.urlAnswerReceived(url, parameters, (int)response.StatusCode, answer);
     }
 	
 

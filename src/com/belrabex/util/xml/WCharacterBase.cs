@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using com.belrabex.std;
 
 namespace com.belrabex.util.xml
 {
@@ -15,7 +16,7 @@ namespace com.belrabex.util.xml
 
 		public static bool isLetter(int c)
 		{
-			return c <= 0x10FFFF && Char.IsLetter(Char.ConvertFromUtf32(c), 0);
+			return c >= 0 && c <= 0x10FFFF && Char.IsLetter(Std.fromCharCode(c), 0);
 		}
 
 		/** Letters, as in the name of an identifier. */

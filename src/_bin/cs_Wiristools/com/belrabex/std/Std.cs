@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.Text.RegularExpressions;
 
 namespace com.belrabex.std
 {
@@ -8,13 +9,14 @@ namespace com.belrabex.std
 	/// </summary>
 	public class Std
 	{
-		/** Parses a decimal or "0x" hexadecimal integer. */
+		/** Reads the leading signed decimal or "0x" hexadecimal integer, as Haxe does; 0 where Haxe gives null. */
 		public static int parseInt(string s)
 		{
-			s = s.Trim();
-			if (s.StartsWith("0x") || s.StartsWith("0X"))
-				return Convert.ToInt32(s.Substring(2), 16);
-			return int.Parse(s, CultureInfo.InvariantCulture);
+			Match m = Regex.Match(s, "^\\s*([+-]?)(?:0[xX]([0-9a-fA-F]+)|([0-9]+))");
+			if (!m.Success)
+				return 0;
+			int n = m.Groups[2].Success ? Convert.ToInt32(m.Groups[2].Value, 16) : int.Parse(m.Groups[3].Value, CultureInfo.InvariantCulture);
+			return m.Groups[1].Value == "-" ? -n : n;
 		}
 
 		public static double parseFloat(string s)
@@ -22,10 +24,10 @@ namespace com.belrabex.std
 			return double.Parse(s, CultureInfo.InvariantCulture);
 		}
 
-		/** The string of one Unicode code point. */
+		/** The string of one Unicode code point, or of one UTF-16 unit (a lone surrogate half). */
 		public static string fromCharCode(int c)
 		{
-			return Char.ConvertFromUtf32(c);
+			return c < 0x10000 ? ((char)c).ToString() : Char.ConvertFromUtf32(c);
 		}
 
 		public static int charCodeAt(string s, int i)

@@ -15,10 +15,10 @@ namespace com.belrabex.std
 			sb.Append(x == null ? "null" : x.ToString());
 		}
 
-		/** Adds a Unicode code point. */
+		/** Adds a Unicode code point, or one UTF-16 unit. */
 		public void addChar(int c)
 		{
-			sb.Append(Char.ConvertFromUtf32(c));
+			sb.Append(Std.fromCharCode(c));
 		}
 
 		public override string ToString()
