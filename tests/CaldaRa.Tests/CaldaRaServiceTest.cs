@@ -35,6 +35,24 @@ namespace CaldaRa.Tests
 		}
 
 		[Fact]
+		public void anImageInputIsAnsweredWithItsSize()
+		{
+			MemoryStream png = new MemoryStream();
+			new System.Drawing.Bitmap(3, 2).Save(png, System.Drawing.Imaging.ImageFormat.Png);
+			Hash<string> parameters = new Hash<string>();
+			parameters.set("input-type", "image/png;base64");
+			parameters.set("input", Convert.ToBase64String(png.ToArray()));
+			Hash<object> result = JSon.getHash(JSon.getHash(JSon.decode(manager().processRequest(parameters, "math"))).get("result"));
+			Assert.Equal("<math></math>", result.get("mathml"));
+			Assert.Equal(3, JSon.getInt(result.get("width")));
+			Assert.Equal(2, JSon.getInt(result.get("height")));
+			parameters.set("input", Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes("no png")));
+			Hash<object> answer = JSon.getHash(JSon.decode(manager().processRequest(parameters, "math")));
+			Assert.Equal("error", answer.get("status"));
+			Assert.Equal("Wrong input", JSon.getArray(answer.get("errors")).get(0));
+		}
+
+		[Fact]
 		public void malformedInputIsAnsweredWrongInput()
 		{
 			// refused by the manager before any recognizer, and by the recognizer through the process
