@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using com.belrabex.std;
 using com.belrabex.system;
@@ -101,10 +102,26 @@ namespace CaldaRa.Tests
 		[Fact]
 		public void calendarAddsDaysOnTheLocalClock()
 		{
+			// The local zone is read once per process: the days are added by the Starter in a mono process on Madrid's clock
+			ProcessStartInfo info = new ProcessStartInfo("mono", "CaldaRa.exe \"CaldaRa.Tests.SystemTest, CaldaRa.Tests\"");
+			info.WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory;
+			info.EnvironmentVariables["TZ"] = "Europe/Madrid";
+			info.UseShellExecute = false;
+			info.RedirectStandardOutput = true;
+			Process mono = Process.Start(info);
+			string output = mono.StandardOutput.ReadToEnd();
+			mono.WaitForExit();
+			Assert.Equal("Europe/Madrid|0|47", output);
+		}
+
+		// Run by calendarAddsDaysOnTheLocalClock: no day from the epoch; the hours from noon on 30 March 2024 (the clock moves on 31 March) to noon two days later.
+		public static void main(string[] args)
+		{
 			Calendar c = new Calendar(0);
-			c.addDays(2);
-			double offset = TimeZoneInfo.Local.GetUtcOffset(new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalMilliseconds;
-			Assert.Equal(2 * 86400000.0 + offset, c.getTimeInMillis());
+			c.addDays(0);
+			Calendar spring = new Calendar(1711796400000.0);
+			spring.addDays(2);
+			Console.Write(TimeZoneInfo.Local.Id + "|" + c.getTimeInMillis() + "|" + (spring.getTimeInMillis() - 1711796400000.0) / 3600000);
 		}
 
 		[Fact]

@@ -24,7 +24,7 @@ namespace com.belrabex.system
 			d = d.AddMilliseconds(timeInMillis) ;
 			d = d.ToLocalTime();
 			d = d.AddDays(days);
-			timeInMillis = (d - new DateTime(1970, 1, 1)).TotalMilliseconds;
+			timeInMillis = (d.ToUniversalTime() - new DateTime(1970, 1, 1)).TotalMilliseconds;
 		}
 	}
 }
