@@ -78,6 +78,12 @@ namespace CaldaRa.Tests
 		}
 
 		[Fact]
+		public void urlEncodeEscapesAUriComponent()
+		{
+			Assert.Equal("a%20b%26c%3Dd%2F%C3%A9%3F%23%2B%25", StringTools.urlEncode("a b&c=d/é?#+%"));
+		}
+
+		[Fact]
 		public void baseCodeDecodesPaddedBase64()
 		{
 			BaseCode code = new BaseCode(Bytes.ofString("ABCDEFGHIJKLMNOPQRSTUVWXYZabcdefghijklmnopqrstuvwxyz0123456789+/"));

@@ -81,7 +81,7 @@ namespace com.belrabex.std
 		/// <returns>The text URL encoded.</returns>
 		public static string urlEncode(string s)
 		{
-			return Uri.EscapeUriString(s);
+			return Uri.EscapeDataString(s);
 		}
 	
 		/// <summary>
