@@ -69,6 +69,17 @@ namespace CaldaRa.Tests
 		}
 
 		[Fact]
+		public void translatorLoadsTheWordsTheCallerEmbeds()
+		{
+			Words words = new Words("app", Std.split("es,en", ","));
+			new Words("en", new Array<string>()); // a resource named like a language does not make that language loaded
+			WordsTranslatorContainer c = WordsTranslatorContainer.newTranslatorContainerFromWords(words, "en");
+			Translator es = c.getTranslator("es-MX"), en = c.getTranslator("de");
+			Assert.Equal("es:sí|no|Abrir|maybe", es.getLang() + ":" + es.t("yes") + "|" + es.t("no") + "|" + es.t("open") + "|" + es.t("maybe"));
+			Assert.Equal("en:yes|Open|maybe", en.getLang() + ":" + en.t("yes") + "|" + en.t("open") + "|" + en.t("maybe"));
+		}
+
+		[Fact]
 		public void wordsRefuseAMissingLanguage()
 		{
 			Words words = new Words("nowords", Std.split("es", ","));

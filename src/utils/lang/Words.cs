@@ -1,4 +1,5 @@
 using System;
+using System.Reflection; using System.Runtime.CompilerServices;
 
 using com.belrabex.std; using com.belrabex.util.json;
 using com.belrabex.util.lang;
@@ -14,12 +15,15 @@ namespace com.belrabex.util.lang
 		
 		private string resource;
 		private Array<string> available;
+		private Assembly assembly;
 		
 		
+		[MethodImpl(MethodImplOptions.NoInlining)]
 		public Words(string resource, Array<string> available)
 		{
 			this.resource = resource;
 			this.available = available;
+			this.assembly = Assembly.GetCallingAssembly();
 			init();
 		}
 
@@ -39,9 +43,9 @@ namespace com.belrabex.util.lang
 		{
 			lock (thisLock)
 			{
-				if (!words.exists(lang))
+				if (!words.get(resource).exists(lang))
 				{
-					Storage st = Storage.newResourceStorage(getWordsResourceName(lang));
+					Storage st = Storage.newAssemblyResourceStorage(getWordsResourceName(lang), assembly);
 					if (st.exists())
 					{
 						string data = st.read();
