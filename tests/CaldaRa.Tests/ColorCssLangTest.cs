@@ -40,6 +40,7 @@ namespace CaldaRa.Tests
 			Assert.False(Color.isValidTextColor("#12"));
 			Error e = Assert.Throws<Error>(() => Color.fromText("nonsense"));
 			Assert.Equal("Unrecognized color string: nonsense", e.Message);
+			Assert.Equal("Unrecognized color string: ", Assert.Throws<Error>(() => Color.fromText("")).Message);
 		}
 
 		[Fact]

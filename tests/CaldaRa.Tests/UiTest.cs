@@ -253,6 +253,16 @@ namespace CaldaRa.Tests
 		}
 
 		[Fact]
+		public void colorPickerSkipsAnEmptiedHexField()
+		{
+			ColorPicker color = new ColorPicker();
+			TextField hex = (TextField) color.getContextPanel().getComponentsByClassName(TextField.CLASS_TEXT_FIELD)[0];
+			hex.setValue("");
+			hex.setValue("#00ff00");
+			Assert.Equal("#00FF00", color.getValue());
+		}
+
+		[Fact]
 		public void dialogConfirmsWithEnterAndDismissesWithEscape()
 		{
 			Log log = new Log();

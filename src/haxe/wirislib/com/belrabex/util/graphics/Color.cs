@@ -243,6 +243,7 @@ namespace com.belrabex.util.graphics
 			else
 			{
 				{
+					if ((text.Length == 0)) return false;
 					int char_ = (int) text[0];
 					if ((((char_ == '#')) && (((text.Length == 7) || (text.Length == 9)))))
 					{
@@ -273,7 +274,7 @@ namespace com.belrabex.util.graphics
 			}
 			else
 			{
-				if ((((int) text[0]) == ((int) '#')) && ((text.Length == 7) || (text.Length == 9)))
+				if (((text.Length == 7) || (text.Length == 9)) && (((int) text[0]) == ((int) '#')))
 				{
 					this.rgb = (new int[]{0, 0, 0});
 					this.rgb[0] = com.belrabex.std.Std.parseInt((("0x" + text.Substring(1, 2))));
@@ -286,7 +287,7 @@ namespace com.belrabex.util.graphics
 				}
 				else
 				{
-					if (((((int) text[0])) == ((int) '{')))
+					if ((text.Length > 0) && ((((int) text[0])) == ((int) '{')))
 					{
 						int i;
 						int j = 0;
