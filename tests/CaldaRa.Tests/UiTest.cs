@@ -263,6 +263,19 @@ namespace CaldaRa.Tests
 		}
 
 		[Fact]
+		public void selectPerformsItsChangeAction()
+		{
+			Log log = new Log();
+			Select select = new Select();
+			select.addOption("a", "A");
+			select.addOption("b", "B");
+			select.setChangeAction(new Action("changed", null));
+			select.addActionListener(log);
+			select.setValue("b");
+			Assert.Equal("b|action changed", select.getValue() + "|" + log);
+		}
+
+		[Fact]
 		public void dialogConfirmsWithEnterAndDismissesWithEscape()
 		{
 			Log log = new Log();

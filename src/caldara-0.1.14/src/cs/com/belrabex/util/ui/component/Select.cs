@@ -26,6 +26,10 @@ namespace com.belrabex.util.ui.component
 			return changeAction;
 		}
 
+		public void setChangeAction(Action action) {
+			changeAction = action;
+		}
+
 		public int getSelectedIndex() {
 			return selectedIndex;
 		}
