@@ -322,6 +322,20 @@ namespace CaldaRa.Tests
 		}
 
 		[Fact]
+		public void listNestsAnIndentedItemOncePerLevel()
+		{
+			CompoundComponentBuilder builder = new CompoundComponentBuilder();
+			builder.addComponentBuilder(new PanelBuilder());
+			builder.addComponentBuilder(new LabelBuilder());
+			List list = new List();
+			list.addIndentedItem(Label.newWithText("p"), "text", Label.newWithText("s"), 2);
+			Assert.Equal("panel(panel(panel(panel(panel(label p;);panel(label text;);panel(label s;););););)", builder.buildComponent(list));
+			Component outer = list.getComponents()[0], inner = ((Panel) outer).getComponents()[0];
+			Assert.True(outer.hasClass(Panel.CLASS_PANEL_INDENTED) && inner.hasClass(Panel.CLASS_PANEL_INDENTED));
+			Assert.False(((Panel) inner).getComponents()[0].hasClass(Panel.CLASS_PANEL_INDENTED));
+		}
+
+		[Fact]
 		public void drawingPanelStrokesFromMouseAndTouchWithUndoRedo()
 		{
 			DrawingPanel panel = new DrawingPanel();

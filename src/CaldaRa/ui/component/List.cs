@@ -20,10 +20,11 @@ namespace com.belrabex.util.ui.component {
 		}
 		public void addCustomItem(Component primary, Component textReplacement, Component secondary, int indentationLevel) {
 			FlowPanel item = new FlowPanel(FlowPanel.DIRECTION_LEFT_TO_RIGHT);
+			FlowPanel outer = item;
 			while (indentationLevel > 0) {
-				FlowPanel wrapped = FlowPanel.newWithChild(FlowPanel.DIRECTION_LEFT_TO_RIGHT, item);
+				FlowPanel wrapped = FlowPanel.newWithChild(FlowPanel.DIRECTION_LEFT_TO_RIGHT, outer);
 				wrapped.addClass(Panel.CLASS_PANEL_INDENTED);
-				item = wrapped;
+				outer = wrapped;
 				indentationLevel--;
 			}
 			if (primary != null) {
@@ -37,7 +38,7 @@ namespace com.belrabex.util.ui.component {
 				secondaryWrapper.getStyle().setHorizontalAlignment(Style.HORIZONTAL_ALIGNMENT_RIGHT);
 				item.addComponent(secondaryWrapper);
 			}
-			addComponent(item);
+			addComponent(outer);
 		}
 		#endregion
 	}
