@@ -47,6 +47,7 @@ namespace CaldaRa.Tests
 			Assert.False(Color.isValidTextColor("#12"));
 			Error e = Assert.Throws<Error>(() => Color.fromText("nonsense"));
 			Assert.Equal("Unrecognized color string: nonsense", e.Message);
+			Assert.Equal("Unrecognized color string: ", Assert.Throws<Error>(() => Color.fromText("")).Message);
 		}
 
 		[Fact]
@@ -73,6 +74,17 @@ namespace CaldaRa.Tests
 			Assert.Equal("ca", c.getAvailableLang("de"));
 			Error e = Assert.Throws<Error>(() => WordsTranslatorContainer.newTranslatorContainerFromWords(new Words("caldara", new Array<string>()), "en"));
 			Assert.Equal("There are no available languages.", e.Message);
+		}
+
+		[Fact]
+		public void translatorLoadsTheWordsTheCallerEmbeds()
+		{
+			Words words = new Words("app", Std.split("es,en", ","));
+			new Words("en", new Array<string>()); // a resource named like a language does not make that language loaded
+			WordsTranslatorContainer c = WordsTranslatorContainer.newTranslatorContainerFromWords(words, "en");
+			Translator es = c.getTranslator("es-MX"), en = c.getTranslator("de");
+			Assert.Equal("es:sí|no|Abrir|maybe", es.getLang() + ":" + es.t("yes") + "|" + es.t("no") + "|" + es.t("open") + "|" + es.t("maybe"));
+			Assert.Equal("en:yes|Open|maybe", en.getLang() + ":" + en.t("yes") + "|" + en.t("open") + "|" + en.t("maybe"));
 		}
 
 		[Fact]

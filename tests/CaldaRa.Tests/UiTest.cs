@@ -253,7 +253,7 @@ namespace CaldaRa.Tests
 		}
 
 		[Fact]
-		public void colorPickerFieldTakesTheLeadingNumberAndAnEmptiedFieldAsZero()
+		public void colorPickerFieldsTakeEmptiedAndNonNumericEntries()
 		{
 			ColorPicker color = new ColorPicker();
 			color.setValue("#102030");
@@ -264,6 +264,23 @@ namespace CaldaRa.Tests
 			TextField blue = (TextField) fields[3];
 			blue.setValue("64abc");
 			Assert.Equal("64|#002040", blue.getValue() + "|" + color.getValue());
+			TextField hex = (TextField) fields[0];
+			hex.setValue("");
+			hex.setValue("#00ff00");
+			Assert.Equal("#00FF00", color.getValue());
+		}
+
+		[Fact]
+		public void selectPerformsItsChangeAction()
+		{
+			Log log = new Log();
+			Select select = new Select();
+			select.addOption("a", "A");
+			select.addOption("b", "B");
+			select.setChangeAction(new Action("changed", null));
+			select.addActionListener(log);
+			select.setValue("b");
+			Assert.Equal("b|action changed", select.getValue() + "|" + log);
 		}
 
 		[Fact]
@@ -310,6 +327,20 @@ namespace CaldaRa.Tests
 			Assert.Same(b, bar.getSection(2).getComponents()[0]);
 			Assert.Same(bar.getSection(-1), bar.getSection(2));
 			Assert.Equal(0, bar.getSection(0).getComponents().Length);
+		}
+
+		[Fact]
+		public void listNestsAnIndentedItemOncePerLevel()
+		{
+			CompoundComponentBuilder builder = new CompoundComponentBuilder();
+			builder.addComponentBuilder(new PanelBuilder());
+			builder.addComponentBuilder(new LabelBuilder());
+			List list = new List();
+			list.addIndentedItem(Label.newWithText("p"), "text", Label.newWithText("s"), 2);
+			Assert.Equal("panel(panel(panel(panel(panel(label p;);panel(label text;);panel(label s;););););)", builder.buildComponent(list));
+			Component outer = list.getComponents()[0], inner = ((Panel) outer).getComponents()[0];
+			Assert.True(outer.hasClass(Panel.CLASS_PANEL_INDENTED) && inner.hasClass(Panel.CLASS_PANEL_INDENTED));
+			Assert.False(((Panel) inner).getComponents()[0].hasClass(Panel.CLASS_PANEL_INDENTED));
 		}
 
 		[Fact]
