@@ -22,6 +22,14 @@ namespace CaldaRa.Tests
 		}
 
 		[Fact]
+		public void compactFormRoundTripsInvisibleOperators()
+		{
+			string invisible = "<math><mn>2</mn><mo>&InvisibleTimes;</mo><mi>sin</mi><mo>&ApplyFunction;</mo><mi>x</mi></math>";
+			string decoded = new CompactDecode().compactDecode(new CompactEncode().encode(invisible)).ToString();
+			Assert.Equal(invisible.Replace("&InvisibleTimes;", "\u2062").Replace("&ApplyFunction;", "\u2061"), decoded);
+		}
+
+		[Fact]
 		public void prettyPrintEndsWithTheLastElement()
 		{
 			string html = new PrettyMathml().toHtml(FRACTION);

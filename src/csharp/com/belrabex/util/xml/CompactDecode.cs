@@ -189,7 +189,7 @@ namespace com.belrabex.util.xml
 									}
 									else
 									{
-										if (com.belrabex.util.xml.CompactCommon.isOperator(c))
+										if (com.belrabex.util.xml.CompactCommon.isOperator(c) || b)
 										{
 											if (!b)
 											{
