@@ -41,6 +41,16 @@ namespace CaldaRa.Tests
 		}
 
 		[Fact]
+		public void prettyPrintKeepsNoStateBetweenCalls()
+		{
+			string x = "<math><mi>x</mi></math>";
+			PrettyMathml pretty = new PrettyMathml();
+			pretty.toHtml(x);
+			Assert.Equal(new PrettyMathml().toHtml(x), pretty.toHtml(x));
+			Assert.Equal(new PrettyMathml().toNarrowHtml(FRACTION), pretty.toNarrowHtml(FRACTION));
+		}
+
+		[Fact]
 		public void mathMLKindsAnnotationsAndEntities()
 		{
 			Assert.True(MathMLUtils.isPresentationMathML(FRACTION));

@@ -22,7 +22,14 @@ namespace com.belrabex.util.xml
 		public System.String toHtml(System.String src)
 		{
 			joinShort = true;
-			return toNarrowHtml(src);
+			try
+			{
+				return toNarrowHtml(src);
+			}
+			finally
+			{
+				joinShort = false;
+			}
 		}
 		public System.String toNarrowHtml(System.String src)
 		{
@@ -30,6 +37,9 @@ namespace com.belrabex.util.xml
 			com.belrabex.std.StringBuf sb = new com.belrabex.std.StringBuf();
 			previousElement = false;
 			indent = 0;
+			current = 0;
+			last = 0;
+			previousNewLine = true;
 			process(mathml, sb);
 			return sb.ToString();
 		}
