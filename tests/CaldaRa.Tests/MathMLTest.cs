@@ -79,5 +79,16 @@ namespace CaldaRa.Tests
 			Assert.Contains("<mstyle mathbackground=\"#F0D6D6\"><mo>+</mo></mstyle><mstyle mathbackground=\"#D5EACD\"><mo>-</mo></mstyle>", highlighted);
 			Assert.Contains("<mstyle mathbackground=\"#D5EACD\"><mn>3</mn></mstyle>", highlighted);
 		}
+
+		[Fact]
+		public void comparatorReadsEscapedTextAndTheXmlDeclaration()
+		{
+			MathMLComparator comparator = new MathMLComparator();
+			Assert.Equal("<math><mo>&lt;</mo><mtext>a &amp; b</mtext><mn><deleted>1</deleted><added>2</added></mn></math>",
+				comparator.diff("<math><mo>&lt;</mo><mtext>a &amp; b</mtext><mn>1</mn></math>", "<math><mo>&lt;</mo><mtext>a &amp; b</mtext><mn>2</mn></math>"));
+			string declared = "<?xml version=\"1.0\" encoding=\"UTF-8\"?>" + FRACTION;
+			Assert.True(comparator.compare(declared, declared));
+			Assert.Equal(FRACTION, comparator.diff(declared, declared));
+		}
 	}
 }

@@ -395,12 +395,12 @@ namespace com.belrabex.util.mathml {
                         buffer = (buffer != null) ? buffer + value : value;
                     }
                 }
-                else if (child.nodeType != Xml.Comment) {
-                    // Ignore comments
+                else if (child.nodeType == Xml.Element) {
+                    // Ignore comments and the XML declaration
                     if (buffer != null) {
                         value = getNormalizedValue(node, buffer);
                         if (value != null && value.Length > 0) {
-                            ret.push(node.createPCData(WXmlUtils.escapeXmlEntities(value)));
+                            ret.push(node.createPCData(value));
                         }
                     }
                     buffer = null;
@@ -410,7 +410,7 @@ namespace com.belrabex.util.mathml {
             if (buffer != null) {
                 value = getNormalizedValue(node, buffer);
                 if (value != null && value.Length > 0) {
-                    ret.push(node.createPCData(WXmlUtils.escapeXmlEntities(value)));
+                    ret.push(node.createPCData(value));
                 }
             }
             return ret;
