@@ -90,5 +90,17 @@ namespace CaldaRa.Tests
 			Assert.True(comparator.compare(declared, declared));
 			Assert.Equal(FRACTION, comparator.diff(declared, declared));
 		}
+
+		[Fact]
+		public void highlightColoursKeepTheirLeadingZeros()
+		{
+			MathMLComparator comparator = new MathMLComparator();
+			DiffHighlighter highlighter = new DiffHighlighter();
+			highlighter.setColors(0x0000FF, 0x00FF00);
+			comparator.setDiffTransformer(highlighter);
+			string highlighted = comparator.diff("<math><mi>x</mi><mo>+</mo></math>", "<math><mi>x</mi><mo>-</mo><mn>3</mn></math>");
+			Assert.Contains("<mstyle mathbackground=\"#00FF00\"><mo>+</mo></mstyle><mstyle mathbackground=\"#0000FF\"><mo>-</mo></mstyle>", highlighted);
+			Assert.Contains("<mstyle mathbackground=\"#0000FF\"><mn>3</mn></mstyle>", highlighted);
+		}
 	}
 }

@@ -107,7 +107,7 @@ namespace com.belrabex.util.mathml {
                     // Create new node for the <added> or <deleted> element
                     com.belrabex.std.Xml insertedStyle = node.createElement(makeQName(mmlPrefix, "mstyle"));
                     insertedStyle.@set("mathbackground", "#" + com.belrabex.std.StringTools.hex(child.nodeName.Equals("added")
-                                    ? this.additionColor : this.deletionColor, 0));
+                                    ? this.additionColor : this.deletionColor, 6));
                     
                     com.belrabex.std.Xml childDup = com.belrabex.util.xml.WXmlUtils.importXmlWithoutChildren(node, node);
                     com.belrabex.util.xml.WXmlUtils.copyChildren(child, childDup);
@@ -156,7 +156,7 @@ namespace com.belrabex.util.mathml {
                 com.belrabex.util.xml.WXmlUtils.copyChildren(node, target);
             }
             
-            target.@set("mathbackground", "#" + com.belrabex.std.StringTools.hex(color, 0));            
+            target.@set("mathbackground", "#" + com.belrabex.std.StringTools.hex(color, 6));            
             return target;
         }
 
