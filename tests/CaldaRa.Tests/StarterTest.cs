@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using com.belrabex.system;
+using com.belrabex.util.math;
 using Xunit;
 
 namespace CaldaRa.Tests
@@ -22,6 +23,18 @@ namespace CaldaRa.Tests
 				Console.SetOut(previous);
 			}
 			Assert.Contains("Testing several operations", output.ToString());
+		}
+
+		[Fact]
+		public void largeIntegerKeepsTheSign()
+		{
+			Assert.Equal(-1, LargeInteger.newLargeInteger(-5).CompareTo(LargeInteger.newLargeInteger(3)));
+			Assert.Equal(-1, LargeInteger.newLargeInteger(-5).CompareTo(LargeInteger.newLargeInteger(-3)));
+			Assert.Equal(-24, LargeInteger.newLargeInteger(-24).intValue());
+			Assert.Equal(4294967296.0, LargeInteger.newLargeInteger2("4294967296").longValue());
+			Assert.Equal(-1099511627781.0, LargeInteger.newLargeInteger2("-1099511627781").longValue());
+			LargeInteger power = LargeInteger.newLargeInteger(-24).power(LargeInteger.newLargeInteger(7));
+			Assert.Equal(0, LargeInteger.newLargeInteger2(power.ToString()).CompareTo(power));
 		}
 
 		[Fact]

@@ -485,21 +485,25 @@ namespace com.belrabex.util.math {
         }
 
         public int CompareTo(LargeInteger x) {
+            if (sign != x.sign) {
+                return (sign > x.sign) ? 1 : -1;
+            }
+
             if (len > x.len) {
-                return 1;
+                return sign;
             }
 
             if (len < x.len) {
-                return -1;
+                return -sign;
             }
 
             int r = len-1;
             while (r >= 0) {
                 if (digits[r] > x.digits[r]) 
-                    return 1;			
+                    return sign;			
 
                 if (digits[r] < x.digits[r]) 
-                    return -1;
+                    return -sign;
 
                 r--;
             }
@@ -544,7 +548,7 @@ namespace com.belrabex.util.math {
                 ret += digits[pos]<<(pos*bits);
                 pos++;
             }
-            return ret;
+            return sign*ret;
         }
 
         public double longValue() {
@@ -552,11 +556,11 @@ namespace com.belrabex.util.math {
             int lim = 64;
             long ret = 0;
             while (pos*this.bits<lim && pos<len) {
-                int aux = digits[pos]<<(pos*bits);
+                long aux = (long) digits[pos]<<(pos*bits);
                 ret+=aux;
                 pos++;
             }
-            return ret;
+            return sign*ret;
         }
 
         public string toStringWithRadix (int radix) {
@@ -600,7 +604,7 @@ namespace com.belrabex.util.math {
             LargeInteger ret = getZero();
             LargeInteger R = newLargeInteger (radix);
 
-            int cont = 0;
+            int cont = s.StartsWith ("-") ? 1 : 0;
             while (cont < n) {
                 int c = s [cont];
                 LargeInteger digit = null;
@@ -617,6 +621,8 @@ namespace com.belrabex.util.math {
                 cont++;
             }
 
+            if (s.StartsWith ("-"))
+                ret.sign = -ret.sign;
             return ret;	
         }
 
