@@ -86,8 +86,9 @@ namespace CaldaRa.Tests
 			MathMLComparator comparator = new MathMLComparator();
 			Assert.Equal("<math><mo>&lt;</mo><mtext>a &amp; b</mtext><mn><deleted>1</deleted><added>2</added></mn></math>",
 				comparator.diff("<math><mo>&lt;</mo><mtext>a &amp; b</mtext><mn>1</mn></math>", "<math><mo>&lt;</mo><mtext>a &amp; b</mtext><mn>2</mn></math>"));
-			string declared = "<?xml version=\"1.0\" encoding=\"UTF-8\"?>" + FRACTION;
+			string declared = "<?xml version=\"1.0\" encoding=\"UTF-8\"?>\n" + FRACTION;
 			Assert.True(comparator.compare(declared, declared));
+			Assert.True(comparator.compare(declared, FRACTION));
 			Assert.Equal(FRACTION, comparator.diff(declared, declared));
 		}
 

@@ -418,7 +418,7 @@ namespace com.belrabex.util.mathml {
 
         private static string getNormalizedValue(Xml parent, string value) {
             string localName = parent.nodeName.Substring(parent.nodeName.IndexOf(":") + 1);
-            if (parent.nodeType == Xml.Element && !localName.Equals("cs")) {
+            if (!localName.Equals("cs")) {
                 return WXmlUtils.normalizeWhitespace(value);
             }
             return value;
