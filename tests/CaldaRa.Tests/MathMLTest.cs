@@ -32,6 +32,14 @@ namespace CaldaRa.Tests
 		}
 
 		[Fact]
+		public void compactFormRoundTripsInvisibleOperators()
+		{
+			string invisible = "<math><mn>2</mn><mo>&InvisibleTimes;</mo><mi>sin</mi><mo>&ApplyFunction;</mo><mi>x</mi></math>";
+			string decoded = new CompactDecode().compactDecode(new CompactEncode().encode(invisible)).ToString();
+			Assert.Equal(invisible.Replace("&InvisibleTimes;", "\u2062").Replace("&ApplyFunction;", "\u2061"), decoded);
+		}
+
+		[Fact]
 		public void prettyPrintEndsWithTheLastElement()
 		{
 			string html = new PrettyMathml().toHtml(FRACTION);
@@ -40,6 +48,16 @@ namespace CaldaRa.Tests
 			string narrow = new PrettyMathml().toNarrowHtml(FRACTION);
 			Assert.Contains("&lt;mi></span>x<span class='tag'>&lt;/mi></span><br />", narrow);
 			Assert.EndsWith("&lt;/math></span>", narrow);
+		}
+
+		[Fact]
+		public void prettyPrintKeepsNoStateBetweenCalls()
+		{
+			string x = "<math><mi>x</mi></math>";
+			PrettyMathml pretty = new PrettyMathml();
+			pretty.toHtml(x);
+			Assert.Equal(new PrettyMathml().toHtml(x), pretty.toHtml(x));
+			Assert.Equal(new PrettyMathml().toNarrowHtml(FRACTION), pretty.toNarrowHtml(FRACTION));
 		}
 
 		[Fact]
@@ -70,6 +88,30 @@ namespace CaldaRa.Tests
 			string highlighted = comparator.diff(before, after);
 			Assert.Contains("<mstyle mathbackground=\"#F0D6D6\"><mo>+</mo></mstyle><mstyle mathbackground=\"#D5EACD\"><mo>-</mo></mstyle>", highlighted);
 			Assert.Contains("<mstyle mathbackground=\"#D5EACD\"><mn>3</mn></mstyle>", highlighted);
+		}
+
+		[Fact]
+		public void comparatorReadsEscapedTextAndTheXmlDeclaration()
+		{
+			MathMLComparator comparator = new MathMLComparator();
+			Assert.Equal("<math><mo>&lt;</mo><mtext>a &amp; b</mtext><mn><deleted>1</deleted><added>2</added></mn></math>",
+				comparator.diff("<math><mo>&lt;</mo><mtext>a &amp; b</mtext><mn>1</mn></math>", "<math><mo>&lt;</mo><mtext>a &amp; b</mtext><mn>2</mn></math>"));
+			string declared = "<?xml version=\"1.0\" encoding=\"UTF-8\"?>\n" + FRACTION;
+			Assert.True(comparator.compare(declared, declared));
+			Assert.True(comparator.compare(declared, FRACTION));
+			Assert.Equal(FRACTION, comparator.diff(declared, declared));
+		}
+
+		[Fact]
+		public void highlightColoursKeepTheirLeadingZeros()
+		{
+			MathMLComparator comparator = new MathMLComparator();
+			DiffHighlighter highlighter = new DiffHighlighter();
+			highlighter.setColors(0x0000FF, 0x00FF00);
+			comparator.setDiffTransformer(highlighter);
+			string highlighted = comparator.diff("<math><mi>x</mi><mo>+</mo></math>", "<math><mi>x</mi><mo>-</mo><mn>3</mn></math>");
+			Assert.Contains("<mstyle mathbackground=\"#00FF00\"><mo>+</mo></mstyle><mstyle mathbackground=\"#0000FF\"><mo>-</mo></mstyle>", highlighted);
+			Assert.Contains("<mstyle mathbackground=\"#0000FF\"><mn>3</mn></mstyle>", highlighted);
 		}
 	}
 }
