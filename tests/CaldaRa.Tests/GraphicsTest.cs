@@ -1,4 +1,7 @@
 using System;
+using System.Diagnostics;
+using System.Drawing;
+using System.IO;
 using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
@@ -14,7 +17,7 @@ using Xunit;
 namespace CaldaRa.Tests
 {
 	// The caller's metrics context: every glyph 600 wide, 800 up, 200 down (at size 1000).
-	// Its assembly (this one) holds fonts/epsglyphlist.txt as an embedded resource.
+	// Its assembly (this one) holds fonts/epsglyphlist.txt and, as the custom font fonts/math1.ttf, data/fonts/CaldaTest.ttf.
 	public class TestMetrics : ClientGraphicsContext
 	{
 		public int[] getMetrics(string fontName, string str) { return new int[] { 600 * Utf8.getLength(str), 800, 200 }; }
@@ -58,6 +61,30 @@ namespace CaldaRa.Tests
 			g.drawPolyline(0, 0, new int[] { 70, 80, 90 }, new int[] { 60, 44, 60 }, 3);
 		}
 
+		// Red 20px, line width 3
+		private static BoxStyle red()
+		{
+			BoxStyle s = new BoxStyle();
+			s.setParams(CSSUtils.cssToHash("font-size:20px;color:#ff0000;font-family:Arial"));
+			s.setZoom(1.0);
+			s.setLineWidth(3);
+			return s;
+		}
+
+		// Ghostscript's rendering of a PDF at 72 dpi
+		private static Bitmap render(string pdf)
+		{
+			string file = Path.Combine(Path.GetTempPath(), "caldara-" + Guid.NewGuid().ToString("N") + ".pdf");
+			File.WriteAllText(file, pdf);
+			ProcessStartInfo info = new ProcessStartInfo("gs", "-q -dNOPAUSE -dBATCH -dSAFER -sDEVICE=png16m -sOutputFile=" + file + ".png " + file);
+			info.UseShellExecute = false;
+			Process.Start(info).WaitForExit();
+			Bitmap image = new Bitmap(new MemoryStream(File.ReadAllBytes(file + ".png")));
+			File.Delete(file);
+			File.Delete(file + ".png");
+			return image;
+		}
+
 		[Fact]
 		public void svgHasTheDrawnElementsBaselineAndColours()
 		{
@@ -85,6 +112,7 @@ namespace CaldaRa.Tests
 			PDFClientGraphicsContext g = new PDFClientGraphicsContext(new TestMetrics(), "<math><mi>\u03b1</mi></math>", null, -1);
 			g.setWidthHeightBaseline(100, 70, 20);
 			draw(g);
+			g.drawText(3, "math1", "CA", 4, 50, 16);
 			byte[] pdf = Encoding.UTF8.GetBytes(g.getPDF());
 			string text = Encoding.GetEncoding("iso-8859-1").GetString(pdf);
 			Match xref = Regex.Match(text, "\nxref\r\n0 (\\d+)\r\n0000000000 65535 f\r\n((\\d{10}) 00000 n\r\n)*");
@@ -117,6 +145,27 @@ namespace CaldaRa.Tests
 					Assert.True(point, "path operator " + op + " without a current point");
 				}
 			}
+		}
+
+		[Fact]
+		public void pdfKeepsColourWidthAndGraphicsStateAfterFillRectTextAndWatermark()
+		{
+			PDFClientGraphicsContext g = new PDFClientGraphicsContext(new TestMetrics(), "", null, 0x00ff00);
+			g.setWidthHeightBaseline(100, 70, 20);
+			BoxStyle s = red();
+			g.setStyle(s, s);
+			g.fillRect(4, 4, 20, 10);
+			g.drawText(0, "Arial", "x", 30, 4, 16);
+			g.drawArc(30, 30, 40, 40, 0, 180);
+			string pdf = g.getPDF();
+			string[] ops = Regex.Split(pdf.Substring(pdf.IndexOf("stream")), "\\s+");
+			Assert.Equal(ops.Count(o => o == "q"), ops.Count(o => o == "Q"));
+			Bitmap image = render(pdf);
+			// only the watermark's white and green and the drawing's red: the text and the arc are not black
+			Assert.All(Enumerable.Range(0, image.Width * image.Height).Select(i => image.GetPixel(i % image.Width, i / image.Width).ToArgb() & 0xffffff),
+				c => Assert.Contains(c, new int[] { 0xffffff, 0x00ff00, 0xff0000 }));
+			// the arc's top (at x 51) is 3 units wide
+			Assert.InRange(Enumerable.Range(20, 25).Count(y => (image.GetPixel(51, y).ToArgb() & 0xffffff) == 0xff0000), 3, 4);
 		}
 
 		[Fact]

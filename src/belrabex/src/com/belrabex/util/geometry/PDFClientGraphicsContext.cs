@@ -457,6 +457,8 @@ namespace com.belrabex.util.graphics
     private void pdfArc(int x, int y, int width, int height, int startAngle, int arcAngle) {
       width = width - 1;
       height = height - 1;
+      pdfSetColorStroke(null);
+      pdfSetLineWidth();
       int arcs = (int) System.Math.Ceiling(System.Math.Abs(arcAngle / maxAnglePerCurve()));
       double ss = startAngle;
       double sa = (double) arcAngle / (double) arcs;
@@ -525,6 +527,8 @@ namespace com.belrabex.util.graphics
       pdfFillRect(x, y, width, height);
       pdfStroke(true, true);
       pdfRestoreGraphicsState();
+      lastFillColorUsed = "";
+      lastStrokeColorUsed = "";
     }
 
     private void pdfFillRect(int x, int y, int width, int height) {
@@ -771,12 +775,10 @@ namespace com.belrabex.util.graphics
 
     private int doPDFCIDFontType2(PDFCIDFontType2 pdfFont) {
       int candidate = indexObject;
-      indexObject++;
       StringBuf st = new StringBuf();
       st.add("<<" + newLine);
       st.add(" /BaseFont " + pdfFont.getBaseFont() + newLine);
-      pdfFont.setDescendantFontsReference(indexObject);
-      indexObject++;
+      pdfFont.setDescendantFontsReference(candidate + 1);
       st.add(" /DescendantFonts [ " + pdfFont.getDescendantFontsReference() + " 0 R ]" + newLine);
       st.add(" /Encoding " + pdfFont.getEncoding() + newLine);
       st.add(" /Subtype " + pdfFont.getSubtype() + newLine);
@@ -786,13 +788,11 @@ namespace com.belrabex.util.graphics
       st = new StringBuf();
       st.add("<<" + newLine);
       st.add(" /BaseFont " + pdfFont.getBaseFont() + newLine);
-      pdfFont.setCIDSystemInfoReference(indexObject);
-      indexObject++;
+      pdfFont.setCIDSystemInfoReference(candidate + 2);
       st.add(" /CIDSystemInfo " + pdfFont.getCIDSystemInfoReference() + " 0 R" + newLine);
       st.add(" /CIDToGIDMap " + pdfFont.getCIDToGIDMap() + newLine);
       st.add(" /DW " + pdfFont.getDW() + newLine);
-      pdfFont.setFontDescriptor(indexObject);
-      indexObject++;
+      pdfFont.setFontDescriptor(candidate + 3);
       st.add(" /FontDescriptor " + pdfFont.getFontDescriptor() + " 0 R" + newLine);
       st.add(" /Subtype " + pdfFont.getSubtypeCID() + newLine);
       st.add(" /Type " + pdfFont.getTypeFont() + newLine);
@@ -813,7 +813,7 @@ namespace com.belrabex.util.graphics
       st.add(" /Flags " + pdfFont.getFlags() + newLine);
       st.add(" /FontBBox " + pdfFont.getFontBBox() + newLine);
       st.add(" /FontFamily " + pdfFont.getFontFamily() + newLine);
-      pdfFont.setFontFile2(indexObject);
+      pdfFont.setFontFile2(candidate + 4);
       st.add(" /FontFile2 " + pdfFont.getFontFile2() + " 0 R" + newLine);
       st.add(" /FontName " + pdfFont.getBaseFont() + newLine);
       st.add(" /ItalicAngle " + pdfFont.getItalicAngle() + newLine);
@@ -1125,8 +1125,8 @@ namespace com.belrabex.util.graphics
         buf.add(getRGBCurrentColor() + " rg" + newLine);
         buf.add(getRGBCurrentColor() + " RG" + newLine);
         buf.add("b" + newLine);
+        buf.add("Q" + newLine);
       }
-      buf.add("Q" + newLine);
       return buf.ToString();
     }
 
