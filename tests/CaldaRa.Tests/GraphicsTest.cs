@@ -186,6 +186,42 @@ namespace CaldaRa.Tests
 		}
 
 		[Fact]
+		public void epsTextAfterAGreekLetterKeepsItsFontAndArcsAndPolylinesTheirWidth()
+		{
+			EPSClientGraphicsContext g = new EPSClientGraphicsContext(new TestMetrics(), null, "", false, null);
+			BoxStyle s = red();
+			g.setStyle(s, s);
+			g.drawText(0, "Arial", "\u03b1x", 4, 4, 16);
+			g.drawArc(4, 30, 30, 30, 0, 180);
+			s.setLineWidth(2);
+			g.setStyle(s, s);
+			g.drawPolyline(0, 0, new int[] { 40, 50 }, new int[] { 40, 40 }, 2);
+			string eps = g.getEPS(100, 70, 20);
+			Assert.Contains("<61> 4.5 20.5 sh\r\nFArialMT-20 setfont\r\n(x) 16.5 20.5 sh\r\n3 setlinewidth\r\ngsave\r\n", eps);
+			Assert.Contains("grestore\r\n2 setlinewidth\r\n41.5 41.5 m\r\n", eps);
+		}
+
+		[Fact]
+		public void aStyleWithoutZoomGivesThePixelSize()
+		{
+			BoxStyle s = new BoxStyle();
+			s.setParams(CSSUtils.cssToHash("font-size:30px"));
+			SVGClientGraphicsContext svg = new SVGClientGraphicsContext(new TestMetrics(), null, null, false, null, -1);
+			svg.setStyle(s, s);
+			svg.drawText(0, "Arial", "x", 4, 4, 16);
+			Assert.Contains("font-size=\"30\"", WXmlUtils.serializeXML(svg.getSVG(100, 70, 20)));
+			EPSClientGraphicsContext eps = new EPSClientGraphicsContext(new TestMetrics(), null, "", false, null);
+			eps.setStyle(s, s);
+			eps.drawText(0, "Arial", "x", 4, 4, 16);
+			Assert.Contains("FArialMT [30 0 0 -30 0 0] makefont", eps.getEPS(100, 70, 20));
+			PDFClientGraphicsContext pdf = new PDFClientGraphicsContext(new TestMetrics(), "", null, -1);
+			pdf.setWidthHeightBaseline(100, 70, 20);
+			pdf.setStyle(s, s);
+			pdf.drawText(0, "Arial", "x", 4, 4, 16);
+			Assert.Contains("30 0 0 30 ", pdf.getPDF());
+		}
+
+		[Fact]
 		public void handStrokesJoinTouchingPolylines()
 		{
 			HandClientGraphicsContext g = new HandClientGraphicsContext();

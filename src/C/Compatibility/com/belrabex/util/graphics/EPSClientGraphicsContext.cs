@@ -88,6 +88,7 @@ namespace com.belrabex.util.graphics
 			x = .5;
 			y = .5;
 			currentP = 100;
+			currentZoom = 1;
 			currentFontSize = 16;
 			currentTotalFontSize = 16;
 			currentBold = false;
@@ -181,6 +182,7 @@ namespace com.belrabex.util.graphics
 		{
 			if (length > 0)
 			{
+				epsSetLineWidth(strokeWidth);
 				epsSetColor();
 				epsMoveTo((double) (x + px[0] + x0), (double) (y + py[0] + y0));
 				int i = 1;
@@ -203,6 +205,7 @@ namespace com.belrabex.util.graphics
 			double width4 = width3 / 2d;
 			double height4 = height3 / 2d;
 			
+			epsSetLineWidth(strokeWidth);
 			epsSetColor();
 			if (arcAngle == 360)
 			{
@@ -238,8 +241,10 @@ namespace com.belrabex.util.graphics
 			{
 				fontName = "stix_italic";
 			}
+			System.String textFontName = fontName;
 			for (int i = 0; i < length; i++)
 			{
+				fontName = textFontName;
 				System.String substr = Utf8.sub(t, i, 1);
 				int characterCode = Utf8.charCodeAt(substr, 0);
 				if (UtilsClientGraphicsContext.isVisibleCharacter(characterCode))

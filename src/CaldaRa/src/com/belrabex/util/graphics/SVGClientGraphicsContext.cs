@@ -20,6 +20,7 @@ namespace com.belrabex.util.graphics
 					this.x = 0.5;
 					this.y = 0.5;
 					this.currentP = 100.0;
+					this.currentZoom = 1.0;
 					this.currentFontSize = 16;
 					this.currentTotalFontSize = 16;
 					this.currentBold = false;

@@ -118,6 +118,10 @@ namespace com.belrabex.util.graphics
       bs.setP(100);
       graphics.setStyle(bs, bs);
       strokeWidth = 1;
+      currentP = 100;
+      currentZoom = 1.0;
+      currentFontSize = 16;
+      currentTotalFontSize = 16;
       x = 0.5;
       y = 0.5;
       lastX = 0.0;
