@@ -79,6 +79,7 @@ namespace CaldaRa.Tests
 			Assert.Equal(-526, ((Hash<object>)constants.get("radicalKernAfterDegree")).get("value"));
 			Assert.Equal(95, variants.get("vertGlyphCount"));
 			Assert.Equal(86, variants.get("horizGlyphCount"));
+			Assert.Equal(95 + 86, ((Array<object>)variants.get("mathGlyphConstructionTableArray")).Length);
 		}
 
 		[Fact]

@@ -53,6 +53,7 @@ namespace com.belrabex.util.graphics.ttf.tables {
 				this.mathGlyphConstructionTableArray.push(new MathGlyphConstructionTable(bytes.sub(this.horizGlyphConstruction[i],(this.horizGlyphConstruction[(i + 1)] - this.horizGlyphConstruction[i]))));
 				++i;
 			}
+			this.mathGlyphConstructionTableArray.push(new MathGlyphConstructionTable(bytes.sub(this.horizGlyphConstruction[(this.horizGlyphConstruction.Length - 1)],(bytes.Length - this.horizGlyphConstruction[(this.horizGlyphConstruction.Length - 1)]))));
 		}
 		
 		public override System.String ToString() {
