@@ -1,5 +1,6 @@
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using com.belrabex.std;
 using com.belrabex.util.graphics.ttf;
 using com.belrabex.util.graphics.ttf.tables;
@@ -123,6 +124,17 @@ namespace CaldaRa.Tests
 			File.Delete(ps);
 			// A (x 20..580) from 100, C (x 40..760, y -150..710) after A's width 600, at 1/10 scale
 			Assert.Contains("%%BoundingBox: 102 85 236 172", bbox);
+		}
+
+		[Fact]
+		public void convertCustomFontsToType42WritesTheNineFonts()
+		{
+			Directory.CreateDirectory("resources-editor/fonts");
+			TrueTypeFont.convertCustomFontsToType42();
+			string[] t42 = Directory.GetFiles("resources-editor/fonts", "*.t42").Select(File.ReadAllText).ToArray();
+			Directory.Delete("resources-editor", true);
+			Assert.Equal(9, t42.Length);
+			Assert.All(t42, f => Assert.StartsWith("%!PS-TrueTypeFont", f));
 		}
 
 		[Fact]
