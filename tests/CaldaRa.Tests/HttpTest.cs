@@ -133,7 +133,7 @@ namespace CaldaRa.Tests
 			UrlListener l = new UrlListener();
 			ServiceProvider.callURL(url + "data", parameters, l);
 			ServiceProvider.callURL(url + "missing", parameters, l);
-			Assert.Equal("/data a b&c=\u00e9 200 POST /data q=a+b%26c%3d%c3%a9&n=1\u00e9|/missing a b&c=\u00e9 404 POST /missing q=a+b%26c%3d%c3%a9&n=1\u00e9|", l.answers);
+			Assert.Equal("/data a b&c=\u00e9 200 POST /data q=a+b%26c%3D%C3%A9&n=1\u00e9|/missing a b&c=\u00e9 404 POST /missing q=a+b%26c%3D%C3%A9&n=1\u00e9|", l.answers);
 		}
 	}
 }

@@ -60,7 +60,7 @@ public class ServiceProvider
 		while (keys.hasNext())
 		{
 			String key = keys.next();
-			query += (query.Length > 0 ? "&" : "") + HttpUtility.UrlEncode(key) + "=" + HttpUtility.UrlEncode(parameters.get(key));
+			query += (query.Length > 0 ? "&" : "") + WebUtility.UrlEncode(key) + "=" + WebUtility.UrlEncode(parameters.get(key));
 		}
 		HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
 		request.Method = "POST";
