@@ -156,6 +156,7 @@ namespace CaldaRa.Tests
 			g.setStyle(s, s);
 			g.fillRect(4, 4, 20, 10);
 			g.drawText(0, "Arial", "x", 30, 4, 16);
+			g.drawArc(4, 30, 24, 24, 0, 360);
 			g.drawArc(30, 30, 40, 40, 0, 180);
 			string pdf = g.getPDF();
 			string[] ops = Regex.Split(pdf.Substring(pdf.IndexOf("stream")), "\\s+");
@@ -164,7 +165,8 @@ namespace CaldaRa.Tests
 			// only the watermark's white and green and the drawing's red: the text and the arc are not black
 			Assert.All(Enumerable.Range(0, image.Width * image.Height).Select(i => image.GetPixel(i % image.Width, i / image.Width).ToArgb() & 0xffffff),
 				c => Assert.Contains(c, new int[] { 0xffffff, 0x00ff00, 0xff0000 }));
-			// the arc's top (at x 51) is 3 units wide
+			// the circle's top (at x 15) and the arc's top (at x 51) are 3 units wide
+			Assert.InRange(Enumerable.Range(20, 25).Count(y => (image.GetPixel(15, y).ToArgb() & 0xffffff) == 0xff0000), 3, 4);
 			Assert.InRange(Enumerable.Range(20, 25).Count(y => (image.GetPixel(51, y).ToArgb() & 0xffffff) == 0xff0000), 3, 4);
 		}
 

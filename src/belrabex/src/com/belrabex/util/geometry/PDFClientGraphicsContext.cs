@@ -447,6 +447,7 @@ namespace com.belrabex.util.graphics
       double crx = rx * controlConstant;
       double cry = ry * controlConstant;
       pdfSetColorStroke(null);
+      pdfSetLineWidth();
       pdfSaveGraphicsState();
       pdfTranslate(cx, cy);
       pdfMoveTo(-rx, realPosY(0));
