@@ -151,6 +151,9 @@ namespace CaldaRa.Tests
 			Assert.False(c.compare("{\"a\":[1,2],\"b\":\"x\"}", "{\"a\":[1,3],\"c\":true}"));
 			Assert.Equal("<html><body>{<br />&nbsp;&nbsp;a:[1,<font color='green'>2</font><font color='red'>3</font>],<br />&nbsp;&nbsp;"
 				+ "b:<font color='green'>'x'</font>,<br />&nbsp;&nbsp;c:<font color='red'>true</font><br />}</body></html>", c.getDifferences());
+			Assert.True(c.compare("{\"a\":null,\"b\":[null,1]}", "{\"a\":null,\"b\":[null,1]}"));
+			Assert.False(c.compare("{\"a\":null}", "{\"a\":1}"));
+			Assert.Contains("a:<font color='green'>null</font><font color='red'>1</font>", c.getDifferences());
 		}
 
 		[Fact]

@@ -28,7 +28,9 @@ namespace com.belrabex.util.test {
 		}
 
 		public object compareImpl(object o1, object o2) {
-			if (Type.getClass(o1) == Type.getClass(o2)) {
+			if (o1 == null && o2 == null)
+				return null;
+			if (o1 != null && o2 != null && Type.getClass(o1) == Type.getClass(o2)) {
 				if (com.belrabex.system.TypeTools.isArray<object>(o1)) {
 					return compareArray((Array<object>)o1, (Array<object>)o2);
 				}
@@ -89,7 +91,7 @@ namespace com.belrabex.util.test {
 
 					// each element is compared
 					o = compareImpl(v1, v2);
-					if (o == null) {
+					if (o == null && v1 != null) {
 						h3.set(key, wrapper2("_left_", v1, "_right_", v2));
 						equal = false;
 					}
