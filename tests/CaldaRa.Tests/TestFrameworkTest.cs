@@ -141,6 +141,8 @@ namespace CaldaRa.Tests
 			Assert.Contains("<font color='green'> x=\"1\"</font><font color='red'> x=\"2\"</font>", c.detail("l", "r"));
 			Assert.False(c.compare(WXmlUtils.parseXML("<a/>"), WXmlUtils.parseXML("<b/>")));
 			Assert.Equal("<left_a /><right_b />", c.getXml().ToString());
+			Assert.False(c.compare(WXmlUtils.getDocumentElement(WXmlUtils.parseXML("<a/>")), WXmlUtils.getDocumentElement(WXmlUtils.parseXML("<b/>"))));
+			Assert.Equal("<left_a /><right_b />", c.getXml().ToString());
 		}
 
 		[Fact]

@@ -17,6 +17,13 @@ public class XmlComparer {
 		this.equal = true;
 		this.doc = Xml.createDocument();
 		this.xml = this.compareImpl(xml1, xml2);
+		if (this.xml == null) {
+			// the roots differ: each is kept whole, as compareChildren keeps the children that differ
+			this.xml = new Xml(((System.Xml.XmlDocument)this.doc.XmlNodeObj).CreateDocumentFragment());
+			this.xml.addChild(this.cloneXml("left_", xml1));
+			this.xml.addChild(this.cloneXml("right_", xml2));
+			this.equal = false;
+		}
 		return this.equal;
 	}
 
@@ -169,7 +176,7 @@ public class XmlComparer {
 				x = this.doc.createElement(ns + xml.nodeName);
 			}
 			else {
-				x = Xml.createDocument();
+				x = new Xml(((System.Xml.XmlDocument)this.doc.XmlNodeObj).CreateDocumentFragment());
 			}
 
 			Iterator<Xml> it = xml.iterator();
