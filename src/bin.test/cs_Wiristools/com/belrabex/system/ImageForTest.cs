@@ -22,8 +22,9 @@ namespace com.belrabex.system
 		public void create(int w, int h) 
         {
 			bi = new Bitmap(w, h, PixelFormat.Format32bppArgb); 
-			Graphics g = System.Drawing.Graphics.FromImage(bi);
-			g.FillRectangle(new SolidBrush(Color.White), 0, 0, w, h);
+			using (Graphics g = System.Drawing.Graphics.FromImage(bi))
+			using (SolidBrush brush = new SolidBrush(Color.White))
+				g.FillRectangle(brush, 0, 0, w, h);
 		}
 
 		/**	Saves an image.
@@ -48,9 +49,13 @@ namespace com.belrabex.system
 		{
 			try
 			{
-				FileStream fileIn = new FileStream(name, FileMode.Open);
-				bi = new Bitmap(fileIn, true);
-				fileIn.Close();			
+				using (FileStream fileIn = new FileStream(name, FileMode.Open))
+				{
+					// the bitmap may read its stream as long as it lives: it gets a copy that stays open
+					MemoryStream data = new MemoryStream();
+					fileIn.CopyTo(data);
+					bi = new Bitmap(data, true);
+				}
 			}
 			catch(Exception e)
 			{
@@ -245,9 +250,12 @@ namespace com.belrabex.system
 			int imgWidth = (w - x[0] - x[1]);
 			int imgHeight = (h - y[0] - y[1]);
 			Bitmap img = new Bitmap(imgWidth, imgHeight, PixelFormat.Format32bppArgb);
-			Graphics g = System.Drawing.Graphics.FromImage(img);
-			g.FillRectangle(new SolidBrush(backColor), 0, 0, imgWidth, imgHeight);
-			g.DrawImage(image, -x[0], -y[0]);
+			using (Graphics g = System.Drawing.Graphics.FromImage(img))
+			using (SolidBrush brush = new SolidBrush(backColor))
+			{
+				g.FillRectangle(brush, 0, 0, imgWidth, imgHeight);
+				g.DrawImage(image, -x[0], -y[0]);
+			}
 			Color def = Color.FromArgb(0);
 			Color back = image.GetPixel(0, 0);
 			for (int i = 0; i < imgWidth; i++)
