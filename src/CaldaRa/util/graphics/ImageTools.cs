@@ -58,7 +58,13 @@ namespace com.belrabex.util.graphics
 				
 				for (int i = 0; i < width; i++)
 					for (int j = 0; j < height; j++)
-						diff.setRGB(i, j, img1.getRGB(i, j) - img2.getRGB(i, j));
+					{
+						// channel by channel: a channel of img2 larger than img1's borrows from no other channel
+						int p1 = img1.getRGB(i, j), p2 = img2.getRGB(i, j), d = 0;
+						for (int k = 0; k < 32; k += 8)
+							d |= (((p1 >> k) - (p2 >> k)) & 0xff) << k;
+						diff.setRGB(i, j, d);
+					}
 				
 				return diff;
 			}
