@@ -35,6 +35,9 @@ public class Unserializer {
 	public Object loadElement(Xml xml) {
 		string name = xml.nodeName;
 		System.Type cls = classes.get(name);
+		if (cls == null) {
+			throw new Error("Missing class for element "+name);
+		}
 		Object obj = cls.Assembly.CreateInstance(cls.FullName);
 
 		Iterator<Xml> it = xml.elements();
