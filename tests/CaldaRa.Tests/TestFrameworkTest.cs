@@ -141,6 +141,8 @@ namespace CaldaRa.Tests
 			Assert.Contains("<font color='green'> x=\"1\"</font><font color='red'> x=\"2\"</font>", c.detail("l", "r"));
 			Assert.False(c.compare(WXmlUtils.parseXML("<a/>"), WXmlUtils.parseXML("<b/>")));
 			Assert.Equal("<left_a /><right_b />", c.getXml().ToString());
+			Assert.False(c.compare(WXmlUtils.getDocumentElement(WXmlUtils.parseXML("<a/>")), WXmlUtils.getDocumentElement(WXmlUtils.parseXML("<b/>"))));
+			Assert.Equal("<left_a /><right_b />", c.getXml().ToString());
 		}
 
 		[Fact]
@@ -151,6 +153,9 @@ namespace CaldaRa.Tests
 			Assert.False(c.compare("{\"a\":[1,2],\"b\":\"x\"}", "{\"a\":[1,3],\"c\":true}"));
 			Assert.Equal("<html><body>{<br />&nbsp;&nbsp;a:[1,<font color='green'>2</font><font color='red'>3</font>],<br />&nbsp;&nbsp;"
 				+ "b:<font color='green'>'x'</font>,<br />&nbsp;&nbsp;c:<font color='red'>true</font><br />}</body></html>", c.getDifferences());
+			Assert.True(c.compare("{\"a\":null,\"b\":[null,1]}", "{\"a\":null,\"b\":[null,1]}"));
+			Assert.False(c.compare("{\"a\":null}", "{\"a\":1}"));
+			Assert.Contains("a:<font color='green'>null</font><font color='red'>1</font>", c.getDifferences());
 		}
 
 		[Fact]
