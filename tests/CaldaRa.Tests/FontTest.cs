@@ -145,5 +145,20 @@ namespace CaldaRa.Tests
 			Assert.Equal("Nimbus Roman Regular", t.getName());
 			Assert.Equal("1.00", t.getVersion());
 		}
+
+		[Fact]
+		public void cmapReadsAFormat4SubtableOf32KBOrMore()
+		{
+			// one record; a segment 0x20.. mapped through 16380 glyph ids, and 0xFFFF: len 32792
+			int n = 16380;
+			TrueTypeTools t = TrueTypeTools.newWriter();
+			foreach (int v in new int[] { 0, 1, 3, 1, 0, 12, 4, 32 + 2 * n, 0, 4, 4, 1, 0, 0x20 + n - 1, 0xFFFF, 0, 0x20, 0xFFFF, 0, 1, 4, 0 })
+				t.writeUInt16(v);
+			for (int i = 0; i < n; i++)
+				t.writeUInt16(i % 7 + 1);
+			TableCmap cmap = new TableCmap(0, 0, 0, 12 + 32 + 2 * n, Bytes.ofData(t.getBytes()));
+			cmap.readTable();
+			Assert.Equal((n - 1) % 7 + 1, cmap.getGlyphIndex(0x20 + n - 1));
+		}
 	}
 }

@@ -65,7 +65,11 @@ public class CmapFormat4 {
 		}
 		idRangeOffset = new int[segCount];
 		for(int i = 0; i < segCount; i++) {
-			idRangeOffset[i] = (short) tools.readUInt16();
+			idRangeOffset[i] = tools.readUInt16();
+		}
+		glyphIdArray = new int[(len - 16 - 8 * segCount) / 2];
+		for(int i = 0; i < glyphIdArray.Length; i++) {
+			glyphIdArray[i] = tools.readUInt16();
 		}
 	}
 	
@@ -117,6 +121,8 @@ public class CmapFormat4 {
 				if(idRangeOffset[i] == 0) {
 					return (idDelta[i] + characterCode) % 65536;
 				}
+				int glyphId = glyphIdArray[idRangeOffset[i] / 2 + (characterCode - startCode[i]) + i - segCount];
+				return glyphId == 0 ? 0 : (idDelta[i] + glyphId) % 65536;
 			}
 		}
 		return -1;
@@ -205,6 +211,7 @@ public class CmapFormat4 {
 		startCode = newStartCode;
 		idDelta = newIdDelta;
 		idRangeOffset = newIdRangeOffset;
+		glyphIdArray = new int[0];
 		segCount = newArraySize;
 		segCountX2 = segCount * 2;
 		searchRange = reconstructSearchRange();
@@ -246,6 +253,9 @@ public class CmapFormat4 {
 		for(int i = 0; i < idRangeOffset.Length; i++) {
 			t.writeUInt16(idRangeOffset[i]);
 		}
+		for(int i = 0; i < glyphIdArray.Length; i++) {
+			t.writeUInt16(glyphIdArray[i]);
+		}
 	}
 	
 	public int[] getChars() {
@@ -278,7 +288,7 @@ public class CmapFormat4 {
 				throw new Error("Incorrect delta " + idDelta[i]);
 			} 
 		}
-		ttf.checkValidateInt("CmapFormat4: Invalid field len", "len", "16 + 8 * segCount", len, 16 + 8 * segCount, ToString());
+		ttf.checkValidateInt("CmapFormat4: Invalid field len", "len", "16 + 8 * segCount + 2 * glyphIdArray.length", len, 16 + 8 * segCount + 2 * glyphIdArray.Length, ToString());
 		ttf.checkValidateInt("CmapFormat4: Invalid field segCountX2 ", "segCountX2", "2*segCount", segCountX2, 2 * segCount, ToString());
 	}
 	

@@ -71,7 +71,7 @@ namespace com.belrabex.util.graphics.ttf.tables {
 				if((((int)formatType) == 4) && !this.indexFormats.exists("4")) {
 					byte byte1= (this.bytes).getData()[(offset + 2)];
 					byte byte2= (this.bytes).getData()[(offset + 3)];
-					short formatLength= com.belrabex.util.graphics.ttf.TrueTypeTools.readShortFrom2Bytes(byte1,byte2);
+					int formatLength= com.belrabex.util.graphics.ttf.TrueTypeTools.readShortFrom2Bytes(byte1,byte2) & 65535;
 					Bytes formatSubtableBytes= this.bytes.sub(offset,formatLength);
 					CmapFormat4 format4= new CmapFormat4(formatSubtableBytes);
 					this.indexFormats.set("4",this.cmapFormatSubtables.Length);
