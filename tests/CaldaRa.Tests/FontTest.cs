@@ -147,6 +147,20 @@ namespace CaldaRa.Tests
 		}
 
 		[Fact]
+		public void reconstructTableWithASupplementaryCharacterKeepsEachCharactersGlyph()
+		{
+			TrueTypeFont f = new TrueTypeFont();
+			f.load(read(own));
+			TableCmap cmap = f.getTableCmap();
+			cmap.reconstructTable(codes(0x1D400, 65, 66), new int[] { 3, 1, 2 });
+			TableCmap back = new TableCmap(cmap.getTag(), 0, 0, cmap.getLen(), cmap.getBytes());
+			back.readTable();
+			Assert.Equal(2, back.serialize().get("numberSubtables"));
+			Assert.Equal(1, back.getGlyphIndex(65));
+			Assert.Equal(2, back.getGlyphIndex(66));
+		}
+
+		[Fact]
 		public void cmapReadsAFormat4SubtableOf32KBOrMore()
 		{
 			// one record; a segment 0x20.. mapped through 16380 glyph ids, and 0xFFFF: len 32792

@@ -180,9 +180,11 @@ public class CmapFormat4 {
 	
 	 public void reconstruct(ArrayInt characterCodes, int[] newGlyphIndex) {
 		ArrayInt aux = new ArrayInt();
+		ArrayInt auxGlyphIndex = new ArrayInt();
 		for(int i = 0; i < characterCodes.Length; i++) {
 			if(characterCodes[i] < 65535) {
 				aux.push(characterCodes[i]);
+				auxGlyphIndex.push(newGlyphIndex[i]);
 			}
 		}
 		int newArraySize = aux.Length + 1;
@@ -197,7 +199,7 @@ public class CmapFormat4 {
 				if(endCode[j] >= character && startCode[j] <= character) {
 					newStartCode[count] = character;
 					newEndCode[count] = character;
-					newIdDelta[count] = (65536 + newGlyphIndex[i] - character) % 65536;
+					newIdDelta[count] = (65536 + auxGlyphIndex[i] - character) % 65536;
 					newIdRangeOffset[count] = 0;
 					count++;
 				}

@@ -205,7 +205,7 @@ namespace com.belrabex.util.graphics.ttf.tables {
 			}
 			this.numberSubtables= 2;
 			if(containsUnicode16Chars) {
-				this.numberSubtables += 2;
+				this.numberSubtables= this.cmapEncodingSubtables.Length;
 			}
 			tools.writeUInt16(this.numberSubtables);
 			CmapFormat4 formatTable4= (CmapFormat4)this.cmapFormatSubtables[this.indexFormats.get("4")];
@@ -233,7 +233,7 @@ namespace com.belrabex.util.graphics.ttf.tables {
 				}
 			}
 			else {
-				int ss= 36;
+				int ss= 4 + 8 * this.numberSubtables;
 				int tt= ss + formatTable4.getLen();
 				i= 0;
 				while((i < this.numberSubtables)) {
