@@ -147,6 +147,34 @@ namespace CaldaRa.Tests
 		}
 
 		[Fact]
+		public void reconstructModePDFWritesAMacAndAWindowsMapOfEachCharacter()
+		{
+			TrueTypeFont f = new TrueTypeFont();
+			f.load(read(own));
+			TableCmap cmap = f.getTableCmap();
+			cmap.reconstructModePDF(codes(65535, 65, 66), new int[] { 3, 2, 1 });
+			byte[] b = cmap.getBytes().getData();
+			// records (1,0) -> format 0 at 20 and (3,0) -> format 4 at 282, whose 4 segments and 3 glyph ids take 54 bytes
+			Assert.Equal(new byte[] { 0, 2, 0, 1, 0, 0, 0, 0, 0, 20, 0, 3, 0, 0, 0, 0, 1, 26 }, b.Skip(2).Take(18).ToArray());
+			Assert.Equal(new byte[] { 2, 1 }, b.Skip(20 + 6 + 65).Take(2).ToArray());
+			Assert.Equal(282 + 54, b.Length);
+			TableCmap back = new TableCmap(cmap.getTag(), 0, 0, b.Length, cmap.getBytes());
+			back.readTable();
+			Assert.Equal(2, back.getGlyphIndex(65));
+			Assert.Equal(1, back.getGlyphIndex(66));
+			Assert.Equal(1, back.getGlyphIndex(0xF066));
+		}
+
+		[Fact]
+		public void reconstructModePDFLeavesTheFormat4AndNoFormat12()
+		{
+			TrueTypeFont f = new TrueTypeFont();
+			f.loadSimple(read(dejaVuSans));
+			f.getTableCmap().reconstructModePDF(codes(65, 66), new int[] { 1, 2 });
+			Assert.Equal(new int[] { 0xF066, 65, 66, 65535 }, f.getChars());
+		}
+
+		[Fact]
 		public void reconstructTableWithASupplementaryCharacterKeepsEachCharactersGlyph()
 		{
 			TrueTypeFont f = new TrueTypeFont();

@@ -42,22 +42,29 @@ namespace com.belrabex.util.graphics.ttf.tables {
             }
         }
 
-        public void reconstruct(ArrayInt characterCodes){
+        public void reconstruct(ArrayInt characterCodes, int[] newGlyphIndex){
             this.format = 0;
             this.len = 262;
             this.language = 0;
+            this.glyphIdArray = new int[256];
 
             ArrayInt charCodesArr = new ArrayInt();
+            ArrayInt glyphIndexArr = new ArrayInt();
 
             //Only works for character codes less than 256:
             for(int i=0; i<characterCodes.Length; i++){
                 if(characterCodes[i] < 256) {
                     charCodesArr.push(characterCodes[i]);
+                    glyphIndexArr.push(newGlyphIndex[i]);
                 }
             }
 
+            this.first = -1;
+            this.last = -1;
             for(int i=0; i<charCodesArr.Length; i++){
-                this.glyphIdArray[charCodesArr[i]] = 1;
+                this.glyphIdArray[charCodesArr[i]] = glyphIndexArr[i];
+                if (this.first == -1 || charCodesArr[i] < this.first) this.first = charCodesArr[i];
+                if (charCodesArr[i] > this.last) this.last = charCodesArr[i];
             }
 
         }

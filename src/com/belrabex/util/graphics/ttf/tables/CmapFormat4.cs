@@ -130,12 +130,14 @@ public class CmapFormat4 {
 	
 	public void reconstructModePDF(ArrayInt characterCodes, int[] newGlyphIndex) {
 		ArrayInt aux = new ArrayInt();
+		ArrayInt auxGlyphIndex = new ArrayInt();
 		for(int i = 0; i < characterCodes.Length; i++) {
 			if(characterCodes[i] < 65535) {
 				aux.push(characterCodes[i]);
+				auxGlyphIndex.push(newGlyphIndex[i]);
 			}
 		}
-		int newArraySize = aux.Length + 1;
+		int newArraySize = aux.Length + 2;
 		int[] newStartCode = new int[newArraySize];
 		int[] newEndCode = new int[newArraySize];
 		int[] newIdDelta = new int[newArraySize];
@@ -145,17 +147,18 @@ public class CmapFormat4 {
 		for(int i = 0; i < aux.Length; i++) {
 			int character = aux[i];
 			for(int j = 0; j < endCode.Length; j++) {
-				if(j == 0) {
+				if(i == 0 && j == 0) {
 					newStartCode[count] = 0xF066;
 					newEndCode[count] = 0xF066;
 					newIdDelta[count] = 0;
-					newIdRangeOffset[count] = 4;
+					newIdRangeOffset[count] = 2 * newArraySize;
 					newGlyphIdArray[count] = 1;
 					count++;
-				} else if(endCode[j] >= character && startCode[j] <= character) {
+				}
+				if(endCode[j] >= character && startCode[j] <= character) {
 					newStartCode[count] = character;
 					newEndCode[count] = character;
-					newIdDelta[count] = (65536 + newGlyphIndex[i] - character) % 65536;
+					newIdDelta[count] = (65536 + auxGlyphIndex[i] - character) % 65536;
 					newIdRangeOffset[count] = 0;
 					count++;
 				}

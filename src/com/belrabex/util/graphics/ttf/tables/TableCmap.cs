@@ -156,7 +156,13 @@ namespace com.belrabex.util.graphics.ttf.tables {
 			
 
 			CmapFormat0 formatTable0 = new CmapFormat0(null);
-			formatTable0.reconstruct(characterCodes);
+			formatTable0.reconstruct(characterCodes, newGlyphIndex);
+
+			//Only the format0 and format4 tables are written
+			if(this.indexFormats.exists("12")) {
+				this.cmapFormatSubtables.remove(this.cmapFormatSubtables[this.indexFormats.get("12")]);
+				this.indexFormats.remove("12");
+			}
 
 			//The format0 table is inserted first
 			this.cmapFormatSubtables.insert(0, formatTable0);
@@ -166,6 +172,11 @@ namespace com.belrabex.util.graphics.ttf.tables {
 
 			CmapFormat4 formatTable4= (CmapFormat4) this.cmapFormatSubtables[1];
 			formatTable4.reconstructModePDF(characterCodes, newGlyphIndex);
+
+			//One record for each of them, whatever records the font had
+			this.cmapEncodingSubtables= new Array<CmapEncodingSubtable>();
+			this.addCmapEncodingSubtables(new CmapEncodingSubtable(1,0,0));
+			this.addCmapEncodingSubtables(new CmapEncodingSubtable(3,0,0));
 
 			//We define the position of all the subtables
 			int i= 0;
