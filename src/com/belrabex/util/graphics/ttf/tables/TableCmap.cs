@@ -132,13 +132,16 @@ namespace com.belrabex.util.graphics.ttf.tables {
 		}
 		
 		public int getGlyphIndex(int characterCode) {
-			CmapFormat4 formatTable4= (CmapFormat4)this.cmapFormatSubtables[this.indexFormats.get("4")];
-			int glyphIndex= formatTable4.getGlyphIndex(characterCode);
+			int glyphIndex= -1;
+			if(this.indexFormats.exists("4")) {
+				CmapFormat4 formatTable4= (CmapFormat4)this.cmapFormatSubtables[this.indexFormats.get("4")];
+				glyphIndex= formatTable4.getGlyphIndex(characterCode);
+			}
 			if(glyphIndex != -1) {
 				return glyphIndex;
 			}
 			else {
-				if(characterCode > 65535 && this.indexFormats.exists("12")) {
+				if(this.indexFormats.exists("12")) {
 					CmapFormat12 formatTable12= (CmapFormat12)this.cmapFormatSubtables[this.indexFormats.get("12")];
 					glyphIndex= formatTable12.getGlyphIndex(characterCode);
 				}
