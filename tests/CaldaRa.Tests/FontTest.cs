@@ -145,5 +145,62 @@ namespace CaldaRa.Tests
 			Assert.Equal("Nimbus Roman Regular", t.getName());
 			Assert.Equal("1.00", t.getVersion());
 		}
+
+		[Fact]
+		public void reconstructModePDFWritesAMacAndAWindowsMapOfEachCharacter()
+		{
+			TrueTypeFont f = new TrueTypeFont();
+			f.load(read(own));
+			TableCmap cmap = f.getTableCmap();
+			cmap.reconstructModePDF(codes(65535, 65, 66), new int[] { 3, 2, 1 });
+			byte[] b = cmap.getBytes().getData();
+			// records (1,0) -> format 0 at 20 and (3,0) -> format 4 at 282, whose 4 segments and 3 glyph ids take 54 bytes
+			Assert.Equal(new byte[] { 0, 2, 0, 1, 0, 0, 0, 0, 0, 20, 0, 3, 0, 0, 0, 0, 1, 26 }, b.Skip(2).Take(18).ToArray());
+			Assert.Equal(new byte[] { 2, 1 }, b.Skip(20 + 6 + 65).Take(2).ToArray());
+			Assert.Equal(282 + 54, b.Length);
+			TableCmap back = new TableCmap(cmap.getTag(), 0, 0, b.Length, cmap.getBytes());
+			back.readTable();
+			Assert.Equal(2, back.getGlyphIndex(65));
+			Assert.Equal(1, back.getGlyphIndex(66));
+			Assert.Equal(1, back.getGlyphIndex(0xF066));
+		}
+
+		[Fact]
+		public void reconstructModePDFLeavesTheFormat4AndNoFormat12()
+		{
+			TrueTypeFont f = new TrueTypeFont();
+			f.loadSimple(read(dejaVuSans));
+			f.getTableCmap().reconstructModePDF(codes(65, 66), new int[] { 1, 2 });
+			Assert.Equal(new int[] { 0xF066, 65, 66, 65535 }, f.getChars());
+		}
+
+		[Fact]
+		public void reconstructTableWithASupplementaryCharacterKeepsEachCharactersGlyph()
+		{
+			TrueTypeFont f = new TrueTypeFont();
+			f.load(read(own));
+			TableCmap cmap = f.getTableCmap();
+			cmap.reconstructTable(codes(0x1D400, 65, 66), new int[] { 3, 1, 2 });
+			TableCmap back = new TableCmap(cmap.getTag(), 0, 0, cmap.getLen(), cmap.getBytes());
+			back.readTable();
+			Assert.Equal(2, back.serialize().get("numberSubtables"));
+			Assert.Equal(1, back.getGlyphIndex(65));
+			Assert.Equal(2, back.getGlyphIndex(66));
+		}
+
+		[Fact]
+		public void cmapReadsAFormat4SubtableOf32KBOrMore()
+		{
+			// one record; a segment 0x20.. mapped through 16380 glyph ids, and 0xFFFF: len 32792
+			int n = 16380;
+			TrueTypeTools t = TrueTypeTools.newWriter();
+			foreach (int v in new int[] { 0, 1, 3, 1, 0, 12, 4, 32 + 2 * n, 0, 4, 4, 1, 0, 0x20 + n - 1, 0xFFFF, 0, 0x20, 0xFFFF, 0, 1, 4, 0 })
+				t.writeUInt16(v);
+			for (int i = 0; i < n; i++)
+				t.writeUInt16(i % 7 + 1);
+			TableCmap cmap = new TableCmap(0, 0, 0, 12 + 32 + 2 * n, Bytes.ofData(t.getBytes()));
+			cmap.readTable();
+			Assert.Equal((n - 1) % 7 + 1, cmap.getGlyphIndex(0x20 + n - 1));
+		}
 	}
 }

@@ -65,7 +65,11 @@ public class CmapFormat4 {
 		}
 		idRangeOffset = new int[segCount];
 		for(int i = 0; i < segCount; i++) {
-			idRangeOffset[i] = (short) tools.readUInt16();
+			idRangeOffset[i] = tools.readUInt16();
+		}
+		glyphIdArray = new int[(len - 16 - 8 * segCount) / 2];
+		for(int i = 0; i < glyphIdArray.Length; i++) {
+			glyphIdArray[i] = tools.readUInt16();
 		}
 	}
 	
@@ -117,6 +121,8 @@ public class CmapFormat4 {
 				if(idRangeOffset[i] == 0) {
 					return (idDelta[i] + characterCode) % 65536;
 				}
+				int glyphId = glyphIdArray[idRangeOffset[i] / 2 + (characterCode - startCode[i]) + i - segCount];
+				return glyphId == 0 ? 0 : (idDelta[i] + glyphId) % 65536;
 			}
 		}
 		return -1;
@@ -124,12 +130,14 @@ public class CmapFormat4 {
 	
 	public void reconstructModePDF(ArrayInt characterCodes, int[] newGlyphIndex) {
 		ArrayInt aux = new ArrayInt();
+		ArrayInt auxGlyphIndex = new ArrayInt();
 		for(int i = 0; i < characterCodes.Length; i++) {
 			if(characterCodes[i] < 65535) {
 				aux.push(characterCodes[i]);
+				auxGlyphIndex.push(newGlyphIndex[i]);
 			}
 		}
-		int newArraySize = aux.Length + 1;
+		int newArraySize = aux.Length + 2;
 		int[] newStartCode = new int[newArraySize];
 		int[] newEndCode = new int[newArraySize];
 		int[] newIdDelta = new int[newArraySize];
@@ -139,17 +147,18 @@ public class CmapFormat4 {
 		for(int i = 0; i < aux.Length; i++) {
 			int character = aux[i];
 			for(int j = 0; j < endCode.Length; j++) {
-				if(j == 0) {
+				if(i == 0 && j == 0) {
 					newStartCode[count] = 0xF066;
 					newEndCode[count] = 0xF066;
 					newIdDelta[count] = 0;
-					newIdRangeOffset[count] = 4;
+					newIdRangeOffset[count] = 2 * newArraySize;
 					newGlyphIdArray[count] = 1;
 					count++;
-				} else if(endCode[j] >= character && startCode[j] <= character) {
+				}
+				if(endCode[j] >= character && startCode[j] <= character) {
 					newStartCode[count] = character;
 					newEndCode[count] = character;
-					newIdDelta[count] = (65536 + newGlyphIndex[i] - character) % 65536;
+					newIdDelta[count] = (65536 + auxGlyphIndex[i] - character) % 65536;
 					newIdRangeOffset[count] = 0;
 					count++;
 				}
@@ -174,9 +183,11 @@ public class CmapFormat4 {
 	
 	 public void reconstruct(ArrayInt characterCodes, int[] newGlyphIndex) {
 		ArrayInt aux = new ArrayInt();
+		ArrayInt auxGlyphIndex = new ArrayInt();
 		for(int i = 0; i < characterCodes.Length; i++) {
 			if(characterCodes[i] < 65535) {
 				aux.push(characterCodes[i]);
+				auxGlyphIndex.push(newGlyphIndex[i]);
 			}
 		}
 		int newArraySize = aux.Length + 1;
@@ -191,7 +202,7 @@ public class CmapFormat4 {
 				if(endCode[j] >= character && startCode[j] <= character) {
 					newStartCode[count] = character;
 					newEndCode[count] = character;
-					newIdDelta[count] = (65536 + newGlyphIndex[i] - character) % 65536;
+					newIdDelta[count] = (65536 + auxGlyphIndex[i] - character) % 65536;
 					newIdRangeOffset[count] = 0;
 					count++;
 				}
@@ -205,6 +216,7 @@ public class CmapFormat4 {
 		startCode = newStartCode;
 		idDelta = newIdDelta;
 		idRangeOffset = newIdRangeOffset;
+		glyphIdArray = new int[0];
 		segCount = newArraySize;
 		segCountX2 = segCount * 2;
 		searchRange = reconstructSearchRange();
@@ -246,6 +258,9 @@ public class CmapFormat4 {
 		for(int i = 0; i < idRangeOffset.Length; i++) {
 			t.writeUInt16(idRangeOffset[i]);
 		}
+		for(int i = 0; i < glyphIdArray.Length; i++) {
+			t.writeUInt16(glyphIdArray[i]);
+		}
 	}
 	
 	public int[] getChars() {
@@ -278,7 +293,7 @@ public class CmapFormat4 {
 				throw new Error("Incorrect delta " + idDelta[i]);
 			} 
 		}
-		ttf.checkValidateInt("CmapFormat4: Invalid field len", "len", "16 + 8 * segCount", len, 16 + 8 * segCount, ToString());
+		ttf.checkValidateInt("CmapFormat4: Invalid field len", "len", "16 + 8 * segCount + 2 * glyphIdArray.length", len, 16 + 8 * segCount + 2 * glyphIdArray.Length, ToString());
 		ttf.checkValidateInt("CmapFormat4: Invalid field segCountX2 ", "segCountX2", "2*segCount", segCountX2, 2 * segCount, ToString());
 	}
 	

@@ -71,7 +71,7 @@ namespace com.belrabex.util.graphics.ttf.tables {
 				if((((int)formatType) == 4) && !this.indexFormats.exists("4")) {
 					byte byte1= (this.bytes).getData()[(offset + 2)];
 					byte byte2= (this.bytes).getData()[(offset + 3)];
-					short formatLength= com.belrabex.util.graphics.ttf.TrueTypeTools.readShortFrom2Bytes(byte1,byte2);
+					int formatLength= com.belrabex.util.graphics.ttf.TrueTypeTools.readShortFrom2Bytes(byte1,byte2) & 65535;
 					Bytes formatSubtableBytes= this.bytes.sub(offset,formatLength);
 					CmapFormat4 format4= new CmapFormat4(formatSubtableBytes);
 					this.indexFormats.set("4",this.cmapFormatSubtables.Length);
@@ -132,13 +132,16 @@ namespace com.belrabex.util.graphics.ttf.tables {
 		}
 		
 		public int getGlyphIndex(int characterCode) {
-			CmapFormat4 formatTable4= (CmapFormat4)this.cmapFormatSubtables[this.indexFormats.get("4")];
-			int glyphIndex= formatTable4.getGlyphIndex(characterCode);
+			int glyphIndex= -1;
+			if(this.indexFormats.exists("4")) {
+				CmapFormat4 formatTable4= (CmapFormat4)this.cmapFormatSubtables[this.indexFormats.get("4")];
+				glyphIndex= formatTable4.getGlyphIndex(characterCode);
+			}
 			if(glyphIndex != -1) {
 				return glyphIndex;
 			}
 			else {
-				if(characterCode > 65535 && this.indexFormats.exists("12")) {
+				if(this.indexFormats.exists("12")) {
 					CmapFormat12 formatTable12= (CmapFormat12)this.cmapFormatSubtables[this.indexFormats.get("12")];
 					glyphIndex= formatTable12.getGlyphIndex(characterCode);
 				}
@@ -156,7 +159,13 @@ namespace com.belrabex.util.graphics.ttf.tables {
 			
 
 			CmapFormat0 formatTable0 = new CmapFormat0(null);
-			formatTable0.reconstruct(characterCodes);
+			formatTable0.reconstruct(characterCodes, newGlyphIndex);
+
+			//Only the format0 and format4 tables are written
+			if(this.indexFormats.exists("12")) {
+				this.cmapFormatSubtables.remove(this.cmapFormatSubtables[this.indexFormats.get("12")]);
+				this.indexFormats.remove("12");
+			}
 
 			//The format0 table is inserted first
 			this.cmapFormatSubtables.insert(0, formatTable0);
@@ -166,6 +175,11 @@ namespace com.belrabex.util.graphics.ttf.tables {
 
 			CmapFormat4 formatTable4= (CmapFormat4) this.cmapFormatSubtables[1];
 			formatTable4.reconstructModePDF(characterCodes, newGlyphIndex);
+
+			//One record for each of them, whatever records the font had
+			this.cmapEncodingSubtables= new Array<CmapEncodingSubtable>();
+			this.addCmapEncodingSubtables(new CmapEncodingSubtable(1,0,0));
+			this.addCmapEncodingSubtables(new CmapEncodingSubtable(3,0,0));
 
 			//We define the position of all the subtables
 			int i= 0;
@@ -205,7 +219,7 @@ namespace com.belrabex.util.graphics.ttf.tables {
 			}
 			this.numberSubtables= 2;
 			if(containsUnicode16Chars) {
-				this.numberSubtables += 2;
+				this.numberSubtables= this.cmapEncodingSubtables.Length;
 			}
 			tools.writeUInt16(this.numberSubtables);
 			CmapFormat4 formatTable4= (CmapFormat4)this.cmapFormatSubtables[this.indexFormats.get("4")];
@@ -233,7 +247,7 @@ namespace com.belrabex.util.graphics.ttf.tables {
 				}
 			}
 			else {
-				int ss= 36;
+				int ss= 4 + 8 * this.numberSubtables;
 				int tt= ss + formatTable4.getLen();
 				i= 0;
 				while((i < this.numberSubtables)) {
