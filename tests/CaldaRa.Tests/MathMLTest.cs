@@ -88,6 +88,8 @@ namespace CaldaRa.Tests
 			string highlighted = comparator.diff(before, after);
 			Assert.Contains("<mstyle mathbackground=\"#F0D6D6\"><mo>+</mo></mstyle><mstyle mathbackground=\"#D5EACD\"><mo>-</mo></mstyle>", highlighted);
 			Assert.Contains("<mstyle mathbackground=\"#D5EACD\"><mn>3</mn></mstyle>", highlighted);
+			Assert.Contains("<mrow><mstyle mathbackground=\"#F0D6D6\"><mtext><mglyph /></mtext></mstyle><mtext>b</mtext></mrow>",
+				comparator.diff("<math><mtext><mglyph/>b</mtext></math>", "<math><mtext>b</mtext></math>"));
 		}
 
 		[Fact]

@@ -85,7 +85,14 @@ namespace com.belrabex.util.mathml {
                 com.belrabex.std.Xml child = children[i];
                 
                 if (!(child.nodeType == com.belrabex.std.Xml.Element)) {
-                    // Ignore
+                    // Text before any <added>/<deleted> node goes in the duplicate node below;
+                    // text after one goes in a duplicate node of its own
+                    if (newnode != null) {
+                        com.belrabex.std.Xml dupnode = newnode.createElement(node.nodeName);
+                        node.removeChild(child);
+                        dupnode.addChild(child);
+                        newnode.addChild(dupnode);
+                    }
                 } else if (child.nodeName.Equals("added") || child.nodeName.Equals("deleted")) {
                     // This means that there are changes inside a token element:
                     // we have to create a new mrow
