@@ -41,6 +41,18 @@ namespace CaldaRa.Tests
 		}
 
 		[Fact]
+		public void xmlRemovesChildrenThroughTheNodeAndItsIterator()
+		{
+			Xml a = Xml.parse("<a><b/><c/><d/></a>").firstElement();
+			Assert.False(a.removeChild(a.createElement("e")));
+			XmlIterator it = new XmlIterator(a);
+			while (it.hasNext())
+				if (it.next().nodeName == "c")
+					it.remove();
+			Assert.Equal("<a><b /><d /></a>", a.toString());
+		}
+
+		[Fact]
 		public void bytesAreReadAndWrittenBigEndian()
 		{
 			BytesOutput o = new BytesOutput();

@@ -139,7 +139,7 @@ namespace com.belrabex.std
 		/** Removes an XML node as a child of an XML object */
 		public bool removeChild(Xml x)
 		{
-			bool found = x.parent().equals(this);
+			bool found = x.parent() != null && x.parent().equals(this);
 			if (found) XmlNodeObj.RemoveChild(x.XmlNodeObj);
 			return found;
 		}

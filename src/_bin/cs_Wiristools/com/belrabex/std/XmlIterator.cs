@@ -6,8 +6,8 @@ namespace com.belrabex.std
 {
 	public class XmlIterator:Iterator<Xml>
 	{
-		private XmlDocument _xmlDocument = null;
-		private IEnumerator _enumerator = null;
+		private Xml _xml = null;
+		private Xml _current = null;
 			
 		/**
 			* Creates a new XMLIterator object.
@@ -15,6 +15,7 @@ namespace com.belrabex.std
 		public XmlIterator(Xml xml)
 			: base(xml.iterator())
 		{
+			_xml = xml;
 		}
 		
 		/**
@@ -32,7 +33,8 @@ namespace com.belrabex.std
 			*/
 		public new Xml next()
 		{
-			return base.next();
+			_current = base.next();
+			return _current;
 		}
 		
 		/**
@@ -40,7 +42,7 @@ namespace com.belrabex.std
 			*/
 		public new void remove()
 		{
-			_xmlDocument.DocumentElement.RemoveChild((XmlNode)_enumerator.Current);
+			_xml.XmlNodeObj.RemoveChild(_current.XmlNodeObj);
 		}
 	}
 }
