@@ -261,7 +261,7 @@ namespace com.belrabex.util.xml
 				pop();
 				b = operants.Length;
 				d = 0;
-				while (!(b - d < 0))
+				while (!(b - d - 1 < 0))
 				{
 					e = operants[b - d - 1];
 					if ((object) e == (object) OPERATOR_MARK)
@@ -269,6 +269,10 @@ namespace com.belrabex.util.xml
 						break;
 					}
 					d++;
+				}
+				if (b - d - 2 < 0 || !operators[b - d - 1].Equals("{"))
+				{
+					throw new com.belrabex.std.Error("Unmatched closing brace.");
 				}
 				a = operators[b - d - 2];
 				f = doc.createElement(a);
