@@ -615,6 +615,8 @@ namespace com.belrabex.util.math {
                 } else if (c >= 97 && c <= 122){
                     digit = newLargeInteger (10 + c - 97);
                 }
+                if (digit == null || digit.intValue () >= radix)
+                    throw new com.belrabex.std.Error ("Wrong digit in " + s);
 
                 ret = ret.times (R);
                 ret = ret.add (digit);
