@@ -68,7 +68,7 @@ namespace com.belrabex.util.xml
 		}
 		public static bool isContentMathMLTag(System.String tag)
 		{
-			return !(contentTagsString.IndexOf(tag) == - 1);
+			return !(("@" + contentTagsString + "@").IndexOf("@" + tag + "@") == - 1);
 		}
 		public static System.String removeStrokesAnnotation(System.String mathml)
 		{
