@@ -81,5 +81,25 @@ namespace CaldaRa.Tests
 				service.unLock();
 			}
 		}
+
+		[Fact]
+		public void aServiceThatCannotStartIsReported()
+		{
+			// a first start without the application's path names no recognizer
+			AppDomain domain = AppDomain.CreateDomain("start", null, AppDomain.CurrentDomain.SetupInformation);
+			try
+			{
+				Assert.ThrowsAny<Exception>(() => domain.DoCallBack(startWithoutPath));
+			}
+			finally
+			{
+				AppDomain.Unload(domain);
+			}
+		}
+
+		private static void startWithoutPath()
+		{
+			CaldaRaManager.getInstance();
+		}
 	}
 }

@@ -70,7 +70,12 @@ namespace com.belrabex.servlet
 
 				} catch (Exception)
 				{
+					// The services already started are stopped, and the caller learns why none runs
+					foreach (CaldaRa service in instance.services)
+						if (service != null)
+							service.interrupt();
 					instance = null;
+					throw;
 				}
 			}
 			return instance;
