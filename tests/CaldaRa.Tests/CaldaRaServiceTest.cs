@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Threading;
 using com.belrabex.servlet;
 using com.belrabex.std;
 using com.belrabex.util.json;
@@ -16,10 +17,11 @@ namespace CaldaRa.Tests
 			return CaldaRaManager.getInstance(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "caldara"));
 		}
 
-		private static Hash<object> process(string input, string recType)
+		private static Hash<object> process(string input, string recType, string session = null)
 		{
 			Hash<string> parameters = new Hash<string>();
 			parameters.set("input", input);
+			parameters.set("s", session);
 			return JSon.getHash(JSon.decode(manager().processRequest(parameters, recType)));
 		}
 
@@ -100,6 +102,23 @@ namespace CaldaRa.Tests
 		private static void startWithoutPath()
 		{
 			CaldaRaManager.getInstance();
+		}
+
+		[Fact]
+		public void theLastOfTwoQuickRequestsOfASessionIsAnswered()
+		{
+			// the first request is still being recognized when the second one comes
+			string strokes = "[[" + string.Join(",", System.Linq.Enumerable.Repeat("[1,2]", 20000)) + "]]";
+			process(strokes, "math");
+			for (int i = 0; i < 10; i++)
+			{
+				string session = "quick" + i;
+				Thread firstRequest = new Thread(() => process(strokes, "math", session));
+				firstRequest.Start();
+				Thread.Sleep(10);
+				Assert.Equal("ok", process("[[[1,2]]]", "math", session).get("status"));
+				firstRequest.Join();
+			}
 		}
 	}
 }

@@ -107,11 +107,13 @@ namespace com.belrabex.servlet
 			string id = parameters.get("s");
 			if (id != null)
 			{
-				pendingRequests.set(id, thread);
+				lock (pendingRequests)
+					pendingRequests.set(id, thread);
 			}
 			thread.Start();
 			while (!thread.Join(TimeSpan.FromMilliseconds(50)))
 			{
+				lock (pendingRequests)
 				 if (id != null && pendingRequests.get(id) != thread)
 				 {
 					if (service != null)
@@ -125,7 +127,10 @@ namespace com.belrabex.servlet
 			}
 			if (id != null)
 			{
-				pendingRequests.remove(id);
+				// A later request of the same id may have taken the entry already
+				lock (pendingRequests)
+					if (pendingRequests.get(id) == thread)
+						pendingRequests.remove(id);
 			}
 			return output;
 		}
