@@ -105,6 +105,26 @@ namespace CaldaRa.Tests
 		}
 
 		[Fact]
+		public void aRequestOfTheSameSessionSupersedesAWaitingOne()
+		{
+			Hash<object> first = null;
+			Hash<object> second = null;
+			var service = manager().getService("math");
+			Thread firstRequest = new Thread(() => first = process("[[[1,2]]]", "math", "waiting"));
+			Thread secondRequest = new Thread(() => second = process("[[[1,2]]]", "math", "waiting"));
+			firstRequest.Start();
+			Thread.Sleep(200);
+			secondRequest.Start();
+			firstRequest.Join();
+			service.unLock();
+			secondRequest.Join();
+			Assert.Equal("error", first.get("status"));
+			Assert.Equal("ok", second.get("status"));
+			Thread.Sleep(200);
+			Assert.Equal("ok", process("[[[1,2]]]", "math").get("status"));
+		}
+
+		[Fact]
 		public void theLastOfTwoQuickRequestsOfASessionIsAnswered()
 		{
 			// the first request is still being recognized when the second one comes

@@ -162,9 +162,19 @@ namespace com.belrabex.servlet
 					}
 				});
 			thread.Start();
-			if (!thread.Join(TimeSpan.FromSeconds(5)))
+			try
 			{
+				if (!thread.Join(TimeSpan.FromSeconds(5)))
+				{
+					thread.Abort();
+				}
+			} catch (ThreadAbortException)
+			{
+				// The request was interrupted while waiting: the service found for it is free again
 				thread.Abort();
+				thread.Join();
+				if (service2return != null)
+					service2return.unLock();
 			}
 			return service2return;
 		}
