@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Threading;
 using com.belrabex.servlet;
 using com.belrabex.std;
 using com.belrabex.util.json;
@@ -16,10 +17,11 @@ namespace CaldaRa.Tests
 			return CaldaRaManager.getInstance(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "caldara"));
 		}
 
-		private static Hash<object> process(string input, string recType)
+		private static Hash<object> process(string input, string recType, string session = null)
 		{
 			Hash<string> parameters = new Hash<string>();
 			parameters.set("input", input);
+			parameters.set("s", session);
 			return JSon.getHash(JSon.decode(manager().processRequest(parameters, recType)));
 		}
 
@@ -79,6 +81,63 @@ namespace CaldaRa.Tests
 			finally
 			{
 				service.unLock();
+			}
+		}
+
+		[Fact]
+		public void aServiceThatCannotStartIsReported()
+		{
+			// a first start without the application's path names no recognizer
+			AppDomain domain = AppDomain.CreateDomain("start", null, AppDomain.CurrentDomain.SetupInformation);
+			try
+			{
+				Assert.ThrowsAny<Exception>(() => domain.DoCallBack(startWithoutPath));
+			}
+			finally
+			{
+				AppDomain.Unload(domain);
+			}
+		}
+
+		private static void startWithoutPath()
+		{
+			CaldaRaManager.getInstance();
+		}
+
+		[Fact]
+		public void aRequestOfTheSameSessionSupersedesAWaitingOne()
+		{
+			Hash<object> first = null;
+			Hash<object> second = null;
+			var service = manager().getService("math");
+			Thread firstRequest = new Thread(() => first = process("[[[1,2]]]", "math", "waiting"));
+			Thread secondRequest = new Thread(() => second = process("[[[1,2]]]", "math", "waiting"));
+			firstRequest.Start();
+			Thread.Sleep(200);
+			secondRequest.Start();
+			firstRequest.Join();
+			service.unLock();
+			secondRequest.Join();
+			Assert.Equal("error", first.get("status"));
+			Assert.Equal("ok", second.get("status"));
+			Thread.Sleep(200);
+			Assert.Equal("ok", process("[[[1,2]]]", "math").get("status"));
+		}
+
+		[Fact]
+		public void theLastOfTwoQuickRequestsOfASessionIsAnswered()
+		{
+			// the first request is still being recognized when the second one comes
+			string strokes = "[[" + string.Join(",", System.Linq.Enumerable.Repeat("[1,2]", 20000)) + "]]";
+			process(strokes, "math");
+			for (int i = 0; i < 10; i++)
+			{
+				string session = "quick" + i;
+				Thread firstRequest = new Thread(() => process(strokes, "math", session));
+				firstRequest.Start();
+				Thread.Sleep(10);
+				Assert.Equal("ok", process("[[[1,2]]]", "math", session).get("status"));
+				firstRequest.Join();
 			}
 		}
 	}

@@ -70,7 +70,12 @@ namespace com.belrabex.servlet
 
 				} catch (Exception)
 				{
+					// The services already started are stopped, and the caller learns why none runs
+					foreach (CaldaRa service in instance.services)
+						if (service != null)
+							service.interrupt();
 					instance = null;
+					throw;
 				}
 			}
 			return instance;
@@ -102,11 +107,13 @@ namespace com.belrabex.servlet
 			string id = parameters.get("s");
 			if (id != null)
 			{
-				pendingRequests.set(id, thread);
+				lock (pendingRequests)
+					pendingRequests.set(id, thread);
 			}
 			thread.Start();
 			while (!thread.Join(TimeSpan.FromMilliseconds(50)))
 			{
+				lock (pendingRequests)
 				 if (id != null && pendingRequests.get(id) != thread)
 				 {
 					if (service != null)
@@ -120,7 +127,10 @@ namespace com.belrabex.servlet
 			}
 			if (id != null)
 			{
-				pendingRequests.remove(id);
+				// A later request of the same id may have taken the entry already
+				lock (pendingRequests)
+					if (pendingRequests.get(id) == thread)
+						pendingRequests.remove(id);
 			}
 			return output;
 		}
@@ -152,9 +162,19 @@ namespace com.belrabex.servlet
 					}
 				});
 			thread.Start();
-			if (!thread.Join(TimeSpan.FromSeconds(5)))
+			try
 			{
+				if (!thread.Join(TimeSpan.FromSeconds(5)))
+				{
+					thread.Abort();
+				}
+			} catch (ThreadAbortException)
+			{
+				// The request was interrupted while waiting: the service found for it is free again
 				thread.Abort();
+				thread.Join();
+				if (service2return != null)
+					service2return.unLock();
 			}
 			return service2return;
 		}
