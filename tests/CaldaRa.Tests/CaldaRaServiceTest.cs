@@ -135,7 +135,7 @@ namespace CaldaRa.Tests
 				string session = "quick" + i;
 				Thread firstRequest = new Thread(() => process(strokes, "math", session));
 				firstRequest.Start();
-				Thread.Sleep(10);
+				Thread.Sleep(20);
 				Assert.Equal("ok", process("[[[1,2]]]", "math", session).get("status"));
 				firstRequest.Join();
 			}
