@@ -148,6 +148,8 @@ namespace com.belrabex.util.ui.component {
 				if (primaryButtons.Length > 0) {
 					Button button = (Button) primaryButtons[primaryButtons.Length - 1];
 					button.performAction(button.getActivationAction());
+				} else {
+					base.close();
 				}
 			}
 			// Close normally from clicking a button
