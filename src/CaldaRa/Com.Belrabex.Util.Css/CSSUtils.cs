@@ -16,7 +16,7 @@ namespace com.belrabex.util.css
 		private static void initConversion()
 		{
 			/// COLORS
-			conversion = new Hash<String> ();
+			Hash<String> conversion = new Hash<String> ();
 			conversion.set ("black", "#000000");
 			conversion.set ("silver", "#c0c0c0");
 			conversion.set ("gray", "#808080");
@@ -163,6 +163,8 @@ namespace com.belrabex.util.css
 			conversion.set ("whitesmoke", "#f5f5f5");
 			conversion.set ("yellowgreen", "#9acd32");
 			conversion.set ("rebeccapurple", "#663399");
+			// Published only when filled, for threads that convert at the same time
+			CSSUtils.conversion = conversion;
 		}
 
         public static int colorToInt(String color)
@@ -311,6 +313,9 @@ namespace com.belrabex.util.css
 
         private static bool isMultipleWordValue(String value)
         {
+	        if (value.Length < 2) {
+				return false;
+			}
 	        if (StringTools.StartsWith (value, "\"") && StringTools.EndsWith (value, "\"")) {
 				return true;
 			}
