@@ -225,7 +225,7 @@ namespace com.belrabex.util.graphics
 		
 		public void setAlpha(double d)
 		{
-			int i = (((int) ((d * 255d))) & 255);
+			int i = ((int) ((d * 255d)));
 			if (((i >= 0) && (i <= 255)))
 				this.alpha = i;
 			else
@@ -271,6 +271,7 @@ namespace com.belrabex.util.graphics
 			if (com.belrabex.util.graphics.Color.literals.exists(text))
 			{
 				this.rgb = (int[]) com.belrabex.util.graphics.Color.literals.@get(text).Clone();
+				this.alpha = 255;
 			}
 			else
 			{
