@@ -274,6 +274,7 @@ namespace com.belrabex.util.ui
 		 */
 		public Style setHorizontalAlignment(int horizontalAlignment) {
 			this.horizontalAlignment = horizontalAlignment;
+			component.changeStyle();
 			return this;
 		}
 
@@ -298,6 +299,7 @@ namespace com.belrabex.util.ui
 		 */
 		public Style setVerticalAlignment(int verticalAlignment) {
 			this.verticalAlignment = verticalAlignment;
+			component.changeStyle();
 			return this;
 		}
 

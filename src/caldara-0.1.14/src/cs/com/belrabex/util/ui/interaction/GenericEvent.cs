@@ -95,7 +95,7 @@ namespace com.belrabex.util.ui.interaction
 			return @event;
 		}
 
-		public static MouseEvent createMouseMotionEvent(Component source, string mouseMotionEventType, int x, int y) {
+		public static MouseMotionEvent createMouseMotionEvent(Component source, string mouseMotionEventType, int x, int y) {
 			GenericEvent @event = new GenericEvent(source, EventType.MOUSE_MOTION_EVENT, mouseMotionEventType);
 			@event.x = x;
 			@event.y = y;
