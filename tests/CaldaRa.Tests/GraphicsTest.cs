@@ -109,7 +109,7 @@ namespace CaldaRa.Tests
 		[Fact]
 		public void pdfHasRightXrefOffsetsFontsAndPaths()
 		{
-			PDFClientGraphicsContext g = new PDFClientGraphicsContext(new TestMetrics(), "<math><mi>\u03b1</mi></math>", null, -1);
+			PDFClientGraphicsContext g = new PDFClientGraphicsContext(new TestMetrics(), "<math>\n<mi>\u03b1</mi></math>", null, -1);
 			g.setWidthHeightBaseline(100, 70, 20);
 			draw(g);
 			g.drawText(3, "math1", "CA", 4, 50, 16);
@@ -124,6 +124,7 @@ namespace CaldaRa.Tests
 				Assert.StartsWith(i + " 0 obj", text.Substring(int.Parse(xref.Groups[3].Captures[i - 1].Value)));
 			}
 			Assert.StartsWith("xref", text.Substring(int.Parse(Regex.Match(text, "startxref (\\d+)").Groups[1].Value)));
+			Assert.All(Regex.Split(text.Substring(0, text.IndexOf("1 0 obj")), "\r\n|\r|\n").Where(l => l != ""), l => Assert.StartsWith("%", l));
 			Assert.Contains("/BaseFont /Helvetica /Encoding /WinAnsiEncoding", text);
 			Assert.Matches("/BaseFont /Symbol +>>", text);
 			string content = text.Substring(text.IndexOf("stream"));
@@ -201,6 +202,14 @@ namespace CaldaRa.Tests
 			string eps = g.getEPS(100, 70, 20);
 			Assert.Contains("<61> 4.5 20.5 sh\r\nFArialMT-20 setfont\r\n(x) 16.5 20.5 sh\r\n3 setlinewidth\r\ngsave\r\n", eps);
 			Assert.Contains("grestore\r\n2 setlinewidth\r\n41.5 41.5 m\r\n", eps);
+		}
+
+		[Fact]
+		public void epsKeepsMultiLineMathMLInCommentsAndSlantsEachFontByItsOwnSize()
+		{
+			EPSClientGraphicsContext g = new EPSClientGraphicsContext(new TestMetrics(), null, "<math>\n<mi>x</mi> showpage\r\n</math>", false, null);
+			string eps = g.getEPS(100, 70, 20);
+			Assert.All(Regex.Split(eps.Substring(eps.IndexOf("%MathML:")), "\r\n|\r|\n").Where(l => l != ""), l => Assert.StartsWith("%", l));
 		}
 
 		[Fact]

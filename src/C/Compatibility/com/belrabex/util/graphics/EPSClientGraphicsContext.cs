@@ -605,7 +605,7 @@ namespace com.belrabex.util.graphics
 			{
 				if (i > 0 && i % line_length == 0)
 					s2 += "\r\n% ";
-				s2 += s[i];
+				s2 += (s[i] == '\r' || s[i] == '\n') ? "\r\n% " : s[i] + "";
 			}
 			return s2;
 		}

@@ -676,7 +676,7 @@ namespace com.belrabex.util.graphics
       header = new StringBuf();
       header.add("%PDF-1.6" + newLine);
       header.add("%Creator: BELRABEX" + newLine);
-      header.add("%MathML: " + mathml + newLine);
+      header.add("%MathML: " + (mathml ?? "").Replace("\r", "\n").Replace("\n", newLine + "% ") + newLine);
     }
 
     private void updateObject(int nObject, string strObject) {
