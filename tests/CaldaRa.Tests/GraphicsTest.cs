@@ -213,6 +213,20 @@ namespace CaldaRa.Tests
 		}
 
 		[Fact]
+		public void pdfMediaBoxAndShapesAreNotShifted()
+		{
+			PDFClientGraphicsContext g = new PDFClientGraphicsContext(new TestMetrics(), "", null, -1);
+			g.setWidthHeightBaseline(100, 70, 20);
+			BoxStyle s = red();
+			g.setStyle(s, s);
+			g.fillRect(0, 0, 100, 70);
+			Bitmap image = render(g.getPDF());
+			Assert.Equal(new Size(101, 72), image.Size);
+			Assert.Equal(0xff0000, image.GetPixel(0, 35).ToArgb() & 0xffffff);
+			Assert.Equal(0xff0000, image.GetPixel(100, 35).ToArgb() & 0xffffff);
+		}
+
+		[Fact]
 		public void aStyleWithoutZoomGivesThePixelSize()
 		{
 			BoxStyle s = new BoxStyle();

@@ -517,7 +517,7 @@ namespace com.belrabex.util.graphics
         double actualHeight = height - strokeWidth;
         double rx = actualWidth / 2;
         double ry = actualHeight / 2;
-        pdfEllipse(semiWidth + this.x + x - 1.5, realPosY(semiHeight + this.y + y + 0.5), rx, ry);
+        pdfEllipse(semiWidth + this.x + x - 0.5, realPosY(semiHeight + this.y + y - 0.5), rx, ry);
       }
       else {
         pdfArc(x, y, width, height, startAngle, arcAngle);
@@ -600,7 +600,7 @@ namespace com.belrabex.util.graphics
     }
 
     private string floatToString(double value) {
-      return UtilsClientGraphicsContext.floatToString(value + 1);
+      return UtilsClientGraphicsContext.floatToString(value);
     }
 
     private string getRGBCurrentColor() {
