@@ -324,6 +324,9 @@ namespace CaldaRa.Tests
 			Assert.True(s.isFlag(BoxStyle.BOLD_FLAG));
 			Assert.Equal("Times New Roman", s.getFontFamily());
 			Assert.Equal(BoxStyle.RIGHT_ALIGN, s.getAlign());
+			BoxStyle green = new BoxStyle();
+			green.setParams(CSSUtils.cssToHash("color: #00ff00"));
+			Assert.True(BoxStyle.join(new BoxStyle(), green).equalStyle(green));
 		}
 	}
 }

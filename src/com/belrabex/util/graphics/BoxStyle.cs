@@ -141,7 +141,7 @@ namespace com.belrabex.util.graphics{
 				this.mathvariantFont = style.getMathVariantFont();
 			}
 			if (style.isFlagMask(COLOR_FLAG)){
-				this.color = style.getColor();
+				this.color = style.getColorWithAlpha();
 			}
 			if (style.isFlagMask(BACKGROUNDCOLOR_FLAG)){
 				this.backgroundColor = style.getBackgroundColor();
