@@ -208,7 +208,15 @@ namespace CaldaRa.Tests
 		public void epsKeepsMultiLineMathMLInCommentsAndSlantsEachFontByItsOwnSize()
 		{
 			EPSClientGraphicsContext g = new EPSClientGraphicsContext(new TestMetrics(), null, "<math>\n<mi>x</mi> showpage\r\n</math>", false, null);
+			BoxStyle s = red();
+			s.setParams(CSSUtils.cssToHash("font-size:40px;font-style:italic"));
+			g.setStyle(s, s);
+			g.drawText(0, "Arial", "x", 4, 4, 30);
+			s.setParams(CSSUtils.cssToHash("font-size:20px"));
+			g.setStyle(s, s);
+			g.drawText(1, "Arial", "y", 40, 4, 30);
 			string eps = g.getEPS(100, 70, 20);
+			Assert.Contains("/FArialMT-40-italic FArialMT [40 0 7 -40 0 0] makefont def\r\n/FArialMT-20-italic FArialMT [20 0 4 -20 0 0] makefont def", eps);
 			Assert.All(Regex.Split(eps.Substring(eps.IndexOf("%MathML:")), "\r\n|\r|\n").Where(l => l != ""), l => Assert.StartsWith("%", l));
 		}
 

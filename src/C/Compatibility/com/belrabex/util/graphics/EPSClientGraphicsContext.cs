@@ -482,7 +482,7 @@ namespace com.belrabex.util.graphics
 				
 				if ((s.IndexOf("-italic")) > - 1)
 				{
-					italicAngle = UtilsClientGraphicsContext.calcItalicAngle(currentTotalFontSize);
+					italicAngle = UtilsClientGraphicsContext.calcItalicAngle(Std.parseInt(splitted[splitted.Length - 2]));
 				}
 				System.String italicAngleDecimal = (splitted.Length == 3)?(italicAngle + ""):(ANGLE_NORMAL + "");
 				
