@@ -204,6 +204,7 @@ namespace com.belrabex.util.graphics
 					i++;
 				}
 				strokes.push(r);
+				result = null;
 			}
 		}
 		
