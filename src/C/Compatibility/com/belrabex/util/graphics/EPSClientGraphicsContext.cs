@@ -858,7 +858,7 @@ namespace com.belrabex.util.graphics
 			System.String eps = initVariablesAndFonts(height);
 			System.String bcolor = initBackgroundColor(width, height);
 
-			bodyEps = sbEpsBody.ToString();
+			bodyEps = eps + bcolor + sbEpsBody.ToString();
 			updatePostScriptFontNames();
 			
 			sbEpsInit.add("%%EndComments");
@@ -867,7 +867,7 @@ namespace com.belrabex.util.graphics
 			updateBoundingBox(width, height, baseline);
 			if (embedFonts)
 				updateSubsetFont();
-			return initEps + sbEpsFonts.ToString() + eps + bcolor + bodyEps;
+			return initEps + sbEpsFonts.ToString() + bodyEps;
 		}
 
 		private System.String getRGBColor(System.String hexColor)
