@@ -961,7 +961,7 @@ namespace com.belrabex.util.graphics
       trailer = new StringBuf();
       trailer.add(newLine + "trailer << /Root 1 0 R /Size " + (indexObject - 1) + " >>" + newLine);
       string strContent = header.ToString() + body.ToString() + xref.ToString();
-      trailer.add("startxref " + Bytes.ofString(strContent.Substring(0, strContent.IndexOf("xref"))).Length + newLine);
+      trailer.add("startxref " + Bytes.ofString(strContent.Substring(0, strContent.LastIndexOf("xref"))).Length + newLine);
       trailer.add(newLine + "%%EOF");
     }
 
