@@ -172,9 +172,14 @@ namespace com.belrabex.util.graphics
 			
 			epsSetLineWidth(strokeWidth);
 			epsSetColor();
+			bool dashed = type.Equals(UtilsClientGraphicsContext.TYPE_DASHED) || type.Equals(UtilsClientGraphicsContext.TYPE_DOTTED);
+			if (dashed)
+				addEpsLine((type.Equals(UtilsClientGraphicsContext.TYPE_DOTTED) ? "[1] 0" : "[2] 1") + " setdash");
 			epsMoveTo((double) (x + x1), (double) (y + y1));
 			epsLineTo((double) (x + x2), (double) (y + y2));
 			epsStroke(false);
+			if (dashed)
+				addEpsLine("[] 0 setdash");
 		}
 		
 		
