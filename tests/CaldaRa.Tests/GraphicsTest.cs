@@ -109,7 +109,7 @@ namespace CaldaRa.Tests
 		[Fact]
 		public void pdfHasRightXrefOffsetsFontsAndPaths()
 		{
-			PDFClientGraphicsContext g = new PDFClientGraphicsContext(new TestMetrics(), "<math><mi>\u03b1</mi></math>", null, -1);
+			PDFClientGraphicsContext g = new PDFClientGraphicsContext(new TestMetrics(), "<math>\n<mi>\u03b1</mi></math>", null, -1);
 			g.setWidthHeightBaseline(100, 70, 20);
 			draw(g);
 			g.drawText(3, "math1", "CA", 4, 50, 16);
@@ -124,6 +124,7 @@ namespace CaldaRa.Tests
 				Assert.StartsWith(i + " 0 obj", text.Substring(int.Parse(xref.Groups[3].Captures[i - 1].Value)));
 			}
 			Assert.StartsWith("xref", text.Substring(int.Parse(Regex.Match(text, "startxref (\\d+)").Groups[1].Value)));
+			Assert.All(Regex.Split(text.Substring(0, text.IndexOf("1 0 obj")), "\r\n|\r|\n").Where(l => l != ""), l => Assert.StartsWith("%", l));
 			Assert.Contains("/BaseFont /Helvetica /Encoding /WinAnsiEncoding", text);
 			Assert.Matches("/BaseFont /Symbol +>>", text);
 			string content = text.Substring(text.IndexOf("stream"));
@@ -201,6 +202,36 @@ namespace CaldaRa.Tests
 			string eps = g.getEPS(100, 70, 20);
 			Assert.Contains("<61> 4.5 20.5 sh\r\nFArialMT-20 setfont\r\n(x) 16.5 20.5 sh\r\n3 setlinewidth\r\ngsave\r\n", eps);
 			Assert.Contains("grestore\r\n2 setlinewidth\r\n41.5 41.5 m\r\n", eps);
+		}
+
+		[Fact]
+		public void epsKeepsMultiLineMathMLInCommentsAndSlantsEachFontByItsOwnSize()
+		{
+			EPSClientGraphicsContext g = new EPSClientGraphicsContext(new TestMetrics(), null, "<math>\n<mi>x</mi> showpage\r\n</math>", false, null);
+			BoxStyle s = red();
+			s.setParams(CSSUtils.cssToHash("font-size:40px;font-style:italic"));
+			g.setStyle(s, s);
+			g.drawText(0, "Arial", "x", 4, 4, 30);
+			s.setParams(CSSUtils.cssToHash("font-size:20px"));
+			g.setStyle(s, s);
+			g.drawText(1, "Arial", "y", 40, 4, 30);
+			string eps = g.getEPS(100, 70, 20);
+			Assert.Contains("/FArialMT-40-italic FArialMT [40 0 7 -40 0 0] makefont def\r\n/FArialMT-20-italic FArialMT [20 0 4 -20 0 0] makefont def", eps);
+			Assert.All(Regex.Split(eps.Substring(eps.IndexOf("%MathML:")), "\r\n|\r|\n").Where(l => l != ""), l => Assert.StartsWith("%", l));
+		}
+
+		[Fact]
+		public void pdfMediaBoxAndShapesAreNotShifted()
+		{
+			PDFClientGraphicsContext g = new PDFClientGraphicsContext(new TestMetrics(), "", null, -1);
+			g.setWidthHeightBaseline(100, 70, 20);
+			BoxStyle s = red();
+			g.setStyle(s, s);
+			g.fillRect(0, 0, 100, 70);
+			Bitmap image = render(g.getPDF());
+			Assert.Equal(new Size(101, 72), image.Size);
+			Assert.Equal(0xff0000, image.GetPixel(0, 35).ToArgb() & 0xffffff);
+			Assert.Equal(0xff0000, image.GetPixel(100, 35).ToArgb() & 0xffffff);
 		}
 
 		[Fact]
@@ -301,6 +332,9 @@ namespace CaldaRa.Tests
 			Assert.True(s.isFlag(BoxStyle.BOLD_FLAG));
 			Assert.Equal("Times New Roman", s.getFontFamily());
 			Assert.Equal(BoxStyle.RIGHT_ALIGN, s.getAlign());
+			BoxStyle green = new BoxStyle();
+			green.setParams(CSSUtils.cssToHash("color: #00ff00"));
+			Assert.True(BoxStyle.join(new BoxStyle(), green).equalStyle(green));
 		}
 	}
 }

@@ -172,9 +172,14 @@ namespace com.belrabex.util.graphics
 			
 			epsSetLineWidth(strokeWidth);
 			epsSetColor();
+			bool dashed = type.Equals(UtilsClientGraphicsContext.TYPE_DASHED) || type.Equals(UtilsClientGraphicsContext.TYPE_DOTTED);
+			if (dashed)
+				addEpsLine((type.Equals(UtilsClientGraphicsContext.TYPE_DOTTED) ? "[1] 0" : "[2] 1") + " setdash");
 			epsMoveTo((double) (x + x1), (double) (y + y1));
 			epsLineTo((double) (x + x2), (double) (y + y2));
 			epsStroke(false);
+			if (dashed)
+				addEpsLine("[] 0 setdash");
 		}
 		
 		
@@ -482,7 +487,7 @@ namespace com.belrabex.util.graphics
 				
 				if ((s.IndexOf("-italic")) > - 1)
 				{
-					italicAngle = UtilsClientGraphicsContext.calcItalicAngle(currentTotalFontSize);
+					italicAngle = UtilsClientGraphicsContext.calcItalicAngle(Std.parseInt(splitted[splitted.Length - 2]));
 				}
 				System.String italicAngleDecimal = (splitted.Length == 3)?(italicAngle + ""):(ANGLE_NORMAL + "");
 				
@@ -605,7 +610,7 @@ namespace com.belrabex.util.graphics
 			{
 				if (i > 0 && i % line_length == 0)
 					s2 += "\r\n% ";
-				s2 += s[i];
+				s2 += (s[i] == '\r' || s[i] == '\n') ? "\r\n% " : s[i] + "";
 			}
 			return s2;
 		}
@@ -858,7 +863,7 @@ namespace com.belrabex.util.graphics
 			System.String eps = initVariablesAndFonts(height);
 			System.String bcolor = initBackgroundColor(width, height);
 
-			bodyEps = sbEpsBody.ToString();
+			bodyEps = eps + bcolor + sbEpsBody.ToString();
 			updatePostScriptFontNames();
 			
 			sbEpsInit.add("%%EndComments");
@@ -867,7 +872,7 @@ namespace com.belrabex.util.graphics
 			updateBoundingBox(width, height, baseline);
 			if (embedFonts)
 				updateSubsetFont();
-			return initEps + sbEpsFonts.ToString() + eps + bcolor + bodyEps;
+			return initEps + sbEpsFonts.ToString() + bodyEps;
 		}
 
 		private System.String getRGBColor(System.String hexColor)

@@ -517,7 +517,7 @@ namespace com.belrabex.util.graphics
         double actualHeight = height - strokeWidth;
         double rx = actualWidth / 2;
         double ry = actualHeight / 2;
-        pdfEllipse(semiWidth + this.x + x - 1.5, realPosY(semiHeight + this.y + y + 0.5), rx, ry);
+        pdfEllipse(semiWidth + this.x + x - 0.5, realPosY(semiHeight + this.y + y - 0.5), rx, ry);
       }
       else {
         pdfArc(x, y, width, height, startAngle, arcAngle);
@@ -600,7 +600,7 @@ namespace com.belrabex.util.graphics
     }
 
     private string floatToString(double value) {
-      return UtilsClientGraphicsContext.floatToString(value + 1);
+      return UtilsClientGraphicsContext.floatToString(value);
     }
 
     private string getRGBCurrentColor() {
@@ -676,7 +676,7 @@ namespace com.belrabex.util.graphics
       header = new StringBuf();
       header.add("%PDF-1.6" + newLine);
       header.add("%Creator: BELRABEX" + newLine);
-      header.add("%MathML: " + mathml + newLine);
+      header.add("%MathML: " + (mathml ?? "").Replace("\r", "\n").Replace("\n", newLine + "% ") + newLine);
     }
 
     private void updateObject(int nObject, string strObject) {
@@ -961,7 +961,7 @@ namespace com.belrabex.util.graphics
       trailer = new StringBuf();
       trailer.add(newLine + "trailer << /Root 1 0 R /Size " + (indexObject - 1) + " >>" + newLine);
       string strContent = header.ToString() + body.ToString() + xref.ToString();
-      trailer.add("startxref " + Bytes.ofString(strContent.Substring(0, strContent.IndexOf("xref"))).Length + newLine);
+      trailer.add("startxref " + Bytes.ofString(strContent.Substring(0, strContent.LastIndexOf("xref"))).Length + newLine);
       trailer.add(newLine + "%%EOF");
     }
 
