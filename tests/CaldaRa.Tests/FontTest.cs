@@ -65,6 +65,17 @@ namespace CaldaRa.Tests
 		}
 
 		[Fact]
+		public void shortLocaHoldsHalfTheOffsets()
+		{
+			// glyphs of 12 and 8 bytes: offsets 0 12 20, stored as 0 6 10
+			TableLoca loca = new TableLoca(0x6c6f6361, 0, 0, 6, Bytes.ofData(new byte[] { 0, 0, 0, 6, 0, 10 }));
+			loca.readLocaTable(0, 2);
+			Assert.Equal(new int[] { 0, 12, 20 }, loca.getOffsets());
+			loca.reconstructTable(new int[] { 12, 8 }, 0);
+			Assert.Equal("00000006000a", loca.getBytes().toHex());
+		}
+
+		[Fact]
 		public void loadOpenTypeReadsTheMathTable()
 		{
 			TrueTypeFont f = new TrueTypeFont();

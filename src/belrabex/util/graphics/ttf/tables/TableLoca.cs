@@ -29,7 +29,7 @@ namespace com.belrabex.util.graphics.ttf.tables
 			
 			while (i < offsets.Length)
 			{
-				offsets[i] = (indexToLocFormat == 1)?ttt.readUInt32():ttt.readUInt16();
+				offsets[i] = (indexToLocFormat == 1)?ttt.readUInt32():ttt.readUInt16() * 2;
 				i++;
 			}
 		}
@@ -97,7 +97,7 @@ namespace com.belrabex.util.graphics.ttf.tables
 				}
 				else
 				{
-					ttt.writeUInt16(offsets[i]);
+					ttt.writeUInt16(offsets[i] / 2);
 				}
 				i++;
 			}
