@@ -14,6 +14,9 @@ namespace CaldaRa.Tests
 		// made by data/fonts/make_font.py: .notdef, A, B, C (glyphs 0-3), widths 500/600/700/800
 		static readonly string own = Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "data/fonts/CaldaTest.ttf");
 		const string dejaVuSans = "/usr/share/fonts/truetype/dejavu/DejaVuSans.ttf";
+		// also made by make_font.py: CaldaTest's glyphs with C as wide as B (three long metrics), cvt 10 -20 300 -4000,
+		// MATH without extended shapes or horizontal variants
+		static readonly string math = Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "data/fonts/CaldaMath.ttf");
 
 		static Bytes read(string path)
 		{
@@ -26,6 +29,14 @@ namespace CaldaRa.Tests
 			foreach (int x in c)
 				a.push(x);
 			return a;
+		}
+
+		static TableTTF table(TrueTypeFont f, string tag)
+		{
+			for (int i = 0; i < f.getTables().Length; i++)
+				if (f.getTables()[i].getStringTag() == tag)
+					return f.getTables()[i];
+			return null;
 		}
 
 		[Fact]
@@ -62,6 +73,14 @@ namespace CaldaRa.Tests
 		{
 			Error e = Assert.Throws<Error>(() => new TrueTypeFont().load(read(dejaVuSans)));
 			Assert.Equal("Incorrect delta 0", e.Message);
+		}
+
+		[Fact]
+		public void loadReadsEveryControlValue()
+		{
+			TrueTypeFont f = new TrueTypeFont();
+			f.load(read(math));
+			Assert.Equal("10 -20 300 -4000", ((Array<object>)table(f, "cvt ").serialize().get("controlValues")).join(" "));
 		}
 
 		[Fact]

@@ -13,7 +13,7 @@ namespace com.belrabex.util.graphics.ttf.tables {
 		
 		public override void readTable() {
 			TrueTypeTools tools= TrueTypeTools.newReader(this.bytes);
-			int numberCvt= this.len / 4;
+			int numberCvt= this.len / 2;
 			this.controlValues= new int[numberCvt];
 			int i= 0;
 			while((i < numberCvt)) {
