@@ -125,6 +125,16 @@ namespace CaldaRa.Tests
 		}
 
 		[Fact]
+		public void subsetFontKeepsTheWidthsOfGlyphsPastTheLongMetrics()
+		{
+			TrueTypeFont f = new TrueTypeFont();
+			f.load(TrueTypeFont.subsetFont(read(math), codes(65, 67)).getBytes());
+			Assert.Equal(3, f.getTableHhea().getNumOfLongHorMetrics());
+			// .notdef 500/50, A 600/20, C 700 (the last long width) with its own left side bearing 40, nothing after
+			Assert.Equal("01f400320258001402bc0028", table(f, "hmtx").getBytes().toHex());
+		}
+
+		[Fact]
 		public void embedFontToPDFCIDFontType2GivesWidthBBoxAndCMap()
 		{
 			PDFCIDFontType2 pdf = TrueTypeFont.embedFontToPDFCIDFontType2(read(own), "CaldaTest", codes(66, 65));

@@ -136,10 +136,11 @@ namespace com.belrabex.util.graphics.ttf.tables
             hMetricsNew.push(hMetric0);
             for (int i = 0; i < originalGlyphIndex.Length; i++)
             {
-                LongHorMetric hMetricNew = hMetrics[originalGlyphIndex[i]];
+                LongHorMetric hMetricNew = originalGlyphIndex[i] < hMetrics.Length ? hMetrics[originalGlyphIndex[i]] : new LongHorMetric(hMetrics[hMetrics.Length - 1].advanceWidth, leftSideBearing[originalGlyphIndex[i] - hMetrics.Length]);
                 hMetricsNew.push(hMetricNew);
             }
             this.hMetrics = hMetricsNew;
+            this.leftSideBearing = new int[0];
             reloadBytes();
         }
 
