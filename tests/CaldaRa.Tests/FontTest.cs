@@ -95,6 +95,14 @@ namespace CaldaRa.Tests
 		}
 
 		[Fact]
+		public void maxpVersionHalfHoldsOnlyTheGlyphCount()
+		{
+			TableMaxp maxp = new TableMaxp(0x6d617870, 0, 0, 6, Bytes.ofData(new byte[] { 0, 0, 0x50, 0, 0, 5 }));
+			maxp.readTable();
+			Assert.Equal(5, maxp.getNumGlyphs());
+		}
+
+		[Fact]
 		public void loadOpenTypeReadsTheMathTable()
 		{
 			TrueTypeFont f = new TrueTypeFont();

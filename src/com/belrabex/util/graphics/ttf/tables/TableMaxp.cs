@@ -50,6 +50,8 @@ namespace com.belrabex.util.graphics.ttf.tables
 			TrueTypeTools ttt = TrueTypeTools.newReader(bytes);
 			this.version = ttt.readFixed();
 			this.numGlyphs = ttt.readUInt16();
+			if (this.version == 0x00005000)
+				return;
 			this.maxPoints = ttt.readUInt16();
 			this.maxContours = ttt.readUInt16();
 			this.maxComponentPoints = ttt.readUInt16();
@@ -165,6 +167,11 @@ namespace com.belrabex.util.graphics.ttf.tables
             TrueTypeTools ttt = TrueTypeTools.newWriter();
             ttt.writeFixed(version);
             ttt.writeUInt16(numGlyphs);
+            if (version == 0x00005000)
+            {
+                reconstruct(ttt.getBytes());
+                return;
+            }
             ttt.writeUInt16(maxPoints);
             ttt.writeUInt16(maxContours);
             ttt.writeUInt16(maxComponentPoints);
