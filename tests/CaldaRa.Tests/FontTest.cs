@@ -103,6 +103,14 @@ namespace CaldaRa.Tests
 		}
 
 		[Fact]
+		public void readF2Dot14CountsItsTwoBytes()
+		{
+			TrueTypeTools t = TrueTypeTools.newReader(Bytes.ofData(new byte[] { 0x70, 0, 0, 7 }));
+			Assert.Equal(1.75, t.readF2Dot14());
+			Assert.Equal(2, t.getTotalSizeBytesUsed());
+		}
+
+		[Fact]
 		public void loadOpenTypeReadsTheMathTable()
 		{
 			TrueTypeFont f = new TrueTypeFont();

@@ -150,6 +150,7 @@ namespace com.belrabex.util.graphics.ttf{
         }
 	
 		public double readF2Dot14(){
+			this.bytesUsed += 2;
 			int t = this.bi.readByte();
 			int fract = this.bi.readByte();
 			int c = fract + ((t & 63) << 8);
