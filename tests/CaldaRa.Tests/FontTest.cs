@@ -127,6 +127,9 @@ namespace CaldaRa.Tests
 			Assert.Equal(95, variants.get("vertGlyphCount"));
 			Assert.Equal(86, variants.get("horizGlyphCount"));
 			Assert.Equal(95 + 86, ((Array<object>)variants.get("mathGlyphConstructionTableArray")).Length);
+			byte[] bytes = math.getBytes().getData();
+			((TableMATH)math).reconstructTable();
+			Assert.Equal(bytes, math.getBytes().getData());
 		}
 
 		[Fact]

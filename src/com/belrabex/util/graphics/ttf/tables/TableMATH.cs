@@ -79,6 +79,7 @@ namespace com.belrabex.util.graphics.ttf.tables
             ttt.writeOffset(mathConstants);
             ttt.writeOffset(mathGlyphInfo);
             ttt.writeOffset(mathVariants);
+            ttt.writeBytes(bytes.sub(10, bytes.Length - 10));
             reconstruct(ttt.getBytes());
         }
 
