@@ -133,6 +133,28 @@ namespace CaldaRa.Tests
 		}
 
 		[Fact]
+		public void loadOpenTypeReadsAMathTableWithoutExtendedShapesOrHorizontalVariants()
+		{
+			TrueTypeFont f = new TrueTypeFont();
+			f.loadOpenType(read(math));
+			Hash<object> info = (Hash<object>)table(f, "MATH").serialize().get("MathGlyphInfoTable");
+			Hash<object> variants = (Hash<object>)table(f, "MATH").serialize().get("MathVariantsTable");
+			Hash<object> accent = (Hash<object>)info.get("MathTopAccentAttachmentTable");
+			Assert.Equal(300, ((Hash<object>)((Array<object>)accent.get("topAccentAttachment"))[0]).get("value"));
+			Assert.Equal(0, variants.get("horizGlyphCount"));
+			Assert.Equal(1, ((Array<object>)variants.get("mathGlyphConstructionTableArray")).Length);
+		}
+
+		[Fact]
+		public void mathGlyphInfoReadsItalicsWithoutTopAccents()
+		{
+			// italics correction subtable at 8 (one value, 55, for glyph 3); no top accents, extended shapes or kerns
+			MathGlyphInfoTable info = new MathGlyphInfoTable(Bytes.ofData(new byte[] { 0, 8, 0, 0, 0, 0, 0, 0, 0, 8, 0, 1, 0, 55, 0, 0, 0, 1, 0, 1, 0, 3 }));
+			Hash<object> italics = (Hash<object>)info.serialize().get("MathItalicsCorrectionInfoTable");
+			Assert.Equal(55, ((Hash<object>)((Array<object>)italics.get("italicsCorrection"))[0]).get("value"));
+		}
+
+		[Fact]
 		public void subsetFontKeepsTheAskedGlyphs()
 		{
 			TrueTypeFont subset = TrueTypeFont.subsetFont(read(own), codes(67, 65));

@@ -34,11 +34,11 @@ public class MathGlyphInfoTable {
 		this.extendedShapeCoverage = t.readOffset();
 		this.mathKernInfo = t.readOffset();
 		if(mathItalicsCorrectionInfo != 0){
-			Bytes mathItalicsCorrectionBytes = bytes.sub(mathItalicsCorrectionInfo, mathTopAccentAttachment - mathItalicsCorrectionInfo);
+			Bytes mathItalicsCorrectionBytes = bytes.sub(mathItalicsCorrectionInfo, bytes.Length - mathItalicsCorrectionInfo);
 			mathItalicsCorrectionInfoTable = new MathItalicsCorrectionInfoTable(mathItalicsCorrectionBytes);
 		}
 		if(mathTopAccentAttachment != 0){
-			Bytes mathTopAccentAttachmentBytes = bytes.sub(mathTopAccentAttachment, extendedShapeCoverage - mathTopAccentAttachment);
+			Bytes mathTopAccentAttachmentBytes = bytes.sub(mathTopAccentAttachment, bytes.Length - mathTopAccentAttachment);
 			mathTopAccentAttachmentTable = new MathTopAccentAttachmentTable(mathTopAccentAttachmentBytes);
 		}
 	}

@@ -47,13 +47,17 @@ namespace com.belrabex.util.graphics.ttf.tables {
 				this.mathGlyphConstructionTableArray.push(new MathGlyphConstructionTable(bytes.sub(this.vertGlyphConstruction[i],(this.vertGlyphConstruction[(i + 1)] - this.vertGlyphConstruction[i]))));
 				++i;
 			}
-			this.mathGlyphConstructionTableArray.push(new MathGlyphConstructionTable(bytes.sub(this.vertGlyphConstruction[(this.vertGlyphConstruction.Length - 1)],(this.horizGlyphConstruction[0] - this.vertGlyphConstruction[(this.vertGlyphConstruction.Length - 1)]))));
+			if((this.vertGlyphCount > 0)) {
+				this.mathGlyphConstructionTableArray.push(new MathGlyphConstructionTable(bytes.sub(this.vertGlyphConstruction[(this.vertGlyphConstruction.Length - 1)],(((this.horizGlyphCount > 0) ? this.horizGlyphConstruction[0] : bytes.Length) - this.vertGlyphConstruction[(this.vertGlyphConstruction.Length - 1)]))));
+			}
 			i= 0;
 			while((i < (this.horizGlyphCount - 1))) {
 				this.mathGlyphConstructionTableArray.push(new MathGlyphConstructionTable(bytes.sub(this.horizGlyphConstruction[i],(this.horizGlyphConstruction[(i + 1)] - this.horizGlyphConstruction[i]))));
 				++i;
 			}
-			this.mathGlyphConstructionTableArray.push(new MathGlyphConstructionTable(bytes.sub(this.horizGlyphConstruction[(this.horizGlyphConstruction.Length - 1)],(bytes.Length - this.horizGlyphConstruction[(this.horizGlyphConstruction.Length - 1)]))));
+			if((this.horizGlyphCount > 0)) {
+				this.mathGlyphConstructionTableArray.push(new MathGlyphConstructionTable(bytes.sub(this.horizGlyphConstruction[(this.horizGlyphConstruction.Length - 1)],(bytes.Length - this.horizGlyphConstruction[(this.horizGlyphConstruction.Length - 1)]))));
+			}
 		}
 		
 		public override System.String ToString() {
