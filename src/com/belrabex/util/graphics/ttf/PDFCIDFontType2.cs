@@ -171,7 +171,7 @@ namespace com.belrabex.util.graphics.ttf
 		public void  setFontName(string name)
 		{
 			FontName = name;
-			FontFamily = "(" + name + ")";
+			FontFamily = name;
 		}
 		
 		/// <summary>
