@@ -14,6 +14,9 @@ namespace CaldaRa.Tests
 		// made by data/fonts/make_font.py: .notdef, A, B, C (glyphs 0-3), widths 500/600/700/800
 		static readonly string own = Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "data/fonts/CaldaTest.ttf");
 		const string dejaVuSans = "/usr/share/fonts/truetype/dejavu/DejaVuSans.ttf";
+		// also made by make_font.py: CaldaTest's glyphs with C as wide as B (three long metrics), cvt 10 -20 300 -4000,
+		// MATH without extended shapes or horizontal variants
+		static readonly string math = Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "data/fonts/CaldaMath.ttf");
 
 		static Bytes read(string path)
 		{
@@ -26,6 +29,14 @@ namespace CaldaRa.Tests
 			foreach (int x in c)
 				a.push(x);
 			return a;
+		}
+
+		static TableTTF table(TrueTypeFont f, string tag)
+		{
+			for (int i = 0; i < f.getTables().Length; i++)
+				if (f.getTables()[i].getStringTag() == tag)
+					return f.getTables()[i];
+			return null;
 		}
 
 		[Fact]
@@ -65,6 +76,41 @@ namespace CaldaRa.Tests
 		}
 
 		[Fact]
+		public void loadReadsEveryControlValue()
+		{
+			TrueTypeFont f = new TrueTypeFont();
+			f.load(read(math));
+			Assert.Equal("10 -20 300 -4000", ((Array<object>)table(f, "cvt ").serialize().get("controlValues")).join(" "));
+		}
+
+		[Fact]
+		public void shortLocaHoldsHalfTheOffsets()
+		{
+			// glyphs of 12 and 8 bytes: offsets 0 12 20, stored as 0 6 10
+			TableLoca loca = new TableLoca(0x6c6f6361, 0, 0, 6, Bytes.ofData(new byte[] { 0, 0, 0, 6, 0, 10 }));
+			loca.readLocaTable(0, 2);
+			Assert.Equal(new int[] { 0, 12, 20 }, loca.getOffsets());
+			loca.reconstructTable(new int[] { 12, 8 }, 0);
+			Assert.Equal("00000006000a", loca.getBytes().toHex());
+		}
+
+		[Fact]
+		public void maxpVersionHalfHoldsOnlyTheGlyphCount()
+		{
+			TableMaxp maxp = new TableMaxp(0x6d617870, 0, 0, 6, Bytes.ofData(new byte[] { 0, 0, 0x50, 0, 0, 5 }));
+			maxp.readTable();
+			Assert.Equal(5, maxp.getNumGlyphs());
+		}
+
+		[Fact]
+		public void readF2Dot14CountsItsTwoBytes()
+		{
+			TrueTypeTools t = TrueTypeTools.newReader(Bytes.ofData(new byte[] { 0x70, 0, 0, 7 }));
+			Assert.Equal(1.75, t.readF2Dot14());
+			Assert.Equal(2, t.getTotalSizeBytesUsed());
+		}
+
+		[Fact]
 		public void loadOpenTypeReadsTheMathTable()
 		{
 			TrueTypeFont f = new TrueTypeFont();
@@ -81,6 +127,31 @@ namespace CaldaRa.Tests
 			Assert.Equal(95, variants.get("vertGlyphCount"));
 			Assert.Equal(86, variants.get("horizGlyphCount"));
 			Assert.Equal(95 + 86, ((Array<object>)variants.get("mathGlyphConstructionTableArray")).Length);
+			byte[] bytes = math.getBytes().getData();
+			((TableMATH)math).reconstructTable();
+			Assert.Equal(bytes, math.getBytes().getData());
+		}
+
+		[Fact]
+		public void loadOpenTypeReadsAMathTableWithoutExtendedShapesOrHorizontalVariants()
+		{
+			TrueTypeFont f = new TrueTypeFont();
+			f.loadOpenType(read(math));
+			Hash<object> info = (Hash<object>)table(f, "MATH").serialize().get("MathGlyphInfoTable");
+			Hash<object> variants = (Hash<object>)table(f, "MATH").serialize().get("MathVariantsTable");
+			Hash<object> accent = (Hash<object>)info.get("MathTopAccentAttachmentTable");
+			Assert.Equal(300, ((Hash<object>)((Array<object>)accent.get("topAccentAttachment"))[0]).get("value"));
+			Assert.Equal(0, variants.get("horizGlyphCount"));
+			Assert.Equal(1, ((Array<object>)variants.get("mathGlyphConstructionTableArray")).Length);
+		}
+
+		[Fact]
+		public void mathGlyphInfoReadsItalicsWithoutTopAccents()
+		{
+			// italics correction subtable at 8 (one value, 55, for glyph 3); no top accents, extended shapes or kerns
+			MathGlyphInfoTable info = new MathGlyphInfoTable(Bytes.ofData(new byte[] { 0, 8, 0, 0, 0, 0, 0, 0, 0, 8, 0, 1, 0, 55, 0, 0, 0, 1, 0, 1, 0, 3 }));
+			Hash<object> italics = (Hash<object>)info.serialize().get("MathItalicsCorrectionInfoTable");
+			Assert.Equal(55, ((Hash<object>)((Array<object>)italics.get("italicsCorrection"))[0]).get("value"));
 		}
 
 		[Fact]
@@ -92,6 +163,16 @@ namespace CaldaRa.Tests
 			Assert.Equal(new int[] { 65, 67, 65535 }, f.getChars());
 			Assert.Equal(3, f.getTableMaxp().getNumGlyphs());
 			Assert.Equal(new int[] { 20, -150, 760, 720 }, f.getTableGlyf().getBoundingBox());
+		}
+
+		[Fact]
+		public void subsetFontKeepsTheWidthsOfGlyphsPastTheLongMetrics()
+		{
+			TrueTypeFont f = new TrueTypeFont();
+			f.load(TrueTypeFont.subsetFont(read(math), codes(65, 67)).getBytes());
+			Assert.Equal(3, f.getTableHhea().getNumOfLongHorMetrics());
+			// .notdef 500/50, A 600/20, C 700 (the last long width) with its own left side bearing 40, nothing after
+			Assert.Equal("01f400320258001402bc0028", table(f, "hmtx").getBytes().toHex());
 		}
 
 		[Fact]
