@@ -41,6 +41,7 @@ namespace CaldaRa.Tests
 					if (path != "/data")
 						c.Response.StatusCode = 404;
 					byte[] answer = Encoding.UTF8.GetBytes(c.Request.HttpMethod + " " + path + " " + body + "\u00e9");
+					c.Response.ContentLength64 = answer.Length;
 					c.Response.OutputStream.Write(answer, 0, answer.Length);
 					c.Response.Close();
 				}
@@ -131,9 +132,12 @@ namespace CaldaRa.Tests
 			parameters.set("q", "a b&c=\u00e9");
 			parameters.set("n", "1");
 			UrlListener l = new UrlListener();
-			ServiceProvider.callURL(url + "data", parameters, l);
-			ServiceProvider.callURL(url + "missing", parameters, l);
-			Assert.Equal("/data a b&c=\u00e9 200 POST /data q=a+b%26c%3D%C3%A9&n=1\u00e9|/missing a b&c=\u00e9 404 POST /missing q=a+b%26c%3D%C3%A9&n=1\u00e9|", l.answers);
+			// a response left open holds its connection, and the next calls wait for one until they time out
+			Thread calls = new Thread(() => { try { for (int i = 0; i < 4; i++) ServiceProvider.callURL(url + (i % 2 == 0 ? "data" : "missing"), parameters, l); } catch (WebException) { } }) { IsBackground = true };
+			calls.Start();
+			Assert.True(calls.Join(10000));
+			string answers = "/data a b&c=\u00e9 200 POST /data q=a+b%26c%3D%C3%A9&n=1\u00e9|/missing a b&c=\u00e9 404 POST /missing q=a+b%26c%3D%C3%A9&n=1\u00e9|";
+			Assert.Equal(answers + answers, l.answers);
 		}
 	}
 }

@@ -77,8 +77,12 @@ public class ServiceProvider
 		{
 			response = (HttpWebResponse)e.Response;
 		}
-		String answer = new StreamReader(response.GetResponseStream()).ReadToEnd();
-		listener.urlAnswerReceived(url, parameters, (int)response.StatusCode, answer);
+		using (response)
+		using (StreamReader reader = new StreamReader(response.GetResponseStream()))
+		{
+			String answer = reader.ReadToEnd();
+			listener.urlAnswerReceived(url, parameters, (int)response.StatusCode, answer);
+		}
     }
 	
 
