@@ -48,6 +48,9 @@ namespace CaldaRa.Tests
 			Assert.Equal("<math/>", l.result["mml"]);
 			Assert.Equal(new string[] { "w1", "w2" }, l.warnings);
 			Assert.Equal(new string[] { "é" }, l.errors);
+			new ServiceToPublicListenerWrapper(l).urlAnswerReceived("http://127.0.0.1/x", new Hash<string>(), 200, "{\"status\":\"ok\",\"errors\":[]}");
+			Assert.Equal("ok", l.status);
+			Assert.Empty(l.errors);
 		}
 
 		[Fact]

@@ -61,7 +61,8 @@ namespace com.belrabex.util.services
 				for (int i = 0; i < e.Length; i++)
 					errors[i] = JSon.getString(e[i]);
 
-				System.Console.WriteLine(errors[0]);
+				if (errors.Length > 0)
+					System.Console.WriteLine(errors[0]);
 			} 
 
 			publicServicesListener.onResult(_status, result, warnings, errors);
