@@ -79,7 +79,9 @@ public class JSon : StringParser
     }
     void encodeImpl(StringBuf sb, object o)
     {
-        if (TypeTools.isHash<object>(o))
+        if (o == null)
+            sb.add("null");
+        else if (TypeTools.isHash<object>(o))
             encodeHash(sb, (Hash<object>)o);
         else if (TypeTools.isArray<object>(o))
             encodeArray(sb, (Array<object>)o);

@@ -22,6 +22,7 @@ namespace CaldaRa.Tests
 			Array<object> list = JSon.getArray(h.get("list"));
 			Assert.Equal("ü", JSon.getString(JSon.getArray(list[1])[0]));
 			Assert.Equal(31, JSon.getInt(JSon.getHash(list[3]).get("k")));
+			Assert.Equal("{\"a\":null,\"b\":[1,null]}", JSon.encode(JSon.decode("{\"a\":null,\"b\":[1,null]}")));
 		}
 
 		[Fact]
