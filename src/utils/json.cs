@@ -325,6 +325,9 @@ public class JSon : StringParser
         if (isfloat) {
             return Std.parseFloat(sb.ToString());
         } else {
+            long l;
+            if (!hexa && long.TryParse(sb.ToString(), System.Globalization.NumberStyles.AllowLeadingSign, System.Globalization.CultureInfo.InvariantCulture, out l) && (l < int.MinValue || l > int.MaxValue))
+                return l;
             return Std.parseInt(sb.ToString());
         }
     }
@@ -459,6 +462,8 @@ public class JSon : StringParser
             return (double)n;
         } else if (n is int) {
             return (int) n;
+        } else if (n is long) {
+            return (long) n;
         }
         return 0.0;
     }
