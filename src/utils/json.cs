@@ -276,6 +276,18 @@ public class JSon : StringParser
                 {
                     sb.add("\\");
                 }
+                else if (c == '/')
+                {
+                    sb.add("/");
+                }
+                else if (c == 'b')
+                {
+                    sb.add("\b");
+                }
+                else if (c == 'f')
+                {
+                    sb.add("\f");
+                }
                 else if (c == 'u')
                 {
                     nextToken();

@@ -42,6 +42,7 @@ namespace CaldaRa.Tests
 			Assert.Equal(1e21, JSon.decode(JSon.encode(1e21)));
 			Assert.Equal(254, JSon.decode(JSon.encode(new JSonIntegerFormat(254, JSonIntegerFormat.HEXADECIMAL))));
 			Assert.Equal("\U0001D465", JSon.decode("\"\\ud835\\udc65\""));
+			Assert.Equal("a/b\bc\fd", JSon.decode("\"a\\/b\\bc\\fd\""));
 			Assert.Equal(1700000000000L, JSon.decode("1700000000000"));
 			Assert.Equal(1700000000000.0, JSon.getFloat(JSon.decode("1700000000000")));
 			Assert.Equal("End of string", Assert.Throws<Error>(() => JSon.decode("[\"ab")).Message);
