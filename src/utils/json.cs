@@ -596,6 +596,10 @@ public class JSon : StringParser
             double x2 = getFloat(b);
             return (x1 >= x2 - eps) && (x1 <= x2 + eps);
         }
+        else if (a == null)
+        {
+            return b == null;
+        }
         return true;
     }
 }

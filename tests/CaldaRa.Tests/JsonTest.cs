@@ -14,6 +14,7 @@ namespace CaldaRa.Tests
 			string back = JSon.encode(o);
 			Assert.Equal("{\"s\":\"a\\\"b\\\\c\\n\\tdé€𝑥\",\"n\":-42,\"x\":2.5,\"e\":0.0015,\"ok\":true,\"no\":false,\"list\":[1,[\"ü\",{}],[],{\"k\":31}]}", back);
 			Assert.True(JSon.compare(o, JSon.decode(back), 1e-9));
+			Assert.False(JSon.compare(JSon.decode("[null]"), JSon.decode("[1]"), 1e-9));
 			Hash<object> h = JSon.getHash(o);
 			Assert.Equal("a\"b\\c\n\tdé€𝑥", JSon.getString(h.get("s")));
 			Assert.Equal(-42, JSon.getInt(h.get("n")));
