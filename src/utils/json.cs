@@ -164,6 +164,7 @@ public class JSon : StringParser
         s = s.Replace("\r", "\\r");
         s = s.Replace("\n", "\\n");
         s = s.Replace("\t", "\\t");
+        s = System.Text.RegularExpressions.Regex.Replace(s, "[\\u0000-\\u001f]", m => "\\u" + ((int)m.Value[0]).ToString("x4"));
         sb.add("\"");
         sb.add(s);
         sb.add("\"");
