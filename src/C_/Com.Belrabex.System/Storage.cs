@@ -121,10 +121,12 @@ namespace com.belrabex.system
 		{
 			try
 			{
-				StreamReader sr = new StreamReader (file.FullName);
-				String s = sr.ReadToEnd();
-				sr.Close();
-				return s;
+				using (StreamReader sr = new StreamReader (file.FullName))
+				{
+					String s = sr.ReadToEnd();
+					sr.Close();
+					return s;
+				}
 			}
 			catch(Exception e)
 			{
@@ -176,6 +178,8 @@ namespace com.belrabex.system
 		{
 			if (type == TYPE_RESOURCE) {
 				Stream s = this.getResourceStream ();
+				if (s == null)
+					throw new FileNotFoundException ("Resource " + resourceName + " not found");
 				MemoryStream ms = new MemoryStream ();
 				byte[] data = new byte[1024];
 				int read;
@@ -202,10 +206,12 @@ namespace com.belrabex.system
 				notImplemented ();
 			try
 			{
-				StreamWriter sw = new StreamWriter(file.FullName, append);
-				sw.Write (str);
-				sw.Flush();
-				sw.Close();
+				using (StreamWriter sw = new StreamWriter(file.FullName, append))
+				{
+					sw.Write (str);
+					sw.Flush();
+					sw.Close();
+				}
 			}
 			catch(Exception e)
 			{
