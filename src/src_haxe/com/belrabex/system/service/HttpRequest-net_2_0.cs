@@ -1,6 +1,7 @@
 using System;
 using System.Web;
 using System.Collections;
+using System.Linq;
 using com.belrabex.std;
 
 namespace com.belrabex.system.service
@@ -43,7 +44,7 @@ namespace com.belrabex.system.service
 		public string[] getParameterNames()
 		{ 
 			System.Collections.Specialized.NameValueCollection c = request.Params;
-			return c.AllKeys;
+			return c.AllKeys.Union(extraParams.Keys.Cast<string>()).ToArray();
 		}
 		
 		/**
