@@ -79,7 +79,9 @@ public class JSon : StringParser
     }
     void encodeImpl(StringBuf sb, object o)
     {
-        if (TypeTools.isHash<object>(o))
+        if (o == null)
+            sb.add("null");
+        else if (TypeTools.isHash<object>(o))
             encodeHash(sb, (Hash<object>)o);
         else if (TypeTools.isArray<object>(o))
             encodeArray(sb, (Array<object>)o);
@@ -162,6 +164,7 @@ public class JSon : StringParser
         s = s.Replace("\r", "\\r");
         s = s.Replace("\n", "\\n");
         s = s.Replace("\t", "\\t");
+        s = System.Text.RegularExpressions.Regex.Replace(s, "[\\u0000-\\u001f]", m => "\\u" + ((int)m.Value[0]).ToString("x4"));
         sb.add("\"");
         sb.add(s);
         sb.add("\"");
@@ -274,6 +277,18 @@ public class JSon : StringParser
                 {
                     sb.add("\\");
                 }
+                else if (c == '/')
+                {
+                    sb.add("/");
+                }
+                else if (c == 'b')
+                {
+                    sb.add("\b");
+                }
+                else if (c == 'f')
+                {
+                    sb.add("\f");
+                }
                 else if (c == 'u')
                 {
                     nextToken();
@@ -323,6 +338,9 @@ public class JSon : StringParser
         if (isfloat) {
             return Std.parseFloat(sb.ToString());
         } else {
+            long l;
+            if (!hexa && long.TryParse(sb.ToString(), System.Globalization.NumberStyles.AllowLeadingSign, System.Globalization.CultureInfo.InvariantCulture, out l) && (l < int.MinValue || l > int.MaxValue))
+                return l;
             return Std.parseInt(sb.ToString());
         }
     }
@@ -457,6 +475,8 @@ public class JSon : StringParser
             return (double)n;
         } else if (n is int) {
             return (int) n;
+        } else if (n is long) {
+            return (long) n;
         }
         return 0.0;
     }
@@ -576,6 +596,10 @@ public class JSon : StringParser
             double x1 = getFloat(a);
             double x2 = getFloat(b);
             return (x1 >= x2 - eps) && (x1 <= x2 + eps);
+        }
+        else if (a == null)
+        {
+            return b == null;
         }
         return true;
     }

@@ -14,6 +14,7 @@ namespace CaldaRa.Tests
 			string back = JSon.encode(o);
 			Assert.Equal("{\"s\":\"a\\\"b\\\\c\\n\\tdé€𝑥\",\"n\":-42,\"x\":2.5,\"e\":0.0015,\"ok\":true,\"no\":false,\"list\":[1,[\"ü\",{}],[],{\"k\":31}]}", back);
 			Assert.True(JSon.compare(o, JSon.decode(back), 1e-9));
+			Assert.False(JSon.compare(JSon.decode("[null]"), JSon.decode("[1]"), 1e-9));
 			Hash<object> h = JSon.getHash(o);
 			Assert.Equal("a\"b\\c\n\tdé€𝑥", JSon.getString(h.get("s")));
 			Assert.Equal(-42, JSon.getInt(h.get("n")));
@@ -22,6 +23,7 @@ namespace CaldaRa.Tests
 			Array<object> list = JSon.getArray(h.get("list"));
 			Assert.Equal("ü", JSon.getString(JSon.getArray(list[1])[0]));
 			Assert.Equal(31, JSon.getInt(JSon.getHash(list[3]).get("k")));
+			Assert.Equal("{\"a\":null,\"b\":[1,null]}", JSon.encode(JSon.decode("{\"a\":null,\"b\":[1,null]}")));
 		}
 
 		[Fact]
@@ -41,6 +43,9 @@ namespace CaldaRa.Tests
 			Assert.Equal(1e21, JSon.decode(JSon.encode(1e21)));
 			Assert.Equal(254, JSon.decode(JSon.encode(new JSonIntegerFormat(254, JSonIntegerFormat.HEXADECIMAL))));
 			Assert.Equal("\U0001D465", JSon.decode("\"\\ud835\\udc65\""));
+			Assert.Equal("a/b\bc\fd", JSon.decode("\"a\\/b\\bc\\fd\""));
+			Assert.Equal(1700000000000L, JSon.decode("1700000000000"));
+			Assert.Equal(1700000000000.0, JSon.getFloat(JSon.decode("1700000000000")));
 			Assert.Equal("End of string", Assert.Throws<Error>(() => JSon.decode("[\"ab")).Message);
 		}
 
