@@ -25,20 +25,23 @@ glyphs = {
 	"B": shape([(60, -10), (60, 700), (640, 700), (640, -10)]),
 	"C": shape([(40, -150), (40, 710), (760, 710), (760, 400), (300, -150)]),
 }
-fb = FontBuilder(1000, isTTF=True)
-fb.setupGlyphOrder(order)
-fb.setupCharacterMap({0x41: "A", 0x42: "B", 0x43: "C"})
-fb.setupGlyf(glyphs)
-fb.setupHorizontalMetrics({".notdef": (500, 50), "A": (600, 20), "B": (700, 60), "C": (800, 40)})
-fb.setupHorizontalHeader(ascent=800, descent=-200)
-fb.setupNameTable({"familyName": "CaldaTest", "styleName": "Regular", "fullName": "CaldaTest Regular",
-	"version": "Version 1.000", "licenseDescription": "Public domain test font"})
-fb.setupOS2()
-fb.setupPost()
-for t in fb.font["cmap"].tables:
-	t.platEncID = 1  # (3,1) and (0,3) -> (0,1): both records with platformSpecificID 1
-fb.font["glyf"].padding = 0  # odd-length glyphs keep loca long
-fb.save("CaldaTest.ttf")
+def builder(widthOfC, names):
+	fb = FontBuilder(1000, isTTF=True)
+	fb.setupGlyphOrder(order)
+	fb.setupCharacterMap({0x41: "A", 0x42: "B", 0x43: "C"})
+	fb.setupGlyf(glyphs)
+	fb.setupHorizontalMetrics({".notdef": (500, 50), "A": (600, 20), "B": (700, 60), "C": (widthOfC, 40)})
+	fb.setupHorizontalHeader(ascent=800, descent=-200)
+	fb.setupNameTable(names)
+	fb.setupOS2()
+	fb.setupPost()
+	for t in fb.font["cmap"].tables:
+		t.platEncID = 1  # (3,1) and (0,3) -> (0,1): both records with platformSpecificID 1
+	fb.font["glyf"].padding = 0  # odd-length glyphs keep loca long
+	return fb
+
+builder(800, {"familyName": "CaldaTest", "styleName": "Regular", "fullName": "CaldaTest Regular",
+	"version": "Version 1.000", "licenseDescription": "Public domain test font"}).save("CaldaTest.ttf")
 
 # CaldaMath.ttf: the same glyphs with C as wide as B (three long metrics, one more left side bearing),
 # a cvt table, and a MATH table without extended shapes or horizontal variants
@@ -59,18 +62,7 @@ def construction(glyph, advance):
 	c.VariantCount = 1
 	return c
 
-fb = FontBuilder(1000, isTTF=True)
-fb.setupGlyphOrder(order)
-fb.setupCharacterMap({0x41: "A", 0x42: "B", 0x43: "C"})
-fb.setupGlyf(glyphs)
-fb.setupHorizontalMetrics({".notdef": (500, 50), "A": (600, 20), "B": (700, 60), "C": (700, 40)})
-fb.setupHorizontalHeader(ascent=800, descent=-200)
-fb.setupNameTable({"familyName": "CaldaMath", "styleName": "Regular"})
-fb.setupOS2()
-fb.setupPost()
-for t in fb.font["cmap"].tables:
-	t.platEncID = 1
-fb.font["glyf"].padding = 0
+fb = builder(700, {"familyName": "CaldaMath", "styleName": "Regular"})
 fb.font["cvt "] = newTable("cvt ")
 fb.font["cvt "].values = array.array("h", [10, -20, 300, -4000])
 constants = ot.MathConstants()
