@@ -24,10 +24,9 @@ namespace com.belrabex.std
 		/// <returns>The unserialized value.</returns>
 		object unserialize()
 		{
-			var source = buf;
-			int classNameCharCode = Std.charCodeAt(source, pos++);
+			int typeCode = Std.charCodeAt(buf, pos++);
 			
-			switch (classNameCharCode)
+			switch (typeCode)
 			{
 			// "a"
 			case 97:
@@ -67,7 +66,7 @@ namespace com.belrabex.std
 			case 110:
 				return null;
 			default:
-				throw new Error("Object class not implemented: " + Std.fromCharCode(classNameCharCode) + ".");
+				throw new Error("Object class not implemented: " + Std.fromCharCode(typeCode) + ".");
 			}
 		}
 	
