@@ -239,10 +239,10 @@ namespace com.belrabex.std
 
 			xml = filterDoctypes(xml);
 			XmlReader r = XmlReader.Create(new System.IO.StringReader(xml), xmlSettings);
-			XmlDocument doc2 = new XmlDocument();
-			doc2.PreserveWhitespace = true;
-			doc2.Load(r);
-			return new Xml(doc2);
+			XmlDocument doc = new XmlDocument();
+			doc.PreserveWhitespace = true;
+			doc.Load(r);
+			return new Xml(doc);
 		}
 
 		/** Creates an empty XML document. */
