@@ -31,8 +31,7 @@ namespace com.belrabex.system
         }
         public static com.belrabex.std.Hash<string> fromProperties(Dictionary<string, string> dict)
         {
-            com.belrabex.std.Hash<string> h = new com.belrabex.std.Hash<string>(dict);
-            return h;
+            return new com.belrabex.std.Hash<string>(dict);
         }
         public static Dictionary<string, string> toProperties(com.belrabex.std.Hash<string> dict)
         {

@@ -12,7 +12,6 @@ namespace com.belrabex.system
 			{
 				throw new Exception("Missing argument for main start class.");
 			}
-			string cls = args[0];
 			string[] othersArgs = new string[args.Length - 1];
 			Array.Copy(args, 1, othersArgs, 0, othersArgs.Length);
 			

@@ -153,8 +153,7 @@ namespace com.belrabex.system
 		private Stream getResourceStream()
 		{
 			String name = resourceName.Replace ('/', '.');
-			Stream s = assembly.GetManifestResourceStream(name);
-			return s;
+			return assembly.GetManifestResourceStream(name);
 		}
 
 		// Writes the given string in this system file.
