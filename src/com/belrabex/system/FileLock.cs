@@ -50,8 +50,8 @@ namespace com.belrabex.system
 					throw new Error(e);
 				}
 				System.Threading.Thread.Sleep(wait);
-				int aux = (int) ((com.belrabex.std.Timer.stamp() - start) * 1000);
-				return getLock(filename, wait, remaining - aux);
+				int elapsed = (int) ((com.belrabex.std.Timer.stamp() - start) * 1000);
+				return getLock(filename, wait, remaining - elapsed);
 			}
 		}
 		

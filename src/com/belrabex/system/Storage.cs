@@ -34,7 +34,7 @@ namespace com.belrabex.system
 			return new Storage { file = new FileInfo(name), type = TYPE_FILE };
 		}
 
-		// Creates a new system file given its parent S ystemFile pointer and its name.
+		// Creates a new system file given its parent Storage and its name.
 		public static Storage newStorageWithParent(Storage parent, String name)
 		{
 			Storage sf = new Storage ();
