@@ -34,7 +34,7 @@ namespace com.belrabex.system
 			return new Storage { file = new FileInfo(name), type = TYPE_FILE };
 		}
 
-		// Creates a new system file given its parent S ystemFile pointer and its name.
+		// Creates a new system file given its parent Storage and its name.
 		public static Storage newStorageWithParent(Storage parent, String name)
 		{
 			Storage sf = new Storage ();
@@ -153,8 +153,7 @@ namespace com.belrabex.system
 		private Stream getResourceStream()
 		{
 			String name = resourceName.Replace ('/', '.');
-			Stream s = assembly.GetManifestResourceStream(name);
-			return s;
+			return assembly.GetManifestResourceStream(name);
 		}
 
 		// Writes the given string in this system file.
