@@ -36,8 +36,8 @@ public class ServiceProvider
 		else if(serviceName == "content2mathml")
 		{
 			System.Type cls = com.belrabex.std.Type.resolveClass("com.belrabex.editor.services.PublicServices");
-			object cls2 = Reflect.field(cls, "getInstance");
-			object instanceServices = Reflect.callMethod(cls, cls2, new Array<object>());
+			object getInstance = Reflect.field(cls, "getInstance");
+			object instanceServices = Reflect.callMethod(cls, getInstance, new Array<object>());
 			object method = Reflect.field(instanceServices, "content2mathml");
 			
 			Array<object> ags = new Array<object>();
