@@ -66,7 +66,6 @@ public class JSon : StringParser
         var ja = new JSon();
         return ja.encodeObject(o);
     }
-    static object sb;
     bool __addNewLines = false;
     int __depth = 0;
     int __lastDepth = 0;
@@ -413,13 +412,13 @@ public class JSon : StringParser
         {
             Hash<object> h = (Hash<object>)o;
             int max = 0;
-            if (h.exists(("_left_")) || h.exists(("_right_")))
+            if (h.exists("_left_") || h.exists("_right_"))
             {
-                if (h.exists(("_left_")))
+                if (h.exists("_left_"))
                 {
                     max = WInteger.max(getDepth(h.get("_left_")), max);
                 }
-                if (h.exists(("_right_")))
+                if (h.exists("_right_"))
                 {
                     max = WInteger.max(getDepth(h.get("_right_")), max);
                 }
