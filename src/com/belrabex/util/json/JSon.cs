@@ -507,8 +507,7 @@ public class JSon : StringParser
     {
         if (TypeTools.isHash<object>(a))
         {
-            bool isb = TypeTools.isHash<object>(b);
-            if (!isb)
+            if (!TypeTools.isHash<object>(b))
                 return false;
             Hash<object> hasha = (Hash<object>)a;
             Hash<object> hashb = (Hash<object>)b;
@@ -534,8 +533,7 @@ public class JSon : StringParser
         }
         else if (TypeTools.isArray<object>(a))
         {
-            bool isb = TypeTools.isArray<object>(b);
-            if (!isb)
+            if (!TypeTools.isArray<object>(b))
                 return false;
             Array<object> aa = (Array<object>)a;
             Array<object> ab = (Array<object>)b;
@@ -552,29 +550,25 @@ public class JSon : StringParser
         }
         else if (Std.@is(a,typeof (string) ))
         {
-            bool isb2 = Std.@is(b, typeof (string));
-            if (!isb2)
+            if (!Std.@is(b, typeof (string)))
                 return false;
             return a.Equals(b);
         }
         else if (Std.@is(a, typeof (int)))
         {
-            bool isb2 = Std.@is(b, typeof (int));
-            if (!isb2)
+            if (!Std.@is(b, typeof (int)))
                 return false;
             return a.Equals(b);
         }
         else if (Std.@is(a, typeof (long)))
         {
-            bool isb2 = Std.@is(b, typeof (long));
-            if (!isb2)
+            if (!Std.@is(b, typeof (long)))
                 return false;
             return a.Equals(b);
         }
         else if (Std.@is(a, typeof (JSonIntegerFormat)))
         {
-            bool isb2 = Std.@is(b, typeof (JSonIntegerFormat));
-            if (!isb2)
+            if (!Std.@is(b, typeof (JSonIntegerFormat)))
                 return false;
             JSonIntegerFormat jiba = (JSonIntegerFormat) a;
             JSonIntegerFormat jibb = (JSonIntegerFormat) b;
@@ -582,15 +576,13 @@ public class JSon : StringParser
         }
         else if (Std.@is(a, typeof (StdBoolean)))
         {
-            bool isb2 = Std.@is(b, typeof (StdBoolean));
-            if (!isb2)
+            if (!Std.@is(b, typeof (StdBoolean)))
                 return false;
             return a.Equals(b);
         }
         else if (a is double)
         {
-            bool isb2 = b is double;
-            if (!isb2)
+            if (!(b is double))
                 return false;
             double x1 = getFloat(a);
             double x2 = getFloat(b);
