@@ -170,17 +170,17 @@ namespace com.belrabex.servlet
 				string output = "";
 				try
 				{
-					CaldaRa wh = CaldaRaManager.getInstance(Request.PhysicalApplicationPath).getService("math");
+					CaldaRa service = CaldaRaManager.getInstance(Request.PhysicalApplicationPath).getService("math");
 					Hash<string> parameters = new Hash<string>();
 					parameters.set("input", input);
 					try
 					{
-						output = CaldaRaManager.getInstance(Request.PhysicalApplicationPath).recognize(wh, parameters);
+						output = CaldaRaManager.getInstance(Request.PhysicalApplicationPath).recognize(service, parameters);
 					}
 					finally
 					{
-						if (wh != null)
-							wh.unLock();
+						if (service != null)
+							service.unLock();
 					}
 				}
 				catch (Exception ex)
@@ -202,17 +202,17 @@ namespace com.belrabex.servlet
 				output = "";
 				try
 				{
-					CaldaRa wh = CaldaRaManager.getInstance(Request.PhysicalApplicationPath).getService("text");
+					CaldaRa service = CaldaRaManager.getInstance(Request.PhysicalApplicationPath).getService("text");
 					Hash<string> parameters = new Hash<string>();
 					parameters.set("input", input2);
 					try
 					{
-						output = CaldaRaManager.getInstance(Request.PhysicalApplicationPath).recognize(wh, parameters);
+						output = CaldaRaManager.getInstance(Request.PhysicalApplicationPath).recognize(service, parameters);
 					}
 					finally
 					{
-						if (wh != null)
-							wh.unLock();
+						if (service != null)
+							service.unLock();
 					}
 				}
 				catch (Exception ex)
@@ -235,16 +235,16 @@ namespace com.belrabex.servlet
 					Hash<string> parameters = new Hash<string>();
 
 					parameters.set("canvas", "[320,320]");
-					CaldaRa wh = CaldaRaManager.getInstance(Request.PhysicalApplicationPath).getService("unicode");
+					CaldaRa service = CaldaRaManager.getInstance(Request.PhysicalApplicationPath).getService("unicode");
 					parameters.set("input", "[[[97.625,102],[97.625,102],[98.625,102],[99.625,102],[104.625,102],[109.625,103],[122.625,103],[130.625,103],[141.625,103],[149.625,103],[155.625,103],[161.625,104],[166.625,104],[169.625,104],[173.625,104],[179.625,104],[184.625,104],[187.625,104],[191.625,104],[193.625,104],[196.625,104],[197.625,104],[199.625,104],[201.625,104],[203.625,104],[205.625,104],[206.625,104],[207.625,104],[208.625,104],[209.625,104],[210.625,104],[211.625,104],[212.625,104],[213.625,104]],[[96.625,104],[96.625,104],[96.625,103],[97.625,103],[98.625,103],[98.625,104],[100.625,106],[103.625,108],[106.625,111],[109.625,113],[112.625,116],[115.625,119],[119.625,123],[121.625,126],[127.625,129],[130.625,132],[134.625,135],[137.625,137],[142.625,140],[146.625,144],[147.625,145],[153.625,148],[155.625,149],[158.625,150],[160.625,152],[161.625,152],[161.625,153],[162.625,153],[163.625,153],[164.625,154],[164.625,155],[163.625,158],[161.625,161],[160.625,162],[155.625,169],[151.625,173],[147.625,178],[142.625,182],[138.625,186],[134.625,190],[131.625,192],[128.625,195],[126.625,197],[123.625,200],[121.625,203],[118.625,207],[116.625,209],[114.625,212],[111.625,214],[110.625,216],[109.625,218],[108.625,219],[107.625,220],[106.625,222],[105.625,223],[105.625,224],[104.625,225],[104.625,226],[103.625,227],[102.625,227],[102.625,228],[101.625,229],[100.625,230],[99.625,231],[100.625,231],[102.625,231],[107.625,231],[112.625,231],[117.625,231],[123.625,231],[130.625,231],[143.625,231],[152.625,231],[160.625,231],[169.625,231],[175.625,231],[180.625,231],[190.625,231],[194.625,231],[198.625,231],[202.625,231],[205.625,231],[211.625,231],[215.625,231],[218.625,231],[221.625,231],[224.625,231],[225.625,231],[227.625,231],[228.625,231],[229.625,231]]]");
 					try
 					{
-						output = CaldaRaManager.getInstance(Request.PhysicalApplicationPath).recognize(wh, parameters);
+						output = CaldaRaManager.getInstance(Request.PhysicalApplicationPath).recognize(service, parameters);
 					}
 					finally
 					{
-						if (wh != null)
-							wh.unLock();
+						if (service != null)
+							service.unLock();
 					}
 				}
 				catch (Exception ex)
