@@ -184,11 +184,9 @@ namespace com.belrabex.servlet
 			if (parameters.get("input-type") == null)
 				if (!checkInput(parameters.get("input")))
 					return "{\"status\": \"error\", \"errors\": [\"Wrong input\"]}";
-			string output = "";
 			if (service == null)
 				return "{\"status\": \"error\", \"errors\": [\"Server is busy\"]}";
-			output = service.recognize(parameters);
-			return output;
+			return service.recognize(parameters);
 		}
 
 		private bool checkInput(string input)
