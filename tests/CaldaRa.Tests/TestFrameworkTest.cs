@@ -128,8 +128,8 @@ namespace CaldaRa.Tests
 			ass.testAssertXML("<a><b/></a>", "<a><c/></a>", "left", "right", "other");
 			Assert.Equal(4, ass.n);
 			Assert.Equal(2, ass.errors);
-			Assert.Equal("For id=x. <pre>a&lt;b</pre>", ass.v[0]);
-			Assert.StartsWith("For id=x. other<br/><pre>", ass.v[1]);
+			Assert.Equal("For id=x. <pre>a&lt;b</pre>", ass.messages[0]);
+			Assert.StartsWith("For id=x. other<br/><pre>", ass.messages[1]);
 		}
 
 		[Fact]

@@ -4,7 +4,7 @@ using Type = com.belrabex.std.Type;
 namespace com.belrabex.util.test {
 	/// <summary>Collects all assertions while runing a test.</summary>
 	public class Assertions {
-		public Assertions(){    	v = new Array<string>();
+		public Assertions(){    	messages = new Array<string>();
 			output = ".";
 			basePath = ".";
 			onlyFailed = false;
@@ -21,7 +21,7 @@ namespace com.belrabex.util.test {
 		/// <summary>The number of assertions that failed.</summary>
 		public int errors;
 		/// <summary>The messages of the assertions that failed.</summary>
-		public Array<string> v;
+		public Array<string> messages;
 		/// <summary>The test ID.</summary>
 		public string id;
 		/// <summary>The output directory for images
@@ -59,7 +59,7 @@ namespace com.belrabex.util.test {
 			n++;
 			if (!b) {
 				errors++;
-				v.push("For id=" + id + ". <pre>" + com.belrabex.util.xml.WXmlUtils.htmlEscape(message) + "</pre>");
+				messages.push("For id=" + id + ". <pre>" + com.belrabex.util.xml.WXmlUtils.htmlEscape(message) + "</pre>");
 			}
 		}
 
@@ -70,10 +70,10 @@ namespace com.belrabex.util.test {
 				if(basePath != null) {
 					string path1 = saveFile(str1, ".eps");
 					string path2 = saveFile(str2, ".eps");
-					v.push("For id=" + id + ". " + message + " <a href='" + path1 + "'>" + EXPECTED + "</a> <a href='" + path2 + "'>" + COMPUTED_NOW + "</a>");
+					messages.push("For id=" + id + ". " + message + " <a href='" + path1 + "'>" + EXPECTED + "</a> <a href='" + path2 + "'>" + COMPUTED_NOW + "</a>");
 				}
 				else {
-					v.push("For id=" + id + ". " + message + "<br/>");
+					messages.push("For id=" + id + ". " + message + "<br/>");
 				}
 			}
 		}
@@ -85,10 +85,10 @@ namespace com.belrabex.util.test {
 				if(basePath != null) {
 					string path1 = saveFile(str1, ".pdf");
 					string path2 = saveFile(str2, ".pdf");
-					v.push("For id=" + id + ". " + message + " <a href='" + path1 + "'>" + EXPECTED + "</a> <a href='" + path2 + "'>" + COMPUTED_NOW + "</a>");
+					messages.push("For id=" + id + ". " + message + " <a href='" + path1 + "'>" + EXPECTED + "</a> <a href='" + path2 + "'>" + COMPUTED_NOW + "</a>");
 				}
 				else {
-					v.push("For id=" + id + ". " + message + "<br/>");
+					messages.push("For id=" + id + ". " + message + "<br/>");
 				}
 			}
 		}
@@ -114,13 +114,13 @@ namespace com.belrabex.util.test {
 					string file = saveFile(wrapHtml(comp), ".html");
 					string path1 = saveFile(str1, ".xml");
 					string path2 = saveFile(str2, ".xml");
-					v.push("For id=" + id + ". " + message +
+					messages.push("For id=" + id + ". " + message +
 						" <a href='" + file + "'>Comparison</a>" +
 						" <a href='" + path1 + "'>" + EXPECTED + "</a>" +
 						" <a href='" + path2 + "'>" + COMPUTED_NOW + "</a>");
 				}
 				else {
-					v.push("For id=" + id + ". " + message + "<br/><pre>" + comp + "</pre><br/>");
+					messages.push("For id=" + id + ". " + message + "<br/><pre>" + comp + "</pre><br/>");
 				}
 			}
 		}
@@ -146,14 +146,14 @@ namespace com.belrabex.util.test {
 					comp2 += "<br><p>Ground-truth: <img src=\"http://render.example/demo/editor/render.png?zoom=2.0&centerbaseline=false&mml=" + com.belrabex.std.StringTools.urlEncode(groundtruth) + "\"></p>";
 					string file2 = saveFile(wrapHtml(comp2), ".html");
 
-					v.push("For id=" + id + ". " + message +
+					messages.push("For id=" + id + ". " + message +
 						" <a href='" + file + "'>Comparison</a>" +
 						" <a href='" + path1 + "'>" + EXPECTED + "</a>" +
 						" <a href='" + path2 + "'>" + COMPUTED_NOW + "</a>" +
 						" <a href='" + file2 + "'>VisualInfo</a>");
 				}
 				else {
-					v.push("For id=" + id + ". " + message + "<br/><pre>" + comp + "</pre><br/>");
+					messages.push("For id=" + id + ". " + message + "<br/><pre>" + comp + "</pre><br/>");
 				}
 				return true;
 			}
@@ -198,7 +198,7 @@ namespace com.belrabex.util.test {
 					string path = saveImage(it, imgExpected);
 					o += " " + htmlImage(format, path, EXPECTED);
 				}
-				v.push(o);
+				messages.push(o);
 				clearSafeImage(imgExpected);
 				clearSafeImage(imgComputedNow);
 			}
@@ -218,7 +218,7 @@ namespace com.belrabex.util.test {
 					string path = saveImage(it, imgComputedNow);
 					o += " " + htmlImage(format, path, COMPUTED_NOW);
 				}
-				v.push(o);
+				messages.push(o);
 				clearSafeImage(imgExpected);
 				clearSafeImage(imgComputedNow);
 			}
@@ -230,18 +230,18 @@ namespace com.belrabex.util.test {
 				if (!eq) {
 					errors++;
 					com.belrabex.util.graphics.ImageInterface diff = it.difference(imgExpected, imgComputedNow);
-					string ihm;
+					string differences;
 					if (diff != null) {
 						string f3 = saveImage(it, diff);
-						ihm = htmlImage(format, f3, DIFFERENCES);
+						differences = htmlImage(format, f3, DIFFERENCES);
 						clearSafeImage(diff);
 					}
 					else {
-						ihm = " different sizes ";
+						differences = " different sizes ";
 					}
 					string f1 = saveImageFile(it, file1);
 					string f2 = saveImageFile(it, file2);
-					v.push("For id=" + id + ". " + message + ihm + " " + htmlImage(format, f1, EXPECTED) + " " + htmlImage(format, f2, COMPUTED_NOW));
+					messages.push("For id=" + id + ". " + message + differences + " " + htmlImage(format, f1, EXPECTED) + " " + htmlImage(format, f2, COMPUTED_NOW));
 				}
 				clearSafeImage(imgExpected);
 				clearSafeImage(imgComputedNow);
@@ -283,7 +283,7 @@ namespace com.belrabex.util.test {
 
 		public void addError(string s) {
 			errors++;
-			v.push(s);
+			messages.push(s);
 		}
 
 		public void testCount() {
@@ -383,7 +383,7 @@ namespace com.belrabex.util.test {
 
 		public void addAttachment(string title, string file) {
 			file = file.Substring(file.IndexOf("/") + 1);
-			v.push("<a href=\"" + file + "\">" + title + "</a>");
+			messages.push("<a href=\"" + file + "\">" + title + "</a>");
 		}
 
 	}

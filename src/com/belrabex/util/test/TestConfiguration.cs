@@ -7,19 +7,19 @@ namespace com.belrabex.util.test {
 	/// static elements of XML type or the elements TestEqualXML, TestEqualStore or TestEqualImages.</remarks>
 	public class TestConfiguration : Test {
 		public TestConfiguration() {
-			ps = new Array<TestParam>();
-			ms = new Array<TestMacro>();
+			parameters = new Array<TestParam>();
+			macros = new Array<TestMacro>();
 		}
 		
-		private Array<TestParam> ps;
-		private Array<TestMacro> ms;
+		private Array<TestParam> parameters;
+		private Array<TestMacro> macros;
 		public void addParam(object o) {
 			TestParam p = (TestParam)o;
-			ps.push(p);
+			parameters.push(p);
 		}
 		public void addMacro(object o) {
 			TestMacro p = (TestMacro)o;
-			ms.push(p);
+			macros.push(p);
 		}
 
 		public string getId() {
@@ -30,8 +30,8 @@ namespace com.belrabex.util.test {
 		}
 
 		public void test(Assertions ass) {
-			for(int i = 0; i < ps.Length; i++) {
-				TestParam param = ps[i];
+			for(int i = 0; i < parameters.Length; i++) {
+				TestParam param = parameters[i];
 				ass.getConfigurationManager().setParameter(param.getName(), param.getValue());
 			}
 		}

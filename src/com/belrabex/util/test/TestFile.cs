@@ -7,31 +7,31 @@ namespace com.belrabex.util.test {
 	/// file&gt;.</remarks>
 	public class TestFile : Test {
 		private string id;
-		private Array<Test> v;
-		private Array<TestResult> vr;
+		private Array<Test> tests;
+		private Array<TestResult> results;
 		public TestFile():base() {
-			v = new Array<Test>();
-			vr = new Array<TestResult>();
+			tests = new Array<Test>();
+			results = new Array<TestResult>();
 		}
 
 		public void addObject(object obj) {
 			Test x = (Test)obj;
-			v.push(x);
-			vr.push(new TestResult(x));
+			tests.push(x);
+			results.push(new TestResult(x));
 		}
 		
 		public virtual void test(Assertions ass) {
 			int i;
 			int old_n = 0;
 			int old_errors = 0;
-			for (i = 0; i < v.Length; i++) {
-				Test t = v[i];
+			for (i = 0; i < tests.Length; i++) {
+				Test t = tests[i];
 				string tid = t.getId();
 				if (ass.ignoreTest(tid, 1)) {
 					Console.WriteLine("Ignoring test: " + tid);
 					continue;
 				}
-				TestResult tresult = vr[i];
+				TestResult tresult = results[i];
 				tresult.n = 1;
 				tresult.errors = 0;
 				tresult.status = "ok";
@@ -62,14 +62,14 @@ namespace com.belrabex.util.test {
 		}
 
 		public int getLength() {
-			return v.Length;
+			return tests.Length;
 		}
 
 		public Array<Test> getTests() {
-			return v;
+			return tests;
 		}
 		public Array<TestResult> getResults() {
-			return vr;
+			return results;
 		}
 	}
 }

@@ -223,22 +223,22 @@ public class TestList {
 			Console.WriteLine("Finished " + file.getId() + " in  " + diff + " ms");	
 
 			totalTime += diff;
-			string color;
+			string status;
 			if (!success || ass.errors > 0) {
-				color = "failed";
+				status = "failed";
 				failed = true;
 			} else {
-				color = "ok";
+				status = "ok";
 			}
 			result.n = ass.n;
 			result.errors = ass.errors;
-			result.status = color;
+			result.status = status;
 
 			this.writeXMLReport();
 
 			b.add("<b>" + id + "</b> ");
 
-			if (color.Equals("ok")) {
+			if (status.Equals("ok")) {
 				b.add("<font color='green'>OK</font>");
 			} else {
 				b.add("<font color='red'>failed</font>");
@@ -251,11 +251,11 @@ public class TestList {
 
 			b.add("<font color='#a0a0a0'> " + diff + " ms</font>");
 			b.add("<br>");
-			for (int j = 0; j < ass.v.Length; j++) {
-				string iter_v = ass.v[j];
+			for (int j = 0; j < ass.messages.Length; j++) {
+				string message = ass.messages[j];
 				b.add("&nbsp;&nbsp;");
-				if (iter_v.Length > 0)
-					b.add(iter_v);
+				if (message.Length > 0)
+					b.add(message);
 				else
 					b.add("Undefined error");
 				b.add("<br/>");

@@ -4,15 +4,15 @@ using com.belrabex.util.sys;
 
 namespace com.belrabex.util.test {
 public class TestMacro : Test {
-	private Array<TestSequence> ss;
+	private Array<TestSequence> sequences;
 	private TestSequence seq;
 	public TestMacro() {
-		this.ss = new Array<TestSequence>();
+		this.sequences = new Array<TestSequence>();
 	}
 
 	public void addSequence(Object o) {
 		TestSequence s = (TestSequence)o;
-		this.ss.push(s);
+		this.sequences.push(s);
 	}
 
 	public string getId() {

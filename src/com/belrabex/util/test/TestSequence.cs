@@ -3,13 +3,13 @@ using com.belrabex.std;
 
 namespace com.belrabex.util.test {
 public class TestSequence {
-	private Array<Object> ts;
+	private Array<Object> objects;
 	public TestSequence() {
-		ts = new Array<Object>();
+		objects = new Array<Object>();
 	}
 
 	public void addObject(Object o) {
-		this.ts.push(o);
+		this.objects.push(o);
 	}
 }
 }
