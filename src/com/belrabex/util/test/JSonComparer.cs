@@ -10,7 +10,7 @@ namespace com.belrabex.util.test {
 		public JSonComparer() {
 		}
 		private bool equal;
-		private object o;
+		private object comparison;
 		
 		/// <param name="s1">A string used as a JSON object.</param>
 		/// <param name="s2">A string used as a JSON object.</param>
@@ -18,13 +18,13 @@ namespace com.belrabex.util.test {
 		public bool compare(string s1, string s2) {
 			equal = true;
 			
-			o = compareImpl(JSon.decode(s1), JSon.decode(s2));
+			comparison = compareImpl(JSon.decode(s1), JSon.decode(s2));
 			return equal;
 		}
 
 		/// <returns>The hashtable with the comparisons.</returns>
 		public object getObject() {
-			return o;
+			return comparison;
 		}
 
 		public object compareImpl(object o1, object o2) {
@@ -52,22 +52,18 @@ namespace com.belrabex.util.test {
 			size2 = a2.Length;
 			n = 0;
 			m = 0;
-			object op;
 			while (n < size1 && m < size2) {
-				op = compareImpl(a1[n], a2[m]);
-				array.push(op);
+				array.push(compareImpl(a1[n], a2[m]));
 				n++;
 				m++;
 			}
 			while (n < size1) {
-				op = wrapper("_left_", a1[n]);
-				array.push(op);
+				array.push(wrapper("_left_", a1[n]));
 				n++;
 				equal = false;
 			}
 			while (m < size2) {
-				op = wrapper("_right_", a2[m]);
-				array.push(op);
+				array.push(wrapper("_right_", a2[m]));
 				m++;
 				equal = false;
 			}
@@ -76,14 +72,13 @@ namespace com.belrabex.util.test {
 
 		public object compareHash(Hash<object> h1, Hash<object> h2) {
 			Iterator<string> it = h1.keys();
-			Hash<object> h3 = new SortedHash<object>();
+			Hash<object> result = new SortedHash<object>();
 			string key;
 			object v1 ,v2 ,o;
 			// each key in the first hash
 			while (it.hasNext()) {
 				key = it.next();
 				v1 = h1.get(key);
-				h1.get(key);
 				
 				// exists in the second hash
 				if (h2.exists(key)) {
@@ -92,16 +87,16 @@ namespace com.belrabex.util.test {
 					// each element is compared
 					o = compareImpl(v1, v2);
 					if (o == null && v1 != null) {
-						h3.set(key, wrapper2("_left_", v1, "_right_", v2));
+						result.set(key, wrapper2("_left_", v1, "_right_", v2));
 						equal = false;
 					}
 					else {
-						h3.set(key, o);
+						result.set(key, o);
 					}
 				}
 				// not exists in the second hash
 				else {
-					h3.set(key, wrapper("_left_", v1));
+					result.set(key, wrapper("_left_", v1));
 					equal = false;
 				}
 				
@@ -114,11 +109,11 @@ namespace com.belrabex.util.test {
 				
 				// not exists in the first hash
 				if (!h1.exists(key)) {
-					h3.set(key, wrapper("_right_", h2.get(key)));
+					result.set(key, wrapper("_right_", h2.get(key)));
 					equal = false;
 				}
 			}
-			return h3;
+			return result;
 		}
 
 		public object wrapper(string str, object o) {
@@ -142,7 +137,7 @@ namespace com.belrabex.util.test {
 			depth = 0;
 			lastDepth = 0;
 			sb.add("<html><body>");
-			encodeImpl(sb, o);
+			encodeImpl(sb, comparison);
 			sb.add("</body></html>");
 			return sb.ToString();
 		}
@@ -178,7 +173,7 @@ namespace com.belrabex.util.test {
 				bool newline = JSon.getDepth(h) > 2;
 				depth++;
 				
-				int aux = lastDepth;
+				int outerDepth = lastDepth;
 				sb.add("{");
 				if (newline)
 					newLine(depth, sb);
@@ -199,7 +194,7 @@ namespace com.belrabex.util.test {
 					encodeImpl(sb, h.get(key));
 				}
 				if (newline)
-					newLine(aux, sb);
+					newLine(outerDepth, sb);
 				sb.add("}");
 				depth--;
 			}
@@ -208,7 +203,7 @@ namespace com.belrabex.util.test {
 		private void encodeArray(StringBuf sb, Array<object> v) {
 			bool newline = JSon.getDepth(v) > 2;
 			depth++;
-			int aux = lastDepth;
+			int outerDepth = lastDepth;
 			sb.add("[");
 			if (newline)
 				newLine(depth, sb);
@@ -221,7 +216,7 @@ namespace com.belrabex.util.test {
 				encodeImpl(sb, v[i]);
 			}
 			if (newline)
-				newLine(aux, sb);
+				newLine(outerDepth, sb);
 			sb.add("]");
 			depth--;
 		}

@@ -14,12 +14,10 @@ namespace com.belrabex.util.test {
 		private Array<TestParam> parameters;
 		private Array<TestMacro> macros;
 		public void addParam(object o) {
-			TestParam p = (TestParam)o;
-			parameters.push(p);
+			parameters.push((TestParam)o);
 		}
 		public void addMacro(object o) {
-			TestMacro p = (TestMacro)o;
-			macros.push(p);
+			macros.push((TestMacro)o);
 		}
 
 		public string getId() {

@@ -5,14 +5,12 @@ using com.belrabex.util.sys;
 namespace com.belrabex.util.test {
 public class TestMacro : Test {
 	private Array<TestSequence> sequences;
-	private TestSequence seq;
 	public TestMacro() {
 		this.sequences = new Array<TestSequence>();
 	}
 
 	public void addSequence(Object o) {
-		TestSequence s = (TestSequence)o;
-		this.sequences.push(s);
+		this.sequences.push((TestSequence)o);
 	}
 
 	public string getId() {

@@ -69,14 +69,14 @@ public class Unserializer {
 		}
 		Iterator<string> attrs = xml.attributes();
 		while (attrs.hasNext()) {
-			string node = attrs.next();
-			string methodName = "set" + uppercase(node);
+			string attribute = attrs.next();
+			string methodName = "set" + uppercase(attribute);
 			Object f = Reflect.field(obj, methodName);
 			if (f == null) {
 				throw new Error("Missing method "+methodName+" in "+name);
 			}
 			Array<Object> arg = new Array<Object>();
-			arg.push(xml.get(node));
+			arg.push(xml.get(attribute));
 			Reflect.callMethod(obj, f, arg);
 		}
 
@@ -93,15 +93,14 @@ public class Unserializer {
 	}
 
 	public void addChildren(Object obj, Xml xml) {
-		string name1 = xml.nodeType == Xml.Element ? xml.nodeName : null;
-		System.Type cls1 = name1 != null ? classes.get(name1) : null;
+		string name = xml.nodeType == Xml.Element ? xml.nodeName : null;
+		System.Type cls = name != null ? classes.get(name) : null;
 		bool found = false;
 		Object f;
 		Array<Object> arg = new Array<Object>();
-		if (cls1 != null) {
-			Object obj1 = loadElement(xml);
-			arg.push(obj1);
-			f = Reflect.field(obj, "add" + uppercase(name1));
+		if (cls != null) {
+			arg.push(loadElement(xml));
+			f = Reflect.field(obj, "add" + uppercase(name));
 			if (f != null) {
 				Reflect.callMethod(obj, f, arg);
 				found = true;
@@ -113,24 +112,22 @@ public class Unserializer {
 				}
 			}
 		} else {
-			f = name1 != null ? Reflect.field(obj, "add" + uppercase(name1)) : null;
+			f = name != null ? Reflect.field(obj, "add" + uppercase(name)) : null;
 			if (f != null) {
-				string arg1 = childrenToString(xml);
-				arg.push(arg1);
+				arg.push(childrenToString(xml));
 				Reflect.callMethod(obj, f, arg);
 				found = true;
 			} else {
 				f = Reflect.field(obj, "setValue");
 				if (f != null) {
-					string str = xmlToString(xml);
-					arg.push(str);
+					arg.push(xmlToString(xml));
 					Reflect.callMethod(obj, f, arg);
 					found = true;
 				}
 			}
 		}
 		if (!found) {
-			throw new Error("Impossible to set element with name: " + name1);
+			throw new Error("Impossible to set element with name: " + name);
 		}
 	}
 

@@ -238,19 +238,19 @@ public class XmlComparer {
 			return str;
 		} else if (xml.nodeType == Xml.Element) {
 			string tagName = xml.nodeName;
-			string leftcolor = "";
-			string rightcolor = "";
+			string openColor = "";
+			string closeColor = "";
 			if (this.isLeftElement(tagName)) {
-				leftcolor = "<font color='green'>";
-				rightcolor = "</font>";
+				openColor = "<font color='green'>";
+				closeColor = "</font>";
 			}
 			if (this.isRightElement(tagName)) {
-				leftcolor = "<font color='red'>";
-				rightcolor = "</font>";
+				openColor = "<font color='red'>";
+				closeColor = "</font>";
 			}
 
 			tagName = this.displayTagName(tagName);
-			string str = leftcolor;
+			string str = openColor;
 			if (!tagName.Equals("TEXT")) {
 				str += "<br/>";
 				for (int i = 0; i < indent; i++)
@@ -286,7 +286,7 @@ public class XmlComparer {
 				}
 				str += "&lt/" + tagName + ">";
 			}
-			return str + rightcolor;
+			return str + closeColor;
 		} else if (xml.nodeType == Xml.PCData) {
 			return WXmlUtils.htmlEscape(WXmlUtils.htmlEscape(WXmlUtils.getNodeValue(xml)));
 		} else if (xml.nodeType == Xml.CData) {
