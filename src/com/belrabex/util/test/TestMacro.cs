@@ -4,15 +4,13 @@ using com.belrabex.util.sys;
 
 namespace com.belrabex.util.test {
 public class TestMacro : Test {
-	private Array<TestSequence> ss;
-	private TestSequence seq;
+	private Array<TestSequence> sequences;
 	public TestMacro() {
-		this.ss = new Array<TestSequence>();
+		this.sequences = new Array<TestSequence>();
 	}
 
 	public void addSequence(Object o) {
-		TestSequence s = (TestSequence)o;
-		this.ss.push(s);
+		this.sequences.push((TestSequence)o);
 	}
 
 	public string getId() {
