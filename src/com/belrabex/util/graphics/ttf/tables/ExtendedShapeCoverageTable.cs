@@ -37,8 +37,8 @@ public class ExtendedShapeCoverageTable {
 		ret.set("topAccentAttachmentCount", topAccentAttachmentCount);
 		Array<Object> topAccentAttachments = new Array<Object>();
 		for(int i = 0; i < topAccentAttachmentCount ; i++){
-			MathValueRecord pvr = topAccentAttachment[i];
-			topAccentAttachments.push(pvr.serialize());
+			MathValueRecord valueRecord = topAccentAttachment[i];
+			topAccentAttachments.push(valueRecord.serialize());
 		}
 		ret.set("topAccentAttachment", topAccentAttachments);
 		

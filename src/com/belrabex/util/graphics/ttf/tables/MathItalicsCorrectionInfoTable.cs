@@ -33,12 +33,12 @@ public class MathItalicsCorrectionInfoTable {
 
 		ret.set("coverage", coverage);
 		ret.set("italicsCorrectionCount", italicsCorrectionCount);
-		Array<Object> javas = new Array<Object>();
+		Array<Object> italicsCorrections = new Array<Object>();
 		for(int i = 0; i < italicsCorrectionCount; i++){
-			MathValueRecord imc = italicsCorrection[i];
-			javas.push(imc.serialize());
+			MathValueRecord valueRecord = italicsCorrection[i];
+			italicsCorrections.push(valueRecord.serialize());
 		}
-		ret.set("italicsCorrection", javas);
+		ret.set("italicsCorrection", italicsCorrections);
 		
 		return ret;
 	}

@@ -35,13 +35,13 @@ public class MathTopAccentAttachmentTable {
 
 		ret.set("topAccentCoverage", topAccentCoverage);
 		ret.set("topAccentAttachmentCount", topAccentAttachmentCount);
-		Array<Object> javas = new Array<Object>();
+		Array<Object> topAccentAttachments = new Array<Object>();
 		for(int i = 0; i < topAccentAttachmentCount; i++){
-			MathValueRecord med = topAccentAttachment[i];
-			javas.push(med.serialize());
+			MathValueRecord valueRecord = topAccentAttachment[i];
+			topAccentAttachments.push(valueRecord.serialize());
 		}
 		
-		ret.set("topAccentAttachment", javas);
+		ret.set("topAccentAttachment", topAccentAttachments);
 		return ret;
 	}
 
