@@ -418,7 +418,7 @@ public class TrueTypeFont {
 		head.reconstructTable();
 		loca.reconstructTable(glyf.getLenOfGlyphs(), this.getIndexToLocFormat());
 		hhea.reconstructTable(hmtx.getNumOfLongHorMetrics());
-		maxp.reconstructG(characterCodes.Length + 1);
+		maxp.reconstructTable(characterCodes.Length + 1);
 	}
 
 	public void subsetFontImpl(ArrayInt characterCodes) {

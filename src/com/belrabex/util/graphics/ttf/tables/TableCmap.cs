@@ -23,8 +23,8 @@ namespace com.belrabex.util.graphics.ttf.tables {
 			this.indexFormats= new Hash<int>();
 		}
 		
-		private void addCmapEncodingSubtables(CmapEncodingSubtable CmapEncodingSubtables) {
-			this.cmapEncodingSubtables.push(CmapEncodingSubtables);
+		private void addCmapEncodingSubtables(CmapEncodingSubtable subtable) {
+			this.cmapEncodingSubtables.push(subtable);
 		}
 		
 		public int getNChars() {
@@ -225,12 +225,12 @@ namespace com.belrabex.util.graphics.ttf.tables {
 			CmapFormat4 formatTable4= (CmapFormat4)this.cmapFormatSubtables[this.indexFormats.get("4")];
 			formatTable4.reconstruct(characterCodes,newGlyphIndex);
 			if(!containsUnicode16Chars) {
-				int ss= 20;
+				int format4Offset= 20;
 				i= 0;
 				while((i < this.cmapEncodingSubtables.Length)) {
 					CmapEncodingSubtable e= this.cmapEncodingSubtables[i];
 					if(this.cmapEncodingSubtables[i].getPlatformSpecificID() == 1) {
-						e.setOffset(ss);
+						e.setOffset(format4Offset);
 						e.reload(tools);
 					}
 					i++;
@@ -247,16 +247,16 @@ namespace com.belrabex.util.graphics.ttf.tables {
 				}
 			}
 			else {
-				int ss= 4 + 8 * this.numberSubtables;
-				int tt= ss + formatTable4.getLen();
+				int format4Offset= 4 + 8 * this.numberSubtables;
+				int format12Offset= format4Offset + formatTable4.getLen();
 				i= 0;
 				while((i < this.numberSubtables)) {
 					CmapEncodingSubtable e= this.cmapEncodingSubtables[i];
 					if(e.getPlatformSpecificID() == 1) {
-						e.setOffset(ss);
+						e.setOffset(format4Offset);
 					}
 					else if(e.getPlatformSpecificID() == 10) {
-						e.setOffset(tt);
+						e.setOffset(format12Offset);
 					}
 					e.reload(tools);
 					i++;
@@ -283,7 +283,7 @@ namespace com.belrabex.util.graphics.ttf.tables {
 			tools.writeUInt16(this.numberSubtables);
 			CmapFormat4 formatTable4= (CmapFormat4)this.cmapFormatSubtables[this.indexFormats.get("4")];
 			formatTable4.reconstruct(characterCodes,newGlyphIndex);
-			int fT12= 36 + formatTable4.getLen();
+			int format12Offset= 36 + formatTable4.getLen();
 			int i= 0;
 			while((i < this.cmapEncodingSubtables.Length)) {
 				CmapEncodingSubtable e= this.cmapEncodingSubtables[i];
@@ -292,7 +292,7 @@ namespace com.belrabex.util.graphics.ttf.tables {
 					e.setOffset(36);
 				}
 				else if(e.getPlatformSpecificID() == 10) {
-					e.setOffset(fT12);
+					e.setOffset(format12Offset);
 				}
 				e.reload(tools);
 				++i;

@@ -66,18 +66,18 @@ namespace com.belrabex.util.graphics.ttf.tables
 		{
 			// One more position than glyphs: the last one marks the end
 			// of the last glyph.
-			int[] hMtxPositions = new int[lenOfGlyphs.Length + 1];
+			int[] glyphPositions = new int[lenOfGlyphs.Length + 1];
 			
 			int pos = 0;
             
 			// Reading all the Glyphs positions
-			for (int i = 0; i < hMtxPositions.Length - 1; i++)
+			for (int i = 0; i < glyphPositions.Length - 1; i++)
 			{
-				hMtxPositions[i] = pos;
+				glyphPositions[i] = pos;
 				pos = pos + lenOfGlyphs[i];
 			}
-			hMtxPositions[hMtxPositions.Length - 1] = pos;
-			this.offsets = hMtxPositions;
+			glyphPositions[glyphPositions.Length - 1] = pos;
+			this.offsets = glyphPositions;
 			reloadBytes(indexToLocFormat);
 		}
 		

@@ -156,7 +156,7 @@ namespace com.belrabex.util.graphics.ttf.tables
 		/// </summary>
 		private int maxComponentDepth;
 
-        public void reconstructG(int numGlyphs)
+        public void reconstructTable(int numGlyphs)
         {
             this.numGlyphs = numGlyphs;
             reloadBytes();
