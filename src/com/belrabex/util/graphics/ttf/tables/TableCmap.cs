@@ -68,7 +68,7 @@ namespace com.belrabex.util.graphics.ttf.tables {
 				CmapEncodingSubtable cmapEncodingSubtables= new CmapEncodingSubtable(platformId,platformSpecificId,offset);
 				this.addCmapEncodingSubtables(cmapEncodingSubtables);
 				short formatType= (short)(((this.bytes).getData()[offset] & 255) << 8 | (this.bytes).getData()[(offset + 1)] & 255);
-				if((((int)formatType) == 4) && !this.indexFormats.exists("4")) {
+				if((formatType == 4) && !this.indexFormats.exists("4")) {
 					byte byte1= (this.bytes).getData()[(offset + 2)];
 					byte byte2= (this.bytes).getData()[(offset + 3)];
 					int formatLength= com.belrabex.util.graphics.ttf.TrueTypeTools.readShortFrom2Bytes(byte1,byte2) & 65535;
@@ -77,7 +77,7 @@ namespace com.belrabex.util.graphics.ttf.tables {
 					this.indexFormats.set("4",this.cmapFormatSubtables.Length);
 					this.cmapFormatSubtables.push(format4);
 				}
-				else if((((int)formatType) == 12) && !this.indexFormats.exists("12")) {
+				else if((formatType == 12) && !this.indexFormats.exists("12")) {
 					byte byte1= (this.bytes).getData()[(offset + 4)];
 					byte byte2= (this.bytes).getData()[(offset + 5)];
 					byte byte3= (this.bytes).getData()[(offset + 6)];

@@ -84,7 +84,7 @@ namespace com.belrabex.util.graphics.ttf.tables {
 			StringBuf text= new StringBuf();
 			int i= 0;
 			while((i < nBits)) {
-				text.add("bit" + (object)i + ": ");
+				text.add("bit" + i + ": ");
 				text.add((flags >> i & 1));
 				text.add("  ");
 				++i;
