@@ -2,7 +2,6 @@ using System;
 using com.belrabex.std;
 using com.belrabex.util.json;
 using com.belrabex.util.type;
-using console = System.Console;
 
 
 //see https://docs.microsoft.com/en-us/typography/opentype/spec/cmap for details
@@ -24,7 +23,7 @@ namespace com.belrabex.util.graphics.ttf.tables {
         }
 
         private void readFormat0(Bytes bytes) {
-            console.WriteLine("Reading Format 0...");
+            Console.WriteLine("Reading Format 0...");
             TrueTypeTools tools = TrueTypeTools.newReader(bytes);
             this.format = tools.readUInt16();
             this.len = tools.readUInt16();
@@ -38,7 +37,7 @@ namespace com.belrabex.util.graphics.ttf.tables {
                     this.last = i;
                 }
                 
-                console.WriteLine("glyphIdArray["+i+"]: " + this.glyphIdArray[i]);
+                Console.WriteLine("glyphIdArray["+i+"]: " + this.glyphIdArray[i]);
             }
         }
 
