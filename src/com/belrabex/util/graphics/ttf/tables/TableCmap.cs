@@ -65,8 +65,8 @@ namespace com.belrabex.util.graphics.ttf.tables {
 				int platformId= tools.readUInt16();
 				int platformSpecificId= tools.readUInt16();
 				int offset= tools.readUInt32();
-				CmapEncodingSubtable cmapEncodingSubtables= new CmapEncodingSubtable(platformId,platformSpecificId,offset);
-				this.addCmapEncodingSubtables(cmapEncodingSubtables);
+				CmapEncodingSubtable encodingSubtable= new CmapEncodingSubtable(platformId,platformSpecificId,offset);
+				this.addCmapEncodingSubtables(encodingSubtable);
 				short formatType= (short)(((this.bytes).getData()[offset] & 255) << 8 | (this.bytes).getData()[(offset + 1)] & 255);
 				if((formatType == 4) && !this.indexFormats.exists("4")) {
 					byte byte1= (this.bytes).getData()[(offset + 2)];
