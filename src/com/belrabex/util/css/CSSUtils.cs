@@ -256,14 +256,14 @@ namespace com.belrabex.util.css
 	        return 0;
         }
 
-	    public static String hashToCss(Hash<String >p0)
+	    public static String hashToCss(Hash<String >hash)
         {
-            if (p0 == null)
+            if (hash == null)
 	        {
 		        return "";
             }
             StringBuf buffer = new StringBuf();
-            Iterator<String >it = p0.keys();
+            Iterator<String >it = hash.keys();
 	        Array<String > keys = new Array<String >();
             while (it.hasNext())
 	        {
@@ -279,7 +279,7 @@ namespace com.belrabex.util.css
 		        }
 		        buffer.add(CSSUtils.camelCaseToHyphenDelimited(key));
 		        buffer.add(":");
-		        String val = p0.get(key);
+		        String val = hash.get(key);
 		        if (key.Equals("fontFamily") && val.IndexOf(" ") != -1)
 		        {
 			        val = '\'' + val + '\'';
@@ -289,9 +289,9 @@ namespace com.belrabex.util.css
 	        return buffer.ToString();
         }
 
-        public static Hash<String> cssToHash(String p0)
+        public static Hash<String> cssToHash(String css)
         {
-	        String[] declarations = p0.Split (';');
+	        String[] declarations = css.Split (';');
 	        Hash<String> result = new Hash<String> ();
 	        for (int i = 0; i < declarations.Length; i++)
 	        {
