@@ -47,13 +47,11 @@ namespace com.belrabex.util.ui.interaction
 		}
 
 		public static ChangeEvent createChangeEvent(Component source) {
-			GenericEvent @event = new GenericEvent(source, EventType.CHANGE_EVENT, EventType.CHANGE_EVENT_STATE_CHANGED);
-			return @event;
+			return new GenericEvent(source, EventType.CHANGE_EVENT, EventType.CHANGE_EVENT_STATE_CHANGED);
 		}
 
 		public static ComponentEvent createComponentEvent(Component source, string componentEventType) {
-			GenericEvent @event = new GenericEvent(source, EventType.COMPONENT_EVENT, componentEventType);
-			return @event;
+			return new GenericEvent(source, EventType.COMPONENT_EVENT, componentEventType);
 		}
 
 		public static ComponentTreeEvent createComponentTreeEvent(Component source, string componentTreeEventType, Component child, int childPosition, int childDestination) {
@@ -73,8 +71,7 @@ namespace com.belrabex.util.ui.interaction
 		}
 
 		public static FocusEvent createFocusEvent(Component source, string focusEventType) {
-			GenericEvent @event = new GenericEvent(source, EventType.FOCUS_EVENT, focusEventType);
-			return @event;
+			return new GenericEvent(source, EventType.FOCUS_EVENT, focusEventType);
 		}
 
 		public static KeyEvent createKeyEvent(Component source, string keyEventType, int keyCode, int charCode, bool shiftPressed, bool ctrlPressed, bool altPressed) {
