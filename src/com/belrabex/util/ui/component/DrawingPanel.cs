@@ -94,12 +94,12 @@ namespace com.belrabex.util.ui.component {
 			Array<string> strokesString = new Array<string>();
 			Iterator<Array<double[]>> strokesiterator = strokes.iterator();
 			while(strokesiterator.hasNext()){
-				Array<double[]> stroke = (Array<double[]>) strokesiterator.next();
+				Array<double[]> stroke = strokesiterator.next();
 				Array<string> strokeString = new Array<string>();
 				Iterator<double[]> strokeiterator = stroke.iterator();
 			
 				while(strokeiterator.hasNext()){
-					double[] point = (double[]) strokeiterator.next();
+					double[] point = strokeiterator.next();
 					strokeString.push("[" + (int) point[0] + "," + (int) point[1] + "]");
 				}
 

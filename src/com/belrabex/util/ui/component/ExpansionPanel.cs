@@ -110,7 +110,7 @@ namespace com.belrabex.util.ui.component {
 			return addSecondaryLabel(secondaryLabel);
 		}
 		public void mouseClick(com.belrabex.util.ui.interaction.MouseEvent e) {
-			if ((object)e.getSource() == (object)summary) {
+			if (e.getSource() == summary) {
 				if (!isEnabled()) {
 					return;
 				}
