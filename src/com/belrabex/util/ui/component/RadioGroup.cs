@@ -14,12 +14,10 @@ namespace com.belrabex.util.ui.component {
 			selectedValue = null;
 		}
 		public static RadioGroup newWithVerticalLayout() {
-			RadioGroup radioGroup = new RadioGroup(FlowPanel.DIRECTION_TOP_TO_BOTTOM);
-			return radioGroup;
+			return new RadioGroup(FlowPanel.DIRECTION_TOP_TO_BOTTOM);
 		}
 		public static RadioGroup newWithHorizontalLayout() {
-			RadioGroup radioGroup = new RadioGroup(FlowPanel.DIRECTION_LEFT_TO_RIGHT_WITH_WRAP);
-			return radioGroup;
+			return new RadioGroup(FlowPanel.DIRECTION_LEFT_TO_RIGHT_WITH_WRAP);
 		}
 		public RadioButton addRadioButton(string value, string text) {
 			RadioButton radioButton = RadioButton.newRadioButton(value, text, this);
