@@ -43,7 +43,7 @@ namespace com.belrabex.util.graphics.ttf{
 	
 		public void writeLongDateTime(long l){
 			this.bytesUsed += 8;
-			int high = ((int)(((long)(((ulong)(l)) >> 32))));
+			int high = (int)((ulong)l >> 32);
 			this.bo.writeInt32(high);
 			int low = ((int)(l));
 			this.bo.writeInt32(low);
@@ -94,7 +94,7 @@ namespace com.belrabex.util.graphics.ttf{
 	
 		public int readUFWord(){
 			this.bytesUsed += 2;
-			return ((int)(((uint)this.bi.readInt16() & ((uint)65535))));
+			return this.bi.readInt16() & 65535;
 		}
 	
 		public int readFWord(){
@@ -158,7 +158,7 @@ namespace com.belrabex.util.graphics.ttf{
 			if (i >= 2){
 				i -= 4;
 			}
-			return i + (((double) c) / ((double) 16384));
+			return i + (double) c / 16384;
 		}
 	
 		public int readGlyphID(){
@@ -174,15 +174,15 @@ namespace com.belrabex.util.graphics.ttf{
 		}
 	
 		public static string printUInt32(int i){
-			return ("" + ((long)(((long)((ulong)i & 4294967295L)))));
+			return "" + (i & 4294967295L);
 		}
 	
 		public static string getStringTag(int originalTag){
-			int c = ((int)(((uint)originalTag & ((uint)255))));
-			int b = ((int)(((uint)((int)(((uint)originalTag >> 8))) & ((uint)255))));
-			int a = ((int)(((uint)((int)(((uint)originalTag >> 16))) & ((uint)255))));
-			int d = ((int)(((uint)((int)(((uint)originalTag >> 24))) & ((uint)255))));
-			return com.belrabex.std.Std.fromCharCode(d) + com.belrabex.std.Std.fromCharCode(a) + com.belrabex.std.Std.fromCharCode(b) + com.belrabex.std.Std.fromCharCode(c);
+			int c4 = originalTag & 255;
+			int c3 = (originalTag >> 8) & 255;
+			int c2 = (originalTag >> 16) & 255;
+			int c1 = (originalTag >> 24) & 255;
+			return com.belrabex.std.Std.fromCharCode(c1) + com.belrabex.std.Std.fromCharCode(c2) + com.belrabex.std.Std.fromCharCode(c3) + com.belrabex.std.Std.fromCharCode(c4);
 		}
 	
 		public static void copyBytes(byte[] dest, byte[] src, int tableOffset, int tableLength){
@@ -204,10 +204,10 @@ namespace com.belrabex.util.graphics.ttf{
 			while (i < n){
 				int l;
 				if (encoding == 0 || encoding == 3){
-					l = ((int)(((uint)b[i0 + 2 * i + 1]) & ((uint)255))) + (((int)(((uint)b[i0 + 2 * i]) & ((uint)255))) << 8);
+					l = (b[i0 + 2 * i + 1] & 255) + ((b[i0 + 2 * i] & 255) << 8);
 				}
 				else{
-					l = ((int)(((uint)b[i0 + i]) & ((uint)255)));
+					l = b[i0 + i] & 255;
 				}
 				sb.add(com.belrabex.std.Std.fromCharCode(l));
 				i++;
