@@ -45,8 +45,7 @@ namespace com.belrabex.util.graphics.ttf
 		
 		public int[] getGlyphBoundingBox()
 		{
-			int[] bbox = new int[]{xMin, yMin, xMax, yMax};
-			return bbox;
+			return new int[]{xMin, yMin, xMax, yMax};
 		}
 		
 
@@ -63,10 +62,10 @@ namespace com.belrabex.util.graphics.ttf
 			SortedHash<Object> map = new SortedHash<Object>();
 			
 			Base64 base64 = new Base64();
-			Bytes resDecode = base64.encodeBytes(bytes);
+			Bytes encoded = base64.encodeBytes(bytes);
 			
 			
-			map.set("glyphDataAll", resDecode.ToString());
+			map.set("glyphDataAll", encoded.ToString());
 			return map;
 		}
 		
