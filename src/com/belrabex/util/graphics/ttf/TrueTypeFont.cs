@@ -612,12 +612,12 @@ public class TrueTypeFont {
 	 * PDF has "/BaseFont" like "/BaseFont /AAAAAA+FontName " where
 	 * FontName is the font name
 	 */
-	private String getRandomName(int nChars) {
+	private String getSubsetTag(int nChars) {
 		StringBuf sb = new StringBuf();
 		if(nChars > 22)
 			nChars = 22;
 		for(int i = 0; i < 6; i++) {
-			sb.add(Utf8.uchr(((int)'A') + nChars));
+			sb.add(Utf8.uchr('A' + nChars));
 		}
 		return sb.ToString();
 	}
@@ -629,7 +629,7 @@ public class TrueTypeFont {
 	 * http://www.adobe.com/devnet/font.html
 	 * */
 	public PDFTrueTypeFont toPDFTrueTypeFont(String fontName, int numberOfChars) {
-		String baseFont = this.getRandomName(numberOfChars) + '+' + fontName;
+		String baseFont = this.getSubsetTag(numberOfChars) + '+' + fontName;
 		PDFTrueTypeFont pdfTrueTypeFont = new PDFTrueTypeFont();
 		pdfTrueTypeFont.setBaseFont(baseFont);
 		int[] chars = this.getChars();
@@ -637,10 +637,6 @@ public class TrueTypeFont {
 		pdfTrueTypeFont.setFirstChar(chars[0]);
 		pdfTrueTypeFont.setLastChar(chars[numChars - 2]);
 		int[] ws = this.getAdvanceWidths();
-		StringBuf sb = new StringBuf();
-		for(int i = 0; i < ws.Length; i++) {
-			sb.add(ws[i] + " ");
-		}
 		pdfTrueTypeFont.setWidths(ws);
 		TableGlyf g = this.getTableGlyf();
 		int[] fontBBox = g.getBoundingBox();
@@ -689,7 +685,7 @@ public class TrueTypeFont {
 	
 	public PDFCIDFontType2 toPDFCIDFontType2(String fontName, int numberOfChars) {
 		PDFCIDFontType2 cidFontType2 = new PDFCIDFontType2();	
-		String baseFont = this.getRandomName(numberOfChars) + '+' + fontName;
+		String baseFont = this.getSubsetTag(numberOfChars) + '+' + fontName;
 		cidFontType2.setBaseFont(baseFont);
 		TableHhea h = this.getTableHhea();
 		cidFontType2.setAscent(h.getAscent());
