@@ -100,11 +100,11 @@ namespace com.belrabex.util.mathml {
 
                 int rootMathChildCount = WXmlUtils.getChildElementCount(rootMath);
                 
-                Xml semantics = rootMath.createElement(foo("semantics", mathPrefix));
+                Xml semantics = rootMath.createElement(prefixedName("semantics", mathPrefix));
                 
                 if (rootMathChildCount > 1) {
                     // More than one child => Pack children with an additional mrow.
-                    Xml rootChild = rootMath.createElement(foo("mrow", mathPrefix));
+                    Xml rootChild = rootMath.createElement(prefixedName("mrow", mathPrefix));
                     Array<Xml> children = WXmlUtils.getElements(rootMath);
                     for (int i = 0; i < children.Length; ++i) {
                         rootChild.addChild(WXmlUtils.importXml(children[i], rootChild));
@@ -133,7 +133,7 @@ namespace com.belrabex.util.mathml {
 
         }
 
-        private static string foo(string elementName, string prefix) {
+        private static string prefixedName(string elementName, string prefix) {
             if (prefix != null && prefix.Length > 0) {
                 return prefix + ":" + elementName;
             }
@@ -425,7 +425,7 @@ namespace com.belrabex.util.mathml {
         }
 
         private Xml createMathMLAnnotation(Xml parent, Xml mml, string annotationName, string elementPrefix) {
-            Xml annotation = parent.createElement(foo("annotation-xml",elementPrefix));
+            Xml annotation = parent.createElement(prefixedName("annotation-xml",elementPrefix));
             annotation.set("name", annotationName);
             annotation.set("encoding", "application/xml");
             annotation.addChild(WXmlUtils.importXml(mml, parent));

@@ -38,7 +38,7 @@ namespace com.belrabex.util.xml
 			}
 			return isMathMLTypeImpl(xml, tags);
 		}
-		private static bool isMathMLTypeImpl(com.belrabex.std.Xml node, com.belrabex.std.Array<System.String> contentTags)
+		private static bool isMathMLTypeImpl(com.belrabex.std.Xml node, com.belrabex.std.Array<System.String> tags)
 		{
 			com.belrabex.std.Iterator<System.String> itr;
 			if (node.nodeType == com.belrabex.std.Xml.Element)
@@ -47,7 +47,7 @@ namespace com.belrabex.util.xml
 				{
 					return false;
 				}
-				itr = contentTags.iterator();
+				itr = tags.iterator();
 				while (itr.hasNext())
 				{
 					if (node.nodeName.Equals(itr.next()))
@@ -59,7 +59,7 @@ namespace com.belrabex.util.xml
 			com.belrabex.std.Iterator<com.belrabex.std.Xml> it = node.elements();
 			while (it.hasNext())
 			{
-				if (isMathMLTypeImpl(it.next(), contentTags))
+				if (isMathMLTypeImpl(it.next(), tags))
 				{
 					return true;
 				}
