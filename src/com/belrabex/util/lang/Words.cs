@@ -78,7 +78,7 @@ namespace com.belrabex.util.lang
 		
 		public Iterator<string> getTypes(string lang)
 		{
-			Hash<Hash<string>> langwords = (Hash<Hash<string>>)words.get(resource).get(lang);
+			Hash<Hash<string>> langwords = words.get(resource).get(lang);
 			if (langwords == null)
 			{
 				throw new Error("Language \"" + lang + "\" not loaded.");
@@ -94,8 +94,7 @@ namespace com.belrabex.util.lang
 			{
 				throw new Error("Language \"" + lang + "\" not loaded.");
 			}
-			Hash<string> chunk = langwords.get(key);
-			return chunk;
+			return langwords.get(key);
 		}
 
 

@@ -213,8 +213,7 @@ namespace com.belrabex.util.xml
 		 * @return the arguments
 		 */
 		public static string args(string s) {
-			string r = tag2args.get(s);
-			return r;
+			return tag2args.get(s);
 		}
 
 		/**

@@ -20,8 +20,7 @@ namespace com.belrabex.util.xml
 		}
 		public com.belrabex.std.Xml compactDecode(System.String str)
 		{
-			com.belrabex.std.Xml a = compactDecodeImpl(str);
-			return a;
+			return compactDecodeImpl(str);
 		}
 		private com.belrabex.std.Xml compactDecodeImpl(System.String str)
 		{
@@ -221,7 +220,7 @@ namespace com.belrabex.util.xml
 				m = 0;
 				while (m < n)
 				{
-					if ((object) operants[m] == (object) OPERATOR_MARK)
+					if (operants[m] == OPERATOR_MARK)
 					{
 						throw new com.belrabex.std.Error("Missing arguments.");
 					}
@@ -264,7 +263,7 @@ namespace com.belrabex.util.xml
 				while (!(b - d - 1 < 0))
 				{
 					e = operants[b - d - 1];
-					if ((object) e == (object) OPERATOR_MARK)
+					if (e == OPERATOR_MARK)
 					{
 						break;
 					}
@@ -304,7 +303,7 @@ namespace com.belrabex.util.xml
 				if (h.Equals("T") || h.EndsWith("+"))
 				{
 					i = peekOperant();
-					if ((object) i == (object) OPERATOR_MARK)
+					if (i == OPERATOR_MARK)
 					{
 						return false;
 					}
@@ -327,7 +326,7 @@ namespace com.belrabex.util.xml
 							while (g < d)
 							{
 								com.belrabex.std.Xml n = operants[m + g];
-								if ((object) n == (object) OPERATOR_MARK)
+								if (n == OPERATOR_MARK)
 								{
 									return false;
 								}
@@ -372,8 +371,7 @@ namespace com.belrabex.util.xml
 		}
 		private com.belrabex.std.Xml peekOperant()
 		{
-			com.belrabex.std.Xml a = operants.peek();
-			return a;
+			return operants.peek();
 		}
 		private System.String lastOperator()
 		{

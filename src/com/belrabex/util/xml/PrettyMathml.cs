@@ -359,7 +359,7 @@ namespace com.belrabex.util.xml
 		}
 		public bool isFirstChild(com.belrabex.std.Xml xml)
 		{
-			return xml.parent().firstChild().equals((object) xml);
+			return xml.parent().firstChild().equals(xml);
 		}
 		public bool isLastChildElement(com.belrabex.std.Xml xml)
 		{
@@ -371,8 +371,7 @@ namespace com.belrabex.util.xml
 				com.belrabex.std.Xml c = it.next();
 				if (!(it.hasNext()))
 				{
-					bool b = c.equals((object) xml);
-					return b;
+					return c.equals(xml);
 				}
 			}
 			return false;
