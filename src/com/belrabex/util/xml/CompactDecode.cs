@@ -27,19 +27,19 @@ namespace com.belrabex.util.xml
 			operants = new com.belrabex.std.Array<com.belrabex.std.Xml>();
 			operators = new com.belrabex.std.Array<System.String>();
 			com.belrabex.std.Xml a = com.belrabex.std.Xml.createDocument();
-			bool b = false;
+			bool tokenTagPending = false;
 			strPos = 0;
 			c = 0;
 			this.str = str;
 			strLength = this.str.Length;
 			nextChar();
-			System.String d;
-			int e;
-			System.String f;
-			bool g;
-			int h;
-			System.String i;
-			System.String l;
+			System.String tag;
+			int first;
+			System.String arity;
+			bool hasElement;
+			int pos;
+			System.String text;
+			System.String number;
 			while (!(c == -1))
 			{
 				if (c == 92)
@@ -47,31 +47,31 @@ namespace com.belrabex.util.xml
 					nextChar();
 					if (c >= 97 && c <= 122)
 					{
-						e = c;
+						first = c;
 						nextChar();
-						d = com.belrabex.util.xml.CompactCommon.decodeTag(com.belrabex.std.Std.fromCharCode(e) + com.belrabex.std.Std.fromCharCode(c));
+						tag = com.belrabex.util.xml.CompactCommon.decodeTag(com.belrabex.std.Std.fromCharCode(first) + com.belrabex.std.Std.fromCharCode(c));
 					}
 					else
 					{
-						d = com.belrabex.util.xml.CompactCommon.decodeTag(com.belrabex.std.Std.fromCharCode(c));
+						tag = com.belrabex.util.xml.CompactCommon.decodeTag(com.belrabex.std.Std.fromCharCode(c));
 					}
 					nextChar();
-					f = com.belrabex.util.xml.CompactCommon.args(d);
-					if (f.Equals("0"))
+					arity = com.belrabex.util.xml.CompactCommon.args(tag);
+					if (arity.Equals("0"))
 					{
-						push(a.createElement(d), OPERANT_MARK);
+						push(a.createElement(tag), OPERANT_MARK);
 						reduce(a);
 					}
 					else
 					{
-						if (f.Equals("T"))
+						if (arity.Equals("T"))
 						{
-							push(OPERATOR_MARK, d);
-							b = true;
+							push(OPERATOR_MARK, tag);
+							tokenTagPending = true;
 						}
 						else
 						{
-							push(OPERATOR_MARK, d);
+							push(OPERATOR_MARK, tag);
 						}
 					}
 				}
@@ -79,35 +79,35 @@ namespace com.belrabex.util.xml
 				{
 					if (c == 123)
 					{
-						g = false;
+						hasElement = false;
 						if (operators.Length > 0)
 						{
-							h = lastOperatorPos();
-							if (!(h < 0))
+							pos = lastOperatorPos();
+							if (!(pos < 0))
 							{
-								d = operators[h];
-								f = com.belrabex.util.xml.CompactCommon.args(d);
-								if ((f != null) && (f.EndsWith("+") || f.Equals("T")))
+								tag = operators[pos];
+								arity = com.belrabex.util.xml.CompactCommon.args(tag);
+								if ((arity != null) && (arity.EndsWith("+") || arity.Equals("T")))
 								{
-									g = true;
+									hasElement = true;
 								}
 								else
 								{
-									if (h > 0)
+									if (pos > 0)
 									{
-										if (d.Equals("{"))
+										if (tag.Equals("{"))
 										{
-											d = operators[h - 1];
-											if (d.Equals("mtable"))
+											tag = operators[pos - 1];
+											if (tag.Equals("mtable"))
 											{
-												g = true;
+												hasElement = true;
 												push(OPERATOR_MARK, "mtr");
 											}
 											else
 											{
-												if (d.Equals("mtr"))
+												if (tag.Equals("mtr"))
 												{
-													g = true;
+													hasElement = true;
 													push(OPERATOR_MARK, "mtd");
 												}
 											}
@@ -116,7 +116,7 @@ namespace com.belrabex.util.xml
 								}
 							}
 						}
-						if (!g)
+						if (!hasElement)
 						{
 							push(OPERATOR_MARK, "mrow");
 						}
@@ -133,18 +133,18 @@ namespace com.belrabex.util.xml
 						}
 						else
 						{
-							if (b && operators.peek().Equals("{"))
+							if (tokenTagPending && operators.peek().Equals("{"))
 							{
-								i = "";
+								text = "";
 								do 
 								{
-									i += com.belrabex.std.Std.fromCharCode(c);
+									text += com.belrabex.std.Std.fromCharCode(c);
 									nextChar();
 								}
 								while (!(c == 125));
 								pop();
-								b = false;
-								push(a.createPCData(i), OPERANT_MARK);
+								tokenTagPending = false;
+								push(a.createPCData(text), OPERANT_MARK);
 								nextChar();
 								reduce(a);
 							}
@@ -152,35 +152,35 @@ namespace com.belrabex.util.xml
 							{
 								if (com.belrabex.util.xml.CompactCommon.isDigit(c))
 								{
-									l = "";
+									number = "";
 									do 
 									{
-										l += com.belrabex.std.Std.fromCharCode(c);
+										number += com.belrabex.std.Std.fromCharCode(c);
 										nextChar();
 									}
 									while (com.belrabex.util.xml.CompactCommon.isDigit(c));
-									if (!b)
+									if (!tokenTagPending)
 									{
 										push(OPERATOR_MARK, "mn");
 									}
 									else
 									{
-										b = false;
+										tokenTagPending = false;
 									}
-									push(a.createPCData(l), OPERANT_MARK);
+									push(a.createPCData(number), OPERANT_MARK);
 									reduce(a);
 								}
 								else
 								{
 									if (com.belrabex.util.xml.CompactCommon.isLetter(c))
 									{
-										if (!b)
+										if (!tokenTagPending)
 										{
 											push(OPERATOR_MARK, "mi");
 										}
 										else
 										{
-											b = false;
+											tokenTagPending = false;
 										}
 										push(a.createPCData(com.belrabex.std.Std.fromCharCode(c)), OPERANT_MARK);
 										nextChar();
@@ -188,15 +188,15 @@ namespace com.belrabex.util.xml
 									}
 									else
 									{
-										if (com.belrabex.util.xml.CompactCommon.isOperator(c) || b)
+										if (com.belrabex.util.xml.CompactCommon.isOperator(c) || tokenTagPending)
 										{
-											if (!b)
+											if (!tokenTagPending)
 											{
 												push(OPERATOR_MARK, "mo");
 											}
 											else
 											{
-												b = false;
+												tokenTagPending = false;
 											}
 											push(a.createPCData(com.belrabex.std.Std.fromCharCode(c)), OPERANT_MARK);
 											nextChar();
@@ -245,8 +245,8 @@ namespace com.belrabex.util.xml
 		}
 		public bool reduceImpl(com.belrabex.std.Xml doc)
 		{
-			System.String a = lastOperator();
-			if (a == null)
+			System.String op = lastOperator();
+			if (op == null)
 			{
 				return false;
 			}
@@ -255,7 +255,7 @@ namespace com.belrabex.util.xml
 			com.belrabex.std.Xml e;
 			com.belrabex.std.Xml f;
 			int g;
-			if (a.Equals("}"))
+			if (op.Equals("}"))
 			{
 				pop();
 				b = operants.Length;
@@ -273,8 +273,8 @@ namespace com.belrabex.util.xml
 				{
 					throw new com.belrabex.std.Error("Unmatched closing brace.");
 				}
-				a = operators[b - d - 2];
-				f = doc.createElement(a);
+				op = operators[b - d - 2];
+				f = doc.createElement(op);
 				{
 					g = 0;
 					while (g < d)
@@ -295,12 +295,12 @@ namespace com.belrabex.util.xml
 				push(f, OPERANT_MARK);
 				return true;
 			}
-			System.String h = com.belrabex.util.xml.CompactCommon.args(a);
-			if (h != null)
+			System.String arity = com.belrabex.util.xml.CompactCommon.args(op);
+			if (arity != null)
 			{
 				com.belrabex.std.Xml i;
 				com.belrabex.std.Xml l;
-				if (h.Equals("T") || h.EndsWith("+"))
+				if (arity.Equals("T") || arity.EndsWith("+"))
 				{
 					i = peekOperant();
 					if (i == OPERATOR_MARK)
@@ -309,14 +309,14 @@ namespace com.belrabex.util.xml
 					}
 					pop();
 					pop();
-					l = doc.createElement(a);
+					l = doc.createElement(op);
 					l.addChild(i);
 					push(l, OPERANT_MARK);
 					return true;
 				}
 				else
 				{
-					d = com.belrabex.std.Std.parseInt(h);
+					d = com.belrabex.std.Std.parseInt(arity);
 					b = operators.Length;
 					if (!(b - d < 0))
 					{
@@ -333,7 +333,7 @@ namespace com.belrabex.util.xml
 								g++;
 							}
 						}
-						l = doc.createElement(a);
+						l = doc.createElement(op);
 						{
 							g = 0;
 							while (g < d)
