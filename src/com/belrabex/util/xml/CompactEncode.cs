@@ -49,17 +49,17 @@ namespace com.belrabex.util.xml
 							}
 							else
 							{
-								int a = countElements(xml);
-								doBeginTag(parent, xml, a);
-								bool b = a > 0;
-								com.belrabex.std.Iterator<com.belrabex.std.Xml> c = xml.iterator();
-								while (c.hasNext())
+								int nelems = countElements(xml);
+								doBeginTag(parent, xml, nelems);
+								bool hasElements = nelems > 0;
+								com.belrabex.std.Iterator<com.belrabex.std.Xml> it = xml.iterator();
+								while (it.hasNext())
 								{
-									com.belrabex.std.Xml d = c.next();
-									if (!(b) || d.nodeType != com.belrabex.std.Xml.PCData)
-										encodeXmlImpl(xml.nodeName, d);
+									com.belrabex.std.Xml child = it.next();
+									if (!(hasElements) || child.nodeType != com.belrabex.std.Xml.PCData)
+										encodeXmlImpl(xml.nodeName, child);
 								}
-								doEndTag(parent, xml, a);
+								doEndTag(parent, xml, nelems);
 							}
 						}
 					}
@@ -72,24 +72,24 @@ namespace com.belrabex.util.xml
 			{
 				return "";
 			}
-			System.String a;
+			System.String beginTag;
 			if (com.belrabex.util.xml.CompactCommon.isGenericTag(xml.nodeName))
 			{
-				a = "";
+				beginTag = "";
 				if (xml.nodeName.Equals("mrow") && com.belrabex.util.xml.CompactCommon.isVariableChilds(parent))
 				{
-					a += "\\";
-					a += com.belrabex.util.xml.CompactCommon.encodeTag(xml.nodeName);
+					beginTag += "\\";
+					beginTag += com.belrabex.util.xml.CompactCommon.encodeTag(xml.nodeName);
 				}
-				return a + "{";
+				return beginTag + "{";
 			}
-			a = "\\";
-			a += com.belrabex.util.xml.CompactCommon.encodeTag(xml.nodeName);
+			beginTag = "\\";
+			beginTag += com.belrabex.util.xml.CompactCommon.encodeTag(xml.nodeName);
 			if (com.belrabex.util.xml.CompactCommon.isVariableChilds(xml.nodeName))
 			{
-				a += "{";
+				beginTag += "{";
 			}
-			return a;
+			return beginTag;
 		}
 		private void doBeginTag(System.String parent, com.belrabex.std.Xml xml, int nelems)
 		{
@@ -97,16 +97,16 @@ namespace com.belrabex.util.xml
 		}
 		private void doEndTag(System.String parent, com.belrabex.std.Xml xml, int nelems)
 		{
-			System.String a = getBeginTag(parent, xml, nelems);
-			if (a.EndsWith("{") )
+			System.String beginTag = getBeginTag(parent, xml, nelems);
+			if (beginTag.EndsWith("{") )
 			{
 				this.add("}");
 			}
 		}
-		private void doText(System.String tag, bool b, com.belrabex.std.Xml node, System.String text)
+		private void doText(System.String tag, bool tagInferable, com.belrabex.std.Xml node, System.String text)
 		{
 			System.String a = com.belrabex.util.xml.WXmlUtils.getText(node);
-			if (b)
+			if (tagInferable)
 			{
 				if (a.Length == 1)
 				{
@@ -153,7 +153,7 @@ namespace com.belrabex.util.xml
 		private void doMn(com.belrabex.std.Xml node)
 		{
 			System.String a = com.belrabex.util.xml.WXmlUtils.getText(node);
-			System.String b = com.belrabex.util.xml.CompactCommon.encodeTag("mn");
+			System.String tag = com.belrabex.util.xml.CompactCommon.encodeTag("mn");
 			if (com.belrabex.util.xml.CompactCommon.isMn(a))
 			{
 				if (!(com.belrabex.util.xml.CompactCommon.isDigit(lastChar)))
@@ -162,7 +162,7 @@ namespace com.belrabex.util.xml
 				}
 				else
 				{
-					this.add("\\" + b);
+					this.add("\\" + tag);
 					this.add("{");
 					this.add(a);
 					this.add("}");
@@ -172,12 +172,12 @@ namespace com.belrabex.util.xml
 			{
 				if (a.Length == 1)
 				{
-					this.add("\\" + b);
+					this.add("\\" + tag);
 					this.add(a);
 				}
 				else
 				{
-					this.add("\\" + b + "{");
+					this.add("\\" + tag + "{");
 					this.add(a);
 					this.add("}");
 				}
@@ -185,14 +185,14 @@ namespace com.belrabex.util.xml
 		}
 		private int countElements(com.belrabex.std.Xml xml)
 		{
-			int a = 0;
-			com.belrabex.std.Iterator<com.belrabex.std.Xml> b = xml.elements();
-			while (b.hasNext())
+			int count = 0;
+			com.belrabex.std.Iterator<com.belrabex.std.Xml> it = xml.elements();
+			while (it.hasNext())
 			{
-				a++;
-				b.next();
+				count++;
+				it.next();
 			}
-			return a;
+			return count;
 		}
 		private void add(System.String str)
 		{
