@@ -26,7 +26,7 @@ namespace com.belrabex.util.xml
 		{
 			operants = new com.belrabex.std.Array<com.belrabex.std.Xml>();
 			operators = new com.belrabex.std.Array<System.String>();
-			com.belrabex.std.Xml a = com.belrabex.std.Xml.createDocument();
+			com.belrabex.std.Xml doc = com.belrabex.std.Xml.createDocument();
 			bool tokenTagPending = false;
 			strPos = 0;
 			c = 0;
@@ -59,8 +59,8 @@ namespace com.belrabex.util.xml
 					arity = com.belrabex.util.xml.CompactCommon.args(tag);
 					if (arity.Equals("0"))
 					{
-						push(a.createElement(tag), OPERANT_MARK);
-						reduce(a);
+						push(doc.createElement(tag), OPERANT_MARK);
+						reduce(doc);
 					}
 					else
 					{
@@ -129,7 +129,7 @@ namespace com.belrabex.util.xml
 						{
 							push(OPERATOR_MARK, "}");
 							nextChar();
-							reduce(a);
+							reduce(doc);
 						}
 						else
 						{
@@ -144,9 +144,9 @@ namespace com.belrabex.util.xml
 								while (!(c == 125));
 								pop();
 								tokenTagPending = false;
-								push(a.createPCData(text), OPERANT_MARK);
+								push(doc.createPCData(text), OPERANT_MARK);
 								nextChar();
-								reduce(a);
+								reduce(doc);
 							}
 							else
 							{
@@ -167,8 +167,8 @@ namespace com.belrabex.util.xml
 									{
 										tokenTagPending = false;
 									}
-									push(a.createPCData(number), OPERANT_MARK);
-									reduce(a);
+									push(doc.createPCData(number), OPERANT_MARK);
+									reduce(doc);
 								}
 								else
 								{
@@ -182,9 +182,9 @@ namespace com.belrabex.util.xml
 										{
 											tokenTagPending = false;
 										}
-										push(a.createPCData(com.belrabex.std.Std.fromCharCode(c)), OPERANT_MARK);
+										push(doc.createPCData(com.belrabex.std.Std.fromCharCode(c)), OPERANT_MARK);
 										nextChar();
-										reduce(a);
+										reduce(doc);
 									}
 									else
 									{
@@ -198,9 +198,9 @@ namespace com.belrabex.util.xml
 											{
 												tokenTagPending = false;
 											}
-											push(a.createPCData(com.belrabex.std.Std.fromCharCode(c)), OPERANT_MARK);
+											push(doc.createPCData(com.belrabex.std.Std.fromCharCode(c)), OPERANT_MARK);
 											nextChar();
-											reduce(a);
+											reduce(doc);
 										}
 										else
 										{
@@ -215,7 +215,7 @@ namespace com.belrabex.util.xml
 			}
 			int m = 0;
 			int n = operants.Length;
-			com.belrabex.std.Xml o = a.createElement("math");
+			com.belrabex.std.Xml math = doc.createElement("math");
 			{
 				m = 0;
 				while (m < n)
@@ -224,12 +224,12 @@ namespace com.belrabex.util.xml
 					{
 						throw new com.belrabex.std.Error("Missing arguments.");
 					}
-					o.addChild(operants[m]);
+					math.addChild(operants[m]);
 					m++;
 				}
 			}
-			a.addChild(o);
-			return a;
+			doc.addChild(math);
+			return doc;
 		}
 		public void push(com.belrabex.std.Xml operant, System.String op)
 		{
