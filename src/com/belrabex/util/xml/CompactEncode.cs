@@ -137,48 +137,48 @@ namespace com.belrabex.util.xml
 		}
 		private void doMi(com.belrabex.std.Xml node)
 		{
-			System.String a = com.belrabex.util.xml.WXmlUtils.getText(node);
-			doText(com.belrabex.util.xml.CompactCommon.encodeTag("mi"), com.belrabex.util.xml.CompactCommon.isMi(a), node, a);
+			System.String text = com.belrabex.util.xml.WXmlUtils.getText(node);
+			doText(com.belrabex.util.xml.CompactCommon.encodeTag("mi"), com.belrabex.util.xml.CompactCommon.isMi(text), node, text);
 		}
 		private void doMo(com.belrabex.std.Xml node)
 		{
-			System.String a = com.belrabex.util.xml.WXmlUtils.getText(node);
-			doText(com.belrabex.util.xml.CompactCommon.encodeTag("mo"), com.belrabex.util.xml.CompactCommon.isMo(a), node, a);
+			System.String text = com.belrabex.util.xml.WXmlUtils.getText(node);
+			doText(com.belrabex.util.xml.CompactCommon.encodeTag("mo"), com.belrabex.util.xml.CompactCommon.isMo(text), node, text);
 		}
 		private void doMtext(com.belrabex.std.Xml node)
 		{
-			System.String a = com.belrabex.util.xml.WXmlUtils.getText(node);
-			doText(com.belrabex.util.xml.CompactCommon.encodeTag("mtext"), false, node, a);
+			System.String text = com.belrabex.util.xml.WXmlUtils.getText(node);
+			doText(com.belrabex.util.xml.CompactCommon.encodeTag("mtext"), false, node, text);
 		}
 		private void doMn(com.belrabex.std.Xml node)
 		{
-			System.String a = com.belrabex.util.xml.WXmlUtils.getText(node);
+			System.String text = com.belrabex.util.xml.WXmlUtils.getText(node);
 			System.String tag = com.belrabex.util.xml.CompactCommon.encodeTag("mn");
-			if (com.belrabex.util.xml.CompactCommon.isMn(a))
+			if (com.belrabex.util.xml.CompactCommon.isMn(text))
 			{
 				if (!(com.belrabex.util.xml.CompactCommon.isDigit(lastChar)))
 				{
-					this.add(a);
+					this.add(text);
 				}
 				else
 				{
 					this.add("\\" + tag);
 					this.add("{");
-					this.add(a);
+					this.add(text);
 					this.add("}");
 				}
 			}
 			else
 			{
-				if (a.Length == 1)
+				if (text.Length == 1)
 				{
 					this.add("\\" + tag);
-					this.add(a);
+					this.add(text);
 				}
 				else
 				{
 					this.add("\\" + tag + "{");
-					this.add(a);
+					this.add(text);
 					this.add("}");
 				}
 			}
