@@ -250,107 +250,107 @@ namespace com.belrabex.util.xml
 			{
 				return false;
 			}
-			int b;
-			int d;
-			com.belrabex.std.Xml e;
-			com.belrabex.std.Xml f;
-			int g;
+			int size;
+			int count;
+			com.belrabex.std.Xml operant;
+			com.belrabex.std.Xml element;
+			int i;
 			if (op.Equals("}"))
 			{
 				pop();
-				b = operants.Length;
-				d = 0;
-				while (!(b - d - 1 < 0))
+				size = operants.Length;
+				count = 0;
+				while (!(size - count - 1 < 0))
 				{
-					e = operants[b - d - 1];
-					if (e == OPERATOR_MARK)
+					operant = operants[size - count - 1];
+					if (operant == OPERATOR_MARK)
 					{
 						break;
 					}
-					d++;
+					count++;
 				}
-				if (b - d - 2 < 0 || !operators[b - d - 1].Equals("{"))
+				if (size - count - 2 < 0 || !operators[size - count - 1].Equals("{"))
 				{
 					throw new com.belrabex.std.Error("Unmatched closing brace.");
 				}
-				op = operators[b - d - 2];
-				f = doc.createElement(op);
+				op = operators[size - count - 2];
+				element = doc.createElement(op);
 				{
-					g = 0;
-					while (g < d)
+					i = 0;
+					while (i < count)
 					{
-						e = operants[b - d + g];
-						f.addChild(e);
-						g++;
+						operant = operants[size - count + i];
+						element.addChild(operant);
+						i++;
 					}
 				}
 				{
-					g = 0;
-					while (g < d + 2)
+					i = 0;
+					while (i < count + 2)
 					{
 						pop();
-						g++;
+						i++;
 					}
 				}
-				push(f, OPERANT_MARK);
+				push(element, OPERANT_MARK);
 				return true;
 			}
 			System.String arity = com.belrabex.util.xml.CompactCommon.args(op);
 			if (arity != null)
 			{
-				com.belrabex.std.Xml i;
-				com.belrabex.std.Xml l;
+				com.belrabex.std.Xml child;
+				com.belrabex.std.Xml node;
 				if (arity.Equals("T") || arity.EndsWith("+"))
 				{
-					i = peekOperant();
-					if (i == OPERATOR_MARK)
+					child = peekOperant();
+					if (child == OPERATOR_MARK)
 					{
 						return false;
 					}
 					pop();
 					pop();
-					l = doc.createElement(op);
-					l.addChild(i);
-					push(l, OPERANT_MARK);
+					node = doc.createElement(op);
+					node.addChild(child);
+					push(node, OPERANT_MARK);
 					return true;
 				}
 				else
 				{
-					d = com.belrabex.std.Std.parseInt(arity);
-					b = operators.Length;
-					if (!(b - d < 0))
+					count = com.belrabex.std.Std.parseInt(arity);
+					size = operators.Length;
+					if (!(size - count < 0))
 					{
-						int m = b - d;
+						int first = size - count;
 						{
-							g = 0;
-							while (g < d)
+							i = 0;
+							while (i < count)
 							{
-								com.belrabex.std.Xml n = operants[m + g];
-								if (n == OPERATOR_MARK)
+								com.belrabex.std.Xml argument = operants[first + i];
+								if (argument == OPERATOR_MARK)
 								{
 									return false;
 								}
-								g++;
+								i++;
 							}
 						}
-						l = doc.createElement(op);
+						node = doc.createElement(op);
 						{
-							g = 0;
-							while (g < d)
+							i = 0;
+							while (i < count)
 							{
-								l.addChild(operants[m + g]);
-								g++;
+								node.addChild(operants[first + i]);
+								i++;
 							}
 						}
 						{
-							g = 0;
-							while (g < d + 1)
+							i = 0;
+							while (i < count + 1)
 							{
 								pop();
-								g++;
+								i++;
 							}
 						}
-						push(l, OPERANT_MARK);
+						push(node, OPERANT_MARK);
 						return true;
 					}
 					else
