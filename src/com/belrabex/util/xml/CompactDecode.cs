@@ -375,10 +375,10 @@ namespace com.belrabex.util.xml
 		}
 		private System.String lastOperator()
 		{
-			int a = lastOperatorPos();
-			if (!(a < 0))
+			int pos = lastOperatorPos();
+			if (!(pos < 0))
 			{
-				return operators[a];
+				return operators[pos];
 			}
 			else
 			{
@@ -387,17 +387,17 @@ namespace com.belrabex.util.xml
 		}
 		private int lastOperatorPos()
 		{
-			int a = operators.Length - 1;
-			while (!(a < 0))
+			int pos = operators.Length - 1;
+			while (!(pos < 0))
 			{
-				System.String b = operators[a];
-				if (!b.Equals(OPERANT_MARK))
+				System.String op = operators[pos];
+				if (!op.Equals(OPERANT_MARK))
 				{
-					return a;
+					return pos;
 				}
-				a--;
+				pos--;
 			}
-			return a;
+			return pos;
 		}
 		public void nextChar()
 		{

@@ -105,32 +105,32 @@ namespace com.belrabex.util.xml
 		}
 		private void doText(System.String tag, bool tagInferable, com.belrabex.std.Xml node, System.String text)
 		{
-			System.String a = com.belrabex.util.xml.WXmlUtils.getText(node);
+			System.String nodeText = com.belrabex.util.xml.WXmlUtils.getText(node);
 			if (tagInferable)
 			{
-				if (a.Length == 1)
+				if (nodeText.Length == 1)
 				{
-					this.add(a);
+					this.add(nodeText);
 				}
 				else
 				{
 					this.add("\\" + tag);
 					this.add("{");
-					this.add(a);
+					this.add(nodeText);
 					this.add("}");
 				}
 			}
 			else
 			{
-				if (a.Length == 1)
+				if (nodeText.Length == 1)
 				{
 					this.add("\\" + tag);
-					this.add(a);
+					this.add(nodeText);
 				}
 				else
 				{
 					this.add("\\" + tag + "{");
-					this.add(a);
+					this.add(nodeText);
 					this.add("}");
 				}
 			}
@@ -197,10 +197,10 @@ namespace com.belrabex.util.xml
 		private void add(System.String str)
 		{
 			sb.add(str);
-			int a = str.Length;
-			if (a > 0)
+			int length = str.Length;
+			if (length > 0)
 			{
-				lastChar = str[a - 1];
+				lastChar = str[length - 1];
 			}
 		}
 	}

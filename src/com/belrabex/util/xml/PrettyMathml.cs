@@ -130,17 +130,17 @@ namespace com.belrabex.util.xml
 			com.belrabex.std.Iterator<System.String> att = xml.attributes();
 			while (att.hasNext())
 			{
-				System.String a = att.next();
+				System.String name = att.next();
 				sb.add(" ");
-				if (a.StartsWith("right:") )
+				if (name.StartsWith("right:") )
 				{
 					sb.add("<span class='right'>");
 				}
-				appendXml(sb, a);
+				appendXml(sb, name);
 				sb.add("=\"");
-				appendXml(sb, xml.get(a));
+				appendXml(sb, xml.get(name));
 				sb.add("\"");
-				if (a.StartsWith("right:") )
+				if (name.StartsWith("right:") )
 				{
 					sb.add("</span>");
 				}
@@ -317,17 +317,17 @@ namespace com.belrabex.util.xml
 			com.belrabex.std.Iterator<System.String> att = xml.attributes();
 			while (att.hasNext())
 			{
-				System.String a = att.next();
+				System.String name = att.next();
 				sb.add(" ");
-				if (a.StartsWith("right:") )
+				if (name.StartsWith("right:") )
 				{
 					sb.add("<span class='right'>");
 				}
-				appendXml(sb, a);
+				appendXml(sb, name);
 				sb.add("=\"");
-				appendXml(sb, xml.get(a));
+				appendXml(sb, xml.get(name));
 				sb.add("\"");
-				if (a.StartsWith("right:") )
+				if (name.StartsWith("right:") )
 				{
 					sb.add("</span>");
 				}
