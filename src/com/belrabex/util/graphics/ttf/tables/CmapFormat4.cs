@@ -129,23 +129,23 @@ public class CmapFormat4 {
 	}
 	
 	public void reconstructModePDF(ArrayInt characterCodes, int[] newGlyphIndex) {
-		ArrayInt aux = new ArrayInt();
-		ArrayInt auxGlyphIndex = new ArrayInt();
+		ArrayInt bmpCodes = new ArrayInt();
+		ArrayInt bmpGlyphIndex = new ArrayInt();
 		for(int i = 0; i < characterCodes.Length; i++) {
 			if(characterCodes[i] < 65535) {
-				aux.push(characterCodes[i]);
-				auxGlyphIndex.push(newGlyphIndex[i]);
+				bmpCodes.push(characterCodes[i]);
+				bmpGlyphIndex.push(newGlyphIndex[i]);
 			}
 		}
-		int newArraySize = aux.Length + 2;
+		int newArraySize = bmpCodes.Length + 2;
 		int[] newStartCode = new int[newArraySize];
 		int[] newEndCode = new int[newArraySize];
 		int[] newIdDelta = new int[newArraySize];
 		int[] newIdRangeOffset = new int[newArraySize];
 		int[] newGlyphIdArray = new int[newArraySize - 1];
 		int count = 0;
-		for(int i = 0; i < aux.Length; i++) {
-			int character = aux[i];
+		for(int i = 0; i < bmpCodes.Length; i++) {
+			int character = bmpCodes[i];
 			for(int j = 0; j < endCode.Length; j++) {
 				if(i == 0 && j == 0) {
 					newStartCode[count] = 0xF066;
@@ -158,7 +158,7 @@ public class CmapFormat4 {
 				if(endCode[j] >= character && startCode[j] <= character) {
 					newStartCode[count] = character;
 					newEndCode[count] = character;
-					newIdDelta[count] = (65536 + auxGlyphIndex[i] - character) % 65536;
+					newIdDelta[count] = (65536 + bmpGlyphIndex[i] - character) % 65536;
 					newIdRangeOffset[count] = 0;
 					count++;
 				}
@@ -182,27 +182,27 @@ public class CmapFormat4 {
 	}
 	
 	 public void reconstruct(ArrayInt characterCodes, int[] newGlyphIndex) {
-		ArrayInt aux = new ArrayInt();
-		ArrayInt auxGlyphIndex = new ArrayInt();
+		ArrayInt bmpCodes = new ArrayInt();
+		ArrayInt bmpGlyphIndex = new ArrayInt();
 		for(int i = 0; i < characterCodes.Length; i++) {
 			if(characterCodes[i] < 65535) {
-				aux.push(characterCodes[i]);
-				auxGlyphIndex.push(newGlyphIndex[i]);
+				bmpCodes.push(characterCodes[i]);
+				bmpGlyphIndex.push(newGlyphIndex[i]);
 			}
 		}
-		int newArraySize = aux.Length + 1;
+		int newArraySize = bmpCodes.Length + 1;
 		int[] newStartCode = new int[newArraySize];
 		int[] newEndCode = new int[newArraySize];
 		int[] newIdDelta = new int[newArraySize];
 		int[] newIdRangeOffset = new int[newArraySize];
 		int count = 0;
-		for(int i = 0; i < aux.Length; i++) {
-			int character = aux[i];
+		for(int i = 0; i < bmpCodes.Length; i++) {
+			int character = bmpCodes[i];
 			for(int j = 0; j < endCode.Length; j++) {
 				if(endCode[j] >= character && startCode[j] <= character) {
 					newStartCode[count] = character;
 					newEndCode[count] = character;
-					newIdDelta[count] = (65536 + auxGlyphIndex[i] - character) % 65536;
+					newIdDelta[count] = (65536 + bmpGlyphIndex[i] - character) % 65536;
 					newIdRangeOffset[count] = 0;
 					count++;
 				}
