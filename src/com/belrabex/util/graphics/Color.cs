@@ -17,73 +17,15 @@ namespace com.belrabex.util.graphics
 			{
 				com.belrabex.util.graphics.Color.literals = new com.belrabex.std.Hash<int[]>();
 				com.belrabex.util.graphics.Color.literals.@set("white", new int[]{255, 255, 255});
-				{
-					com.belrabex.std.Hash<int[]> __temp_literals1385 = com.belrabex.util.graphics.Color.literals;
-					string __temp_key1386 = "black";
-					int[] __temp_var1383 = (new int[]{0, 0, 0});
-					__temp_literals1385.@set(__temp_key1386, __temp_var1383);
-				}
-				{
-					com.belrabex.std.Hash<int[]> __temp_literals1392 = com.belrabex.util.graphics.Color.literals;
-					string __temp_key1393 = "red";
-					int[] __temp_var1387 = (new int[]{0, 0, 0});
-					__temp_var1387[0] = 255;
-					__temp_literals1392.@set(__temp_key1393, __temp_var1387);
-				}
-				{
-					com.belrabex.std.Hash<int[]> __temp_literals1400 = com.belrabex.util.graphics.Color.literals;
-					string __temp_key1401 = "green";
-					int[] __temp_var1394 = (new int[]{0, 0, 0});
-					__temp_var1394[1] = 255;
-					__temp_literals1400.@set(__temp_key1401, __temp_var1394);
-				}
-				{
-					com.belrabex.std.Hash<int[]> __temp_literals1408 = com.belrabex.util.graphics.Color.literals;
-					string __temp_key1409 = "blue";
-					int[] __temp_var1402 = (new int[]{0, 0, 0});
-					__temp_var1402[2] = 255;
-					__temp_literals1408.@set(__temp_key1409, __temp_var1402);
-				}
-				{
-					com.belrabex.std.Hash<int[]> __temp_literals1415 = com.belrabex.util.graphics.Color.literals;
-					string __temp_key1416 = "cyan";
-					int[] __temp_var1410 = (new int[]{0, 0, 0});
-					__temp_var1410[1] = 255;
-					__temp_var1410[2] = 255;
-					__temp_literals1415.@set(__temp_key1416, __temp_var1410);
-				}
-				{
-					com.belrabex.std.Hash<int[]> __temp_literals1422 = com.belrabex.util.graphics.Color.literals;
-					string __temp_key1423 = "magenta";
-					int[] __temp_var1417 = (new int[]{0, 0, 0});
-					__temp_var1417[0] = 255;
-					__temp_var1417[2] = 255;
-					__temp_literals1422.@set(__temp_key1423, __temp_var1417);
-				}
-				{
-					com.belrabex.std.Hash<int[]> __temp_literals1429 = com.belrabex.util.graphics.Color.literals;
-					string __temp_key1430 = "yellow";
-					int[] __temp_var1424 = (new int[]{0, 0, 0});
-					__temp_var1424[0] = 255;
-					__temp_var1424[1] = 255;
-					__temp_literals1429.@set(__temp_key1430, __temp_var1424);
-				}
-				{
-					com.belrabex.std.Hash<int[]> __temp_literals1436 = com.belrabex.util.graphics.Color.literals;
-					string __temp_key1437 = "brown";
-					int[] __temp_var1431 = (new int[]{0, 0, 0});
-					__temp_var1431[0] = 180;
-					__temp_var1431[1] = 60;
-					__temp_literals1436.@set(__temp_key1437, __temp_var1431);
-				}
-				{
-					com.belrabex.std.Hash<int[]> __temp_literals1443 = com.belrabex.util.graphics.Color.literals;
-					string __temp_key1444 = "orange";
-					int[] __temp_var1438 = (new int[]{0, 0, 0});
-					__temp_var1438[0] = 255;
-					__temp_var1438[1] = 200;
-					__temp_literals1443.@set(__temp_key1444, __temp_var1438);
-				}
+				com.belrabex.util.graphics.Color.literals.@set("black", new int[]{0, 0, 0});
+				com.belrabex.util.graphics.Color.literals.@set("red", new int[]{255, 0, 0});
+				com.belrabex.util.graphics.Color.literals.@set("green", new int[]{0, 255, 0});
+				com.belrabex.util.graphics.Color.literals.@set("blue", new int[]{0, 0, 255});
+				com.belrabex.util.graphics.Color.literals.@set("cyan", new int[]{0, 255, 255});
+				com.belrabex.util.graphics.Color.literals.@set("magenta", new int[]{255, 0, 255});
+				com.belrabex.util.graphics.Color.literals.@set("yellow", new int[]{255, 255, 0});
+				com.belrabex.util.graphics.Color.literals.@set("brown", new int[]{180, 60, 0});
+				com.belrabex.util.graphics.Color.literals.@set("orange", new int[]{255, 200, 0});
 				com.belrabex.util.graphics.Color.literals.@set("pink", new int[]{255, 192, 203});
 				com.belrabex.util.graphics.Color.literals.@set("grey", new int[]{128, 128, 128});
 				com.belrabex.util.graphics.Color.literals.@set("light_grey", new int[]{192, 192, 192});
@@ -309,7 +251,7 @@ namespace com.belrabex.util.graphics
 										if ((j < 3))
 											this.rgb[j++] = com.belrabex.std.Std.parseInt(sb.ToString());
 										else
-											this.setAlpha(((double) com.belrabex.std.Std.parseFloat(sb.ToString())));
+											this.setAlpha(com.belrabex.std.Std.parseFloat(sb.ToString()));
 									}
 									sb = new com.belrabex.std.StringBuf();
 								}
