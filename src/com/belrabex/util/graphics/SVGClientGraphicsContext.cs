@@ -112,10 +112,10 @@ namespace com.belrabex.util.graphics
 			unchecked
 			{
 				com.belrabex.std.ArrayInt codes;
-				if (((bool) this.characterCodes.exists(font) ))
+				if (this.characterCodes.exists(font))
 				{
 					codes = this.characterCodes.get(font);
-					if (!((bool) codes.contains(characterCode) ))
+					if (!codes.contains(characterCode))
 					{
 						codes.push(characterCode);
 					}
@@ -246,8 +246,8 @@ namespace com.belrabex.util.graphics
 				double rh = ((double) height) / 2.0;
 				double outerWidth = (width - this.strokeWidth);
 				double outerHeight = (height - this.strokeWidth);
-				double orw = ((double) outerWidth) / 2.0;
-				double orh = ((double) outerHeight) / 2.0;
+				double orw = outerWidth / 2.0;
+				double orh = outerHeight / 2.0;
 				com.belrabex.std.Xml arc = null;
 				if (arcAngle == 360)
 				{
@@ -326,7 +326,7 @@ namespace com.belrabex.util.graphics
 				if (len == 1)
 				{
 					int cCode = com.belrabex.system.Utf8.charCodeAt(t, 0);
-					if (!((bool) com.belrabex.util.graphics.UtilsClientGraphicsContext.isVisibleCharacter(cCode) ))
+					if (!com.belrabex.util.graphics.UtilsClientGraphicsContext.isVisibleCharacter(cCode))
 					{
 						return ;
 					}
@@ -347,7 +347,7 @@ namespace com.belrabex.util.graphics
 					{
 						string s = com.belrabex.system.Utf8.sub(t, i, 1);
 						int charCode = com.belrabex.system.Utf8.charCodeAt(s, 0);
-						if (((bool) com.belrabex.util.graphics.UtilsClientGraphicsContext.isVisibleCharacter(charCode) ))
+						if (com.belrabex.util.graphics.UtilsClientGraphicsContext.isVisibleCharacter(charCode))
 						{
 							this.updateCharacterCodes(charCode, fontName);
 							this.useFont(fontName);
@@ -412,7 +412,7 @@ namespace com.belrabex.util.graphics
 		{
 			unchecked
 			{
-				return com.belrabex.util.graphics.UtilsClientGraphicsContext.isFontMetricCompatible(fontFamily) || ((bool) this.graphics.fontExists(this.getActualFont(fontFamily)) );
+				return com.belrabex.util.graphics.UtilsClientGraphicsContext.isFontMetricCompatible(fontFamily) || this.graphics.fontExists(this.getActualFont(fontFamily));
 			}
 		}
 		
@@ -420,7 +420,7 @@ namespace com.belrabex.util.graphics
 		{
 			unchecked
 			{
-				if (((bool) this.graphics.fontExists(fontName) ))
+				if (this.graphics.fontExists(fontName))
 				{
 						return fontName;
 				}
@@ -592,7 +592,7 @@ namespace com.belrabex.util.graphics
 				com.belrabex.std.ArrayInt characterCodesUsed = this.characterCodes.get(font);
 				string fontNameUsed = this.updateFontName(characterCodesUsed, font);
 				string fontB64 = com.belrabex.util.graphics.ttf.TrueTypeFont.subsetFontForSVG(fontBytes, characterCodesUsed);
-				string r = "@font-face{font-family:\'" + fontNameUsed + "\';src:url(data:font/truetype;charset=utf-8;base64," + fontB64 + ")format(\'truetype\');font-weight:" + ((((bool) bold )?"bold":"normal")) + ";font-style:" + ((((bool) italic )?"italic":"normal")) + ";}";
+				string r = "@font-face{font-family:\'" + fontNameUsed + "\';src:url(data:font/truetype;charset=utf-8;base64," + fontB64 + ")format(\'truetype\');font-weight:" + ((bold?"bold":"normal")) + ";font-style:" + ((italic?"italic":"normal")) + ";}";
 				this.customFonts.set(font, r);
 			}
 		}
@@ -603,10 +603,10 @@ namespace com.belrabex.util.graphics
 			unchecked
 			{
 				string r = "";
-				if (!((bool) this.embedFonts ))
+				if (!this.embedFonts)
 				{
-					r = "@font-face {font-family:\'" + font + "\';src:url(\'" + file + "\')format(\'truetype\');font-weight:" + ((((bool) bold )?"bold":"normal")) + ";font-style:" + ((((bool) italic )?"italic":"normal")) + ";}";
-					if (((bool) this.customFonts.exists(font) ))
+					r = "@font-face {font-family:\'" + font + "\';src:url(\'" + file + "\')format(\'truetype\');font-weight:" + ((bold?"bold":"normal")) + ";font-style:" + ((italic?"italic":"normal")) + ";}";
+					if (this.customFonts.exists(font))
 					{
 						r = this.customFonts.get(font) + r;
 					}
@@ -710,7 +710,7 @@ namespace com.belrabex.util.graphics
 		{
 			unchecked
 			{
-				if (((bool) this.customFonts.exists(fontName) ) && !((bool) this.usedCustomFonts.exists(fontName) ))
+				if (this.customFonts.exists(fontName) && !this.usedCustomFonts.exists(fontName))
 				{
 					this.usedCustomFonts.set(fontName, "true");
 				}
@@ -726,7 +726,7 @@ namespace com.belrabex.util.graphics
 				{
 					fontName = this.currentFontFamily;
 				}
-				if (((bool) this.fontMap.exists(fontName) ))
+				if (this.fontMap.exists(fontName))
 				{
 					fontName = this.fontMap.get(fontName);
 				}
@@ -739,7 +739,7 @@ namespace com.belrabex.util.graphics
 		{
 			unchecked
 			{
-				if (((bool) this.outputFont.exists(fontName) ))
+				if (this.outputFont.exists(fontName))
 				{
 					return this.outputFont.get(fontName);
 				}
@@ -779,7 +779,7 @@ namespace com.belrabex.util.graphics
 			{
 				for (int i = 0; i < names.Length; i++)
 				{
-					if (((bool) this.graphics.fontExists(names[i]) ))
+					if (this.graphics.fontExists(names[i]))
 					{
 						this.fontMap.set(name, names[i]);
 						if (this.listOuputFonts)
@@ -828,7 +828,7 @@ namespace com.belrabex.util.graphics
 				bool fbottom;
 				bool fsize;
 				colorWatermark = this.watermarkColor;
-				auxcolor = ((int) ((colorWatermark | ((int) -16777216))) );
+				auxcolor = colorWatermark | -16777216;
 				separacio = 10;
 				topx = new com.belrabex.std.Array<int>();
 				buttomy = new com.belrabex.std.Array<int>();
@@ -1003,10 +1003,10 @@ namespace com.belrabex.util.graphics
 			{
 				string r;
 				r = "";
-				if (!((bool) this.embedFonts ))
+				if (!this.embedFonts)
 				{
-					r = "@font-face{font-family:\'" + font + "\';src:url(data:font/truetype;charset=utf-8;base64," + this.fontToBase64(file) + ")format(\'truetype\');font-weight:" + ((((bool) bold )?"bold":"normal")) + ";font-style:" + ((((bool) italic )?"italic":"normal")) + ";}";
-					if (((bool) this.customFonts.exists(font) ))
+					r = "@font-face{font-family:\'" + font + "\';src:url(data:font/truetype;charset=utf-8;base64," + this.fontToBase64(file) + ")format(\'truetype\');font-weight:" + ((bold?"bold":"normal")) + ";font-style:" + ((italic?"italic":"normal")) + ";}";
+					if (this.customFonts.exists(font))
 					{
 						r = this.customFonts.get(font) + r;
 					}
