@@ -731,7 +731,7 @@ namespace com.belrabex.util.graphics
 				return fontName;
 			}
 			else
-				return (UtilsClientGraphicsContext.getComcompatibleMetricsSystemFont(fontName));
+				return (UtilsClientGraphicsContext.getCompatibleMetricsSystemFont(fontName));
 		}
 		
 		

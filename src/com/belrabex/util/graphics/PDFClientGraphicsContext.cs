@@ -324,7 +324,7 @@ namespace com.belrabex.util.graphics
       if (graphics.fontExists(fontName)) {
         return fontName;
       }
-      return UtilsClientGraphicsContext.getComcompatibleMetricsSystemFont(fontName);
+      return UtilsClientGraphicsContext.getCompatibleMetricsSystemFont(fontName);
     }
 
     public int[] getMetrics(string fontName, string str) {

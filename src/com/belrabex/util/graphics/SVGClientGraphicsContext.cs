@@ -426,7 +426,7 @@ namespace com.belrabex.util.graphics
 				}
 				else
 				{
-						return com.belrabex.util.graphics.UtilsClientGraphicsContext.getComcompatibleMetricsSystemFont(fontName);
+						return com.belrabex.util.graphics.UtilsClientGraphicsContext.getCompatibleMetricsSystemFont(fontName);
 				}
 			}
 		}

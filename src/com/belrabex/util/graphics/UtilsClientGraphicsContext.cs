@@ -36,7 +36,7 @@ public class UtilsClientGraphicsContext
         return (fontName.Equals("Arial") || fontName.Equals("Times New Roman") || fontName.Equals("Courier New"));
     }
 
-    public static string getComcompatibleMetricsSystemFont(string fontName)
+    public static string getCompatibleMetricsSystemFont(string fontName)
     {
         if (fontName.Equals("Arial"))
         { return "Arimo"; }
