@@ -397,15 +397,15 @@ namespace com.belrabex.util.graphics
     }
 
     private double[] bezierCurve(double x, double y, double width, double height, double startAngle, double arcAngle) {
-      double degreesToRadiansConstant = 3.141592;
+      double pi = 3.141592;
       double horizontalRadius = width / 2;
       double verticalRadius = height / 2;
       double centerX = x + horizontalRadius;
       double centerY = y + verticalRadius;
-      double cosPhi = System.Math.Cos(startAngle * degreesToRadiansConstant / 180);
-      double sinPhi = System.Math.Sin(startAngle * degreesToRadiansConstant / 180);
-      double cosTheta = System.Math.Cos((startAngle + arcAngle) * degreesToRadiansConstant / 180);
-      double sinTheta = System.Math.Sin((startAngle + arcAngle) * degreesToRadiansConstant / 180);
+      double cosPhi = System.Math.Cos(startAngle * pi / 180);
+      double sinPhi = System.Math.Sin(startAngle * pi / 180);
+      double cosTheta = System.Math.Cos((startAngle + arcAngle) * pi / 180);
+      double sinTheta = System.Math.Sin((startAngle + arcAngle) * pi / 180);
       double x1 = (centerX + horizontalRadius * cosPhi);
       double y1 = (centerY - verticalRadius * sinPhi);
       double px1 = (-horizontalRadius * sinPhi);
@@ -414,8 +414,8 @@ namespace com.belrabex.util.graphics
       double y2 = (centerY - verticalRadius * sinTheta);
       double px2 = (-horizontalRadius * sinTheta);
       double py2 = (-verticalRadius * cosTheta);
-      double alpha = System.Math.Tan((arcAngle / 2) * degreesToRadiansConstant / 180);
-      double ct = System.Math.Sin(arcAngle * degreesToRadiansConstant / 180) * (System.Math.Sqrt(4 + 3 * alpha * alpha) - 1) / 3;
+      double alpha = System.Math.Tan((arcAngle / 2) * pi / 180);
+      double ct = System.Math.Sin(arcAngle * pi / 180) * (System.Math.Sqrt(4 + 3 * alpha * alpha) - 1) / 3;
       double ctx1 = x1 + ct * px1;
       double cty1 = y1 + ct * py1;
       double ctx2 = x2 - ct * px2;
