@@ -203,26 +203,26 @@ namespace com.belrabex.util.graphics
 		
 		public  void  drawArc(int x, int y, int width, int height, int startAngle, int arcAngle)
 		{
-			double width2 = width / 2d;
-			double height2 = height / 2d;
-			double width3 = width - strokeWidth;
-			double height3 = height - strokeWidth;
-			double width4 = width3 / 2d;
-			double height4 = height3 / 2d;
+			double semiWidth = width / 2d;
+			double semiHeight = height / 2d;
+			double actualWidth = width - strokeWidth;
+			double actualHeight = height - strokeWidth;
+			double rx = actualWidth / 2d;
+			double ry = actualHeight / 2d;
 			
 			epsSetLineWidth(strokeWidth);
 			epsSetColor();
 			if (arcAngle == 360)
 			{
-				epsEllipse(floatToString(width2 + this.x + x - .5), floatToString(height2 + this.y + y - .5), floatToString(width4), floatToString(height4));
+				epsEllipse(floatToString(semiWidth + this.x + x - .5), floatToString(semiHeight + this.y + y - .5), floatToString(rx), floatToString(ry));
 			}
 			else
 			{
 				int totalAngle = (startAngle + arcAngle);
 				addEpsLine("gsave");
-				addEpsLine(floatToString(x + this.x - .5) + " " + floatToString(height4 * 2 + y + this.y + .5) + " translate");
+				addEpsLine(floatToString(x + this.x - .5) + " " + floatToString(ry * 2 + y + this.y + .5) + " translate");
 				addEpsLine("1 -1 scale");
-				addEpsLine(floatToString(width2) + " " + floatToString(height2) + " " + floatToString(width4) + " " + startAngle + " " + totalAngle + " arc s");
+				addEpsLine(floatToString(semiWidth) + " " + floatToString(semiHeight) + " " + floatToString(rx) + " " + startAngle + " " + totalAngle + " arc s");
 				addEpsLine("grestore");
 			}
 			
@@ -415,8 +415,7 @@ namespace com.belrabex.util.graphics
 		{
 			int i = Utf8.charCodeAt(t, 0);
 			System.String s = com.belrabex.std.StringTools.hex(i, 4);
-			System.String r = "uni" + s.ToUpper();
-			return r;
+			return "uni" + s.ToUpper();
 		}
 		
 		
@@ -478,8 +477,7 @@ namespace com.belrabex.util.graphics
 				
 				System.String s = cachingFontsArray[i];
 				
-				com.belrabex.std.Array<System.String> splitted = new com.belrabex.std.Array<System.String>();
-				splitted = Std.Split(s, "-");
+				com.belrabex.std.Array<System.String> splitted = Std.Split(s, "-");
 				System.String f = (splitted[0]);
 				System.String fs = (splitted[1]);
 				
@@ -586,7 +584,7 @@ namespace com.belrabex.util.graphics
 			if (lastLineWidthUsed != newLineWidth)
 			{
 				addEpsLine(newLineWidth + " setlinewidth");
-				lastLineWidthUsed = (int) newLineWidth;
+				lastLineWidthUsed = newLineWidth;
 			}
 		}
 		
@@ -738,8 +736,8 @@ namespace com.belrabex.util.graphics
 		public  int[] getMetrics(System.String fontName, System.String str)
 		{
 			fontName = getMetricCompatibleFont(fontName);
-			System.String aux = getActualFont(fontName);
-			int[] ret = this.graphics.getMetrics(aux, str);
+			System.String actualFontName = getActualFont(fontName);
+			int[] ret = this.graphics.getMetrics(actualFontName, str);
 			double d = ((double) currentTotalFontSize) / ((double) BASE_FONT_SIZE);
 			ret[0] = (int) System.Math.Round((double) ret[0] * d);
 			ret[1] = (int) System.Math.Round((double) ret[1] * d);
