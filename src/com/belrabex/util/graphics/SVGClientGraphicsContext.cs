@@ -321,7 +321,7 @@ namespace com.belrabex.util.graphics
 		{
 			unchecked
 			{
-				string __fontName = fontName;
+				string requestedFontName = fontName;
 				int len = com.belrabex.system.Utf8.getLength(t);
 				if (len == 1)
 				{
@@ -336,7 +336,7 @@ namespace com.belrabex.util.graphics
 					if (this.currentItalic)
 					{
 						fontName = "stix_italic";
-						__fontName = fontName;
+						requestedFontName = fontName;
 					}
 				}
 				int width = this.getMetrics(fontName, t)[0];
@@ -377,7 +377,7 @@ namespace com.belrabex.util.graphics
 				}
 				else
 				{
-					com.belrabex.util.xml.WXmlUtils.setAttribute(text, "font-family", this.getFontFamilyFallback(__fontName));
+					com.belrabex.util.xml.WXmlUtils.setAttribute(text, "font-family", this.getFontFamilyFallback(requestedFontName));
 				}
 				com.belrabex.util.xml.WXmlUtils.setAttribute(text, "font-size", "" + this.currentTotalFontSize);
 				if (this.currentBold)
@@ -620,8 +620,8 @@ namespace com.belrabex.util.graphics
 		{
 			unchecked
 			{
-				bool rr = this.graphics.selects(selector);
-				if (rr)
+				bool selectedByGraphics = this.graphics.selects(selector);
+				if (selectedByGraphics)
 				{
 					return true;
 				}
