@@ -183,8 +183,8 @@ namespace com.belrabex.util.graphics{
 			this.flags = copyFlags(this.flags, style.getFlags(), style.getFlagsMask());
 			int dels = (style.getFlagsMask() & style.getFlags()) >> BIT_REMOVE_FLAG;
 			if (dels != 0){
-				this.flagsMask &= ~(int)dels;
-				this.flags &= ~(int)dels;
+				this.flagsMask &= ~dels;
+				this.flags &= ~dels;
 				this.flagsMask &= (FIRST_REMOVE_FLAG - 1);
 			}
 		}
