@@ -66,7 +66,7 @@ namespace com.belrabex.util.graphics{
 			this.p = 0d;
 			this.scriptLevel = 0;
 			this.color = 0;
-			this.backgroundColor = unchecked((int)(0xffffff));
+			this.backgroundColor = 0xffffff;
 			this.fontFamily = "inherit";
 			this.flags = 0;
 			this.flagsMask = 0;
@@ -265,7 +265,7 @@ namespace com.belrabex.util.graphics{
 				this.color = unchecked((int)(0xff000000));
 			}
 			if (!isFlagMask(BACKGROUNDCOLOR_FLAG)){
-				this.backgroundColor = unchecked((int)(0xffffff));
+				this.backgroundColor = 0xffffff;
 			}
 			if (!isFlagMask(SCRIPT_LEVEL_FLAG)){
 				this.scriptLevel = 0;
@@ -366,7 +366,7 @@ namespace com.belrabex.util.graphics{
 		}
 	
 		public int getColor(){
-			return this.color & unchecked((int)(0xffffff));
+			return this.color & 0xffffff;
 		}
 	
 		public int getColorWithAlpha(){
@@ -384,7 +384,7 @@ namespace com.belrabex.util.graphics{
 		}
 	
 		public int getBackgroundColor(){
-			return this.backgroundColor & unchecked((int)(0xffffff));
+			return this.backgroundColor & 0xffffff;
 		}
 	
 		public int getBackgroundColorWithAlpha(){
